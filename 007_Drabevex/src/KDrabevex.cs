@@ -1889,6 +1889,21 @@ namespace Drabevex
 			return iPos; 
 		}
 
+		// ------------------------------------------------------------------------- 
+		// Monta8b 
+		// Grava o drabevex com a codificacao de 8 bytes lida por Desmonta8b 
+		// 
+		public int Monta8b(ref byte[] pby, int iPos)
+		{
+			pby[iPos++] = (byte)(((int)m_toTipoDrabevex & 0x0f) | (m_isConstante ? 0x10 : 0) | (m_isTabela ? 0x20 : 0)
+				| (m_isSubdivisao ? 0x40 : 0) | (m_isIndireto ? 0x80 : 0));
+			pby[iPos++] = (byte)((m_byEnderecoSubdivisao & 0x0f) | ((int)m_tsoTipoSubdivisao << 4));
+			pby[iPos++] = 0;
+			pby[iPos++] = 0;
+			BitConverter.GetBytes((int)m_lEndereco).CopyTo(pby, iPos);
+			return iPos + 4;
+		}
+
         // ------------------------------------------------------------------------- 
 		// Desmonta8b 
 		// Retorna valor de drabevex com a codificacao de 8 bytes 
