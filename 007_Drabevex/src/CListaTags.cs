@@ -114,7 +114,12 @@ namespace Drabevex
 
 		public bool RemoverTag( KTag tag )
 		{
-			m_lstListaTags.Remove( tag);
+			foreach( KTag item in m_lstListaTags )
+				if (item.GetTag() == tag.GetTag() && item.GetDrabevex().Equals(tag.GetDrabevex()))
+				{
+					m_lstListaTags.Remove(item);
+					break;
+				}
 			return true;
 		}
 

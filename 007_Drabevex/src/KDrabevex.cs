@@ -1649,7 +1649,7 @@ namespace Drabevex
                             }
 							overflow.m_byPosicaoTabela = (byte) (oper.m_byPosicaoTabela + iDesloc);
 						}else
-                              overflow.m_lEndereco += (byte) iDesloc;
+                              overflow.m_lEndereco += iDesloc;
 
 				   return overflow; 
 			  } 

@@ -70,12 +70,12 @@ namespace Drabevex
 			if (m_iTamanhoFaixaByte != fop1.m_iTamanhoFaixaByte)
 				return false;
 
-			return true;
+			return base.Equals(obj);
 		}
 
 		public override int GetHashCode()
 		{
-			return m_iTamanhoFaixaByte;
+			return m_iTamanhoFaixaByte ^ base.GetHashCode();
 		}
 
 		public override KFaixaDrabevex Clone()

@@ -258,7 +258,7 @@ namespace Drabevex
 				throw new Exception(); 
 			}
 
-			m_byAValor = BitConverter.GetBytes (val2); 
+			m_byAValor = BitConverter.GetBytes ((int)val2); 
 		}
 		
 		private bool setValorDeBCD (string strValor, BaseNumerica baseNumerica)
@@ -563,11 +563,11 @@ namespace Drabevex
 					case KDrabevex.TipoSubdivisaoDrabevex.AL_BITL:
 						if (m_oper.GetEnderecoSubdivisao() <=7)
 						{
-							strValor += Convert.ToString ((byValor[0] & m_oper.GetEnderecoSubdivisao()), 10);
+							strValor += Convert.ToString ((byValor[0] >> m_oper.GetEnderecoSubdivisao()) & 1, 10);
 						}
 						else 
 						{
-							strValor += Convert.ToString ((byValor[1] & m_oper.GetEnderecoSubdivisao()), 10);
+							strValor += Convert.ToString ((byValor[1] >> (m_oper.GetEnderecoSubdivisao() - 8)) & 1, 10);
 						}
 						break;
 
@@ -575,11 +575,11 @@ namespace Drabevex
 					case KDrabevex.TipoSubdivisaoDrabevex.AL_BITH:
 						if (m_oper.GetEnderecoSubdivisao() <=7)
 						{
-							strValor += Convert.ToString ((byValor[2] & m_oper.GetEnderecoSubdivisao()), 10);
+							strValor += Convert.ToString ((byValor[2] >> m_oper.GetEnderecoSubdivisao()) & 1, 10);
 						}
 						else 
 						{
-							strValor += Convert.ToString ((byValor[3] & m_oper.GetEnderecoSubdivisao()), 10);
+							strValor += Convert.ToString ((byValor[3] >> (m_oper.GetEnderecoSubdivisao() - 8)) & 1, 10);
 						}
 						break;
 
