@@ -192,13 +192,13 @@ namespace Skin
         case Operacoes.oSubtracao :
         case Operacoes.oMultiplicacao :
         case Operacoes.oDivisao :
-          strParametro=strLinha.Substring(0,wIndice-1);
+          strParametro=strLinha.Substring(0,wIndice);
 
           interpretaArgumento(strParametro,out m_aParametro1);
           
           // The argument parse results are not checked. A failed parse leaves a fresh Indefinido
           // argument that evaluates to 0, and LeLinha still returns true.
-          strParametro=strLinha.Substring(wIndice+1);
+          strParametro=strLinha.Substring(wIndice+(m_oOperacao==Operacoes.oDiferente ? 2 : 1));
           
           interpretaArgumento(strParametro,out m_aParametro2);
           break;

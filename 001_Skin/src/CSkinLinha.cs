@@ -133,7 +133,7 @@ namespace Skin
 		/// </summary>
 		internal UInt64 getValorConfigurado(byte[] pby)
 		{
-			UInt64 mask = (UInt64)(Math.Pow(2, m_pForma.GetQtdBits())-1);
+			UInt64 mask = m_pForma.GetQtdBits() >= 64 ? UInt64.MaxValue : ((UInt64)1 << m_pForma.GetQtdBits()) - 1;
 
 			// The bit count is rounded up to whole bytes; for example, 12 bits need 2 bytes.
 			byte qtdBytes = (byte)(m_pForma.GetQtdBits() / 8);
@@ -143,10 +143,10 @@ namespace Skin
 			UInt64 dwValor=0;
 			for (int i=0; i<qtdBytes;i++)
 			{
-				dwValor += ((UInt64)(pby[m_wPosicaoByte+qtdBytes-1-i] >> m_byPosicaoBit) & mask) << (i*8);
+				dwValor += (UInt64)pby[m_wPosicaoByte+qtdBytes-1-i] << (i*8);
 			}
 
-			return dwValor;
+			return (dwValor >> m_byPosicaoBit) & mask;
 		}
 
 		public Boolean GetStringValorConfigurado(byte[] pby, out string strValor)
@@ -175,7 +175,7 @@ namespace Skin
 		/// </summary>
 		public Boolean SetValorConfigurado(byte[] pby, UInt64 dwValor)
 		{
-			UInt64 mask = (UInt64)(Math.Pow(2, m_pForma.GetQtdBits())-1);
+			UInt64 mask = m_pForma.GetQtdBits() >= 64 ? UInt64.MaxValue : ((UInt64)1 << m_pForma.GetQtdBits()) - 1;
 			byte qtdBytes = (byte)(m_pForma.GetQtdBits() / 8);
 			if (m_pForma.GetQtdBits() % 8 != 0)
 				qtdBytes++;

@@ -130,10 +130,13 @@ namespace Skin
 		/// <returns></returns>
 		public CSkinTela Clone()
 		{
-			// Shallow copy: the new screen gets its own list, but it shares the field objects and
-			// the configuration byte array with this one.
+			// The new screen gets its own fields and its own configuration bytes, and its fields
+			// are bound to it.
 			CSkinTela pNewTela = (CSkinTela) this.MemberwiseClone();
-			pNewTela.m_lstSkinLinhas = (System.Collections.ArrayList)m_lstSkinLinhas.Clone();
+			pNewTela.m_lstSkinLinhas = new System.Collections.ArrayList();
+			foreach (CSkinLinha linha in m_lstSkinLinhas)
+				pNewTela.m_lstSkinLinhas.Add(linha.Clone());
+			pNewTela.SetBytesConfiguracao(m_byABytesConfig);
 			return pNewTela;
 		}
 	}

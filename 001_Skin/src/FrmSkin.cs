@@ -176,7 +176,7 @@ namespace Skin
 		#region Botões de OK e Cancelar da Tela
 		private void btnOk_Click(object sender, System.EventArgs e)
 		{
-			m_sknpTela = m_sknCopiaTela.Clone();
+			m_sknpTela.SetBytesConfiguracao(m_sknCopiaTela.GetBytesConfiguracao());
 			this.Close();
 		}
 
