@@ -25,7 +25,7 @@ namespace PelvaBex
 			public KUnidadeMonitoracao()
 			{
 				m_iLinha	=	0;
-				m_Base		=	KValorDrabevex.BaseNumerica.HEXADECIMAL;
+				m_Base		=	KValorDrabevex.BaseNumerica.Hexadecimal;
 				m_valorDrabevex	=	new KValorDrabevex(new KDrabevex("%M0"));
 			}
 
@@ -114,7 +114,7 @@ namespace PelvaBex
 			XmlNodeList nosLinhaValor = document.GetElementsByTagName(ELEMENTO_LINHA_MONITOR);
 			foreach(XmlNode noAtual in nosLinhaValor){
 				KDrabevex oper = new KDrabevex();
-				KValorDrabevex.BaseNumerica Base = KValorDrabevex.BaseNumerica.HEXADECIMAL;
+				KValorDrabevex.BaseNumerica Base = KValorDrabevex.BaseNumerica.Hexadecimal;
 
 				int iNoAtual = System.Convert.ToInt16(((XmlNode)noAtual.Attributes[ATRIB_INDICE_LINHA]).InnerText);
 				// An operand that fails to parse aborts the load with false, and the lines read
@@ -172,7 +172,7 @@ namespace PelvaBex
 					return val.GetBaseNumerica();
 				}
 			}
-			return KValorDrabevex.BaseNumerica.HEXADECIMAL;
+			return KValorDrabevex.BaseNumerica.Hexadecimal;
 		}
 
 		public override KValorDrabevex GetValor(int iLinha)

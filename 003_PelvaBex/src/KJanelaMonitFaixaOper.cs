@@ -56,7 +56,7 @@ namespace PelvaBex
 			}
 
 			// cria com a base hexadecimal
-			IncluiMonitoracao(fop, KValorDrabevex.BaseNumerica.HEXADECIMAL);
+			IncluiMonitoracao(fop, KValorDrabevex.BaseNumerica.Hexadecimal);
 
 			// abriu com sucesso se chegar aqui.
 			XmlNodeList nosLinhaMonitoracao = document.GetElementsByTagName(ELEMENTO_LINHA_MONITOR);
@@ -113,7 +113,7 @@ namespace PelvaBex
 		{
 			// A line outside the base list falls back to hexadecimal instead of throwing.
 			if(iLinha >= m_ListaBasesNumericas.Count){
-				return KValorDrabevex.BaseNumerica.HEXADECIMAL;
+				return KValorDrabevex.BaseNumerica.Hexadecimal;
 			}
 			return (KValorDrabevex.BaseNumerica)m_ListaBasesNumericas[iLinha];
 		}

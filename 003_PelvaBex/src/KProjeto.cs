@@ -495,8 +495,8 @@ namespace PelvaBex
 		/// <returns>false caso o módulo já exista ou ele não consiga salvar o módulo no diretorio do projeto.</returns>
 		public bool InserirModulo(string strModulo)
 		{
-			// The clash check and copy run first, but the module is then opened from the full path
-			// given, not from the copy.
+			// The clash check and copy run first, and the module is then opened from the project
+			// folder, where podeIncluirArquivo placed it, as InserirJanelaMonitoracao does.
 			if (!podeIncluirArquivo(strModulo))
 				return false;
 
@@ -504,7 +504,7 @@ namespace PelvaBex
 			
 			// A null from the factory means the file could not be opened as a module, so the call
 			// returns false.
-			KModulo modulo = factory.AbrirModulo(strModulo);
+			KModulo modulo = factory.AbrirModulo(GetPath() + ExtraiNomeArquivo(strModulo));
 			if (modulo == null)
 				return false;
 			if(!InserirModulo(modulo))
@@ -1243,10 +1243,10 @@ namespace PelvaBex
 		public static string ExtraiPath(string strNomeArquivo)
 		{
 			FileInfo fInfo = new FileInfo(strNomeArquivo);
-			// FileInfo.DirectoryName has no trailing backslash, so one is added:
+			// FileInfo.DirectoryName has no trailing separator, so the system's one is added:
 			// "C:\Proj\Linha.mtxe" gives "C:\Proj\". Callers join file names straight onto this
 			// result.
-			return fInfo.DirectoryName + @"\";
+			return fInfo.DirectoryName + Path.DirectorySeparatorChar;
 		}
 
 

@@ -167,6 +167,8 @@ namespace PelvaBex
 
             if (GetNomeCpu(CpuId.AL2006) == strNomeCpu)
                 return CpuId.AL2006;
+            if (GetNomeCpu(CpuId.AL2007) == strNomeCpu)
+                return CpuId.AL2007;
             if (GetNomeCpu(CpuId.PO5063) == strNomeCpu)
                 return CpuId.PO5063;
 

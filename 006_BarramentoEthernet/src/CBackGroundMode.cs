@@ -93,11 +93,11 @@ namespace Barramento_Ethernet
                 for (int i = 0; i < 16; i++)
                 {
                     Interface = m_interfaceEthernet.GetInterfaceEthernet(i);
-                    if ((Interface != null) && (Interface.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.ethClient))
+                    if ((Interface != null) && (Interface.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.iePX3414))
                     {
 
                         KSubRegParametrosGenericos subRegistro =
-                       (KSubRegParametrosGenericos)Interface.GetSubRegistro(KSubRegistroInterfaceEthernet.SubRegistroEthernet.Genericos);
+                       (KSubRegParametrosGenericos)Interface.GetSubRegistro(KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreGenerico);
 						if(subRegistro != null)
 						{
 	                        subRegistro.SetProtocoloAlnetIIHabilitado(false);
@@ -253,7 +253,7 @@ namespace Barramento_Ethernet
         {
             KConfigInterfaceEthernet Interface = null;
             KConfigInterfaceEthernet.InterfaceEthernet infEth = KConfigInterfaceEthernet.GetCodigoInterfaceEthernet(this.m_strBarramento[ipos]);
-            if (infEth == KConfigInterfaceEthernet.InterfaceEthernet.ethNaoConfigurada)
+            if (infEth == KConfigInterfaceEthernet.InterfaceEthernet.ieIndefinido)
             {
                 return null;
             }
@@ -276,11 +276,11 @@ namespace Barramento_Ethernet
                 Interface = m_interfaceEthernet.GetInterfaceEthernet(i);
                 if (Interface != null)
                 {
-                    if (Interface.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.ethBasica)
+                    if (Interface.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.ieAL3405)
                     {
                         return i;
                     }
-                    if (Interface.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.ethAlnetIIBasico)
+                    if (Interface.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.iePX3412)
                     {
                         return i;
                     }

@@ -356,7 +356,7 @@ namespace Barramento_Ethernet
 				// An empty slot becomes a new relation numbered after the selected row.
 				modBusCliente.SetNumero((byte)(m_GridControl.CurrentCell.RowIndex-1));
 			}
-			else if(modBusCliente.GetFuncao()==KRelacaoModBusMestre.FuncaoModBus.NHOLDING)
+			else if(modBusCliente.GetFuncao()==KRelacaoModBusMestre.FuncaoModBus.fmbEscreveLeNWordSaida)
 				bSetaFaixa = (getTipoNHoldReg(modBusCliente.GetNumero())==TipoNHold.Saida) ? true : false;
 
 			// Kept so that a change of function can be detected after the dialog edits the
@@ -368,6 +368,16 @@ namespace Barramento_Ethernet
 			frmEditRelacaoModbusCliente editRelacao = new frmEditRelacaoModbusCliente(modBusCliente, bSetaFaixa);
 			if (editRelacao.ShowDialog() == DialogResult.OK)
 			{
+				// Uma relacao que passa a ser de leitura/escrita leva o par no numero seguinte, que
+				// precisa existir e estar livre; senao nada eh alterado.
+				int iNumPar = editRelacao.GetRelacao().GetNumero() + 1;
+				if (editRelacao.GetRelacao().GetFuncao() == KRelacaoModBusMestre.FuncaoModBus.fmbEscreveLeNWordSaida
+					&& funcaoSave != KRelacaoModBusMestre.FuncaoModBus.fmbEscreveLeNWordSaida
+					&& (iNumPar >= KSubRegModBusCliente.NUMERO_MAXIMO_RELACAO || m_SubRegModBusCliente.GetRelacao(iNumPar) != null))
+				{
+					MessageBox.Show("A relação " + iNumPar + " precisa estar livre para o par de leitura/escrita.");
+					return;
+				}
 				// A false return from InserirRelacao leads to the update path below instead of the
 				// new-relation path.
 				if( !m_SubRegModBusCliente.InserirRelacao(editRelacao.GetRelacao()) )
@@ -377,7 +387,7 @@ namespace Barramento_Ethernet
 					if (funcaoSave != editRelacao.GetRelacao().GetFuncao())
 					{
 						//Relacao modificada era NHOLDING
-						if (funcaoSave == KRelacaoModBusMestre.FuncaoModBus.NHOLDING)
+						if (funcaoSave == KRelacaoModBusMestre.FuncaoModBus.fmbEscreveLeNWordSaida)
 						{
 							// Remove modbus alterado
 							m_SubRegModBusCliente.RemoverRelacao(modBusCliente);
@@ -386,7 +396,7 @@ namespace Barramento_Ethernet
 								MessageBox.Show("Erro");
 						}
 						// A nova relacao inserida eh NHOLDING. Entao troca as posicoes.
-						else if (editRelacao.GetRelacao().GetFuncao() == KRelacaoModBusMestre.FuncaoModBus.NHOLDING)
+						else if (editRelacao.GetRelacao().GetFuncao() == KRelacaoModBusMestre.FuncaoModBus.fmbEscreveLeNWordSaida)
 						{
 							// Stores the relation object that was handed to the dialog back at its
 							// own number. A copy of the edited relation then goes in at the next
@@ -406,10 +416,10 @@ namespace Barramento_Ethernet
 					else if (!m_SubRegModBusCliente.SetRelacao(editRelacao.GetRelacao()))
 							MessageBox.Show("Erro");
 				}
-				else if (editRelacao.GetRelacao().GetFuncao() == KRelacaoModBusMestre.FuncaoModBus.NHOLDING)
+				else if (editRelacao.GetRelacao().GetFuncao() == KRelacaoModBusMestre.FuncaoModBus.fmbEscreveLeNWordSaida)
 				{
 					// A newly inserted NHOLDING relation always gets a partner copy at the next
-					// number, e.g. 2 and 3. The result of that second insert is not checked.
+					// number, e.g. 2 and 3; that number was checked free above.
 					KRelacaoModBusCliente novorelacao = editRelacao.GetRelacao().Clone();
 					novorelacao.SetNumero((byte)(novorelacao.GetNumero() + 1));
 					m_SubRegModBusCliente.InserirRelacao(novorelacao);
@@ -436,7 +446,7 @@ namespace Barramento_Ethernet
 				// Numbers with no relation return null and are skipped.
 				KRelacaoModBusCliente modBusCliente = m_SubRegModBusCliente.GetRelacao(i);
 				if( (modBusCliente!=null) 
-				&&  (modBusCliente.GetFuncao()==KRelacaoModBusMestre.FuncaoModBus.NHOLDING))
+				&&  (modBusCliente.GetFuncao()==KRelacaoModBusMestre.FuncaoModBus.fmbEscreveLeNWordSaida))
 					iNhold++;
 			}
 
@@ -462,7 +472,7 @@ namespace Barramento_Ethernet
 			{
 				// Caso em que remove o ultimo registro NHolding que deixou
 				// apenas o de entrada. Apaga o de entrada.
-				if(modBusCliente.GetFuncao()==KRelacaoModBusMestre.FuncaoModBus.NHOLDING
+				if(modBusCliente.GetFuncao()==KRelacaoModBusMestre.FuncaoModBus.fmbEscreveLeNWordSaida
 				   && getTipoNHoldReg(modBusCliente.GetNumero())==TipoNHold.Saida)
 					modBusCliente = m_SubRegModBusCliente.GetRelacao(modBusCliente.GetNumero()-1);
 

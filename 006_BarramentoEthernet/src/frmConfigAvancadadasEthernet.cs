@@ -174,7 +174,8 @@ namespace Barramento_Ethernet
         }
 		/// <summary>
 		/// Sets the value ranges: communications 1 to 99, inactivity up to 255, TCP timeout 1 to 9,
-		/// retries 1 to 99. The ACK delay control keeps the NumericUpDown defaults of 0 to 100.
+		/// retries 1 to 9 (as KSubRegParametrosGenericos accepts). The ACK delay control keeps the
+		/// NumericUpDown defaults of 0 to 100.
 		/// </summary>
 		private void InitializeComponent()
 		{
@@ -485,7 +486,7 @@ namespace Barramento_Ethernet
             // 
             this.m_nudRetentativasTCP.Location = new System.Drawing.Point(232, 48);
             this.m_nudRetentativasTCP.Maximum = new decimal(new int[] {
-            99,
+            9,
             0,
             0,
             0});

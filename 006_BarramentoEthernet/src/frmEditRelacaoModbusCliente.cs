@@ -717,16 +717,16 @@ namespace Barramento_Ethernet
 
 		private void inicializarRadioButtons()
 		{
-			m_radEscritaNCoil.Tag = KRelacaoModBusMestre.FuncaoModBus.EscritaNCoil;
-			m_radEscritaNHoldingRegister.Tag = KRelacaoModBusMestre.FuncaoModBus.EscritaNHoldingRegister;
-			m_radEscritaUmCoil.Tag = KRelacaoModBusMestre.FuncaoModBus.EscritaUmCoil;
-			m_radEscritaUmHoldingRegister.Tag = KRelacaoModBusMestre.FuncaoModBus.EscritaUmHoldingRegister;
-			m_radLeituraCoil.Tag = KRelacaoModBusMestre.FuncaoModBus.LeituraCoil;
-			m_radLeituraHoldingRegister.Tag = KRelacaoModBusMestre.FuncaoModBus.LeituraHoldingRegister;
-			m_radLeituraInput.Tag = KRelacaoModBusMestre.FuncaoModBus.LeituraInput;
-			m_radLeituraInputRegister.Tag = KRelacaoModBusMestre.FuncaoModBus.LeituraInputRegister;
-			m_radLeituraEscritaNHoldingRegister.Tag = KRelacaoModBusMestre.FuncaoModBus.LeituraEscritaNHoldingRegister;
-			m_radRelacaoGenerica.Tag = KRelacaoModBusMestre.FuncaoModBus.RelacaoGenerica;
+			m_radEscritaNCoil.Tag = KRelacaoModBusMestre.FuncaoModBus.fmbEscreveNBitsSaida;
+			m_radEscritaNHoldingRegister.Tag = KRelacaoModBusMestre.FuncaoModBus.fmbEscreveNWordSaida;
+			m_radEscritaUmCoil.Tag = KRelacaoModBusMestre.FuncaoModBus.fmbEscreve1BitSaida;
+			m_radEscritaUmHoldingRegister.Tag = KRelacaoModBusMestre.FuncaoModBus.fmbEscreve1WordSaida;
+			m_radLeituraCoil.Tag = KRelacaoModBusMestre.FuncaoModBus.fmbLeNBitsSaida;
+			m_radLeituraHoldingRegister.Tag = KRelacaoModBusMestre.FuncaoModBus.fmbLeNWordSaida;
+			m_radLeituraInput.Tag = KRelacaoModBusMestre.FuncaoModBus.fmbLeNBitsEntrada;
+			m_radLeituraInputRegister.Tag = KRelacaoModBusMestre.FuncaoModBus.fmbLeNWordEntrada;
+			m_radLeituraEscritaNHoldingRegister.Tag = KRelacaoModBusMestre.FuncaoModBus.fmbEscreveLeNWordSaida;
+			m_radRelacaoGenerica.Tag = KRelacaoModBusMestre.FuncaoModBus.fmbGenerico;
 		}
 
 		/// <summary>
@@ -944,10 +944,10 @@ namespace Barramento_Ethernet
 			KRelacaoModBusMestre.FuncaoModBus converteFunc = converterControleFuncao();
 			
 			//Verifica se a funcao modbus é 4, 3 , 16 ou 23
-			if ((converteFunc == KRelacaoModBusMestre.FuncaoModBus.LeituraInputRegister)
-				|| (converteFunc == KRelacaoModBusMestre.FuncaoModBus.LeituraHoldingRegister)
-				|| (converteFunc == KRelacaoModBusMestre.FuncaoModBus.EscritaNHoldingRegister)
-				|| (converteFunc == KRelacaoModBusMestre.FuncaoModBus.LeituraEscritaNHoldingRegister)
+			if ((converteFunc == KRelacaoModBusMestre.FuncaoModBus.fmbLeNWordEntrada)
+				|| (converteFunc == KRelacaoModBusMestre.FuncaoModBus.fmbLeNWordSaida)
+				|| (converteFunc == KRelacaoModBusMestre.FuncaoModBus.fmbEscreveNWordSaida)
+				|| (converteFunc == KRelacaoModBusMestre.FuncaoModBus.fmbEscreveLeNWordSaida)
 				)
 			{
 				//verifica se o drabevex é do tipo I ou F ou TI ou TF de palavra
@@ -992,44 +992,44 @@ namespace Barramento_Ethernet
 
 			switch (converterControleFuncao())
 			{
-				case KRelacaoModBusMestre.FuncaoModBus.LeituraCoil:
+				case KRelacaoModBusMestre.FuncaoModBus.fmbLeNBitsSaida:
 					m_nudQuantidade.Maximum = KRelacaoModBusCliente.QTD_MAX_LER_COIL;
 					this.m_nudQuantidade.Enabled = true;
 				break;
-				case  KRelacaoModBusMestre.FuncaoModBus.LeituraInput:
+				case  KRelacaoModBusMestre.FuncaoModBus.fmbLeNBitsEntrada:
 					m_nudQuantidade.Maximum = KRelacaoModBusCliente.QTD_MAX_INPUT_STATUS ;
 					this.m_nudQuantidade.Enabled = true;
 				break;
-				case KRelacaoModBusMestre.FuncaoModBus.EscritaNCoil:
+				case KRelacaoModBusMestre.FuncaoModBus.fmbEscreveNBitsSaida:
 					m_nudQuantidade.Maximum = KRelacaoModBusCliente.QTD_MAX_ESCRITA_COIL;
 					this.m_nudQuantidade.Enabled = true;
 				break;
-				case KRelacaoModBusMestre.FuncaoModBus.LeituraHoldingRegister:
+				case KRelacaoModBusMestre.FuncaoModBus.fmbLeNWordSaida:
 					m_nudQuantidade.Maximum = KRelacaoModBusCliente.QTD_MAX_LER_HOLDING_REGISTER;
 					this.m_nudQuantidade.Enabled = true;
 				break;
-				case KRelacaoModBusMestre.FuncaoModBus.LeituraInputRegister:
+				case KRelacaoModBusMestre.FuncaoModBus.fmbLeNWordEntrada:
 					m_nudQuantidade.Maximum = KRelacaoModBusCliente.QTD_MAX_INPUT_REGISTER;
 					this.m_nudQuantidade.Enabled = true;
 				break;
-				case KRelacaoModBusMestre.FuncaoModBus.EscritaNHoldingRegister:
+				case KRelacaoModBusMestre.FuncaoModBus.fmbEscreveNWordSaida:
 					m_nudQuantidade.Maximum = KRelacaoModBusCliente.QTD_MAX_ESCRITA_REGISTERS;
 					this.m_nudQuantidade.Enabled = true;
 				break;
 				// Single-write functions fix the quantity at 1 and lock the control.
-				case KRelacaoModBusMestre.FuncaoModBus.EscritaUmCoil:
-				case KRelacaoModBusMestre.FuncaoModBus.EscritaUmHoldingRegister:
+				case KRelacaoModBusMestre.FuncaoModBus.fmbEscreve1BitSaida:
+				case KRelacaoModBusMestre.FuncaoModBus.fmbEscreve1WordSaida:
 					m_nudQuantidade.Maximum = 1;
 					m_nudQuantidade.Value = 1;
 					
 					this.m_nudQuantidade.Enabled = false;
 				break;
 
-                case KRelacaoModBusMestre.FuncaoModBus.LeituraEscritaNHoldingRegister:
+                case KRelacaoModBusMestre.FuncaoModBus.fmbEscreveLeNWordSaida:
 					m_nudQuantidade.Maximum = KRelacaoModBusCliente.QTD_MAX_R_W_REGISTER_W;
 					this.m_nudQuantidade.Enabled = true;
 					break;
-                case KRelacaoModBusMestre.FuncaoModBus.RelacaoGenerica:
+                case KRelacaoModBusMestre.FuncaoModBus.fmbGenerico:
 					m_nudQuantidade.Maximum = KRelacaoModBusCliente.QTD_MAX_GENERICA_RTU;
 					this.m_nudQuantidade.Enabled = true;
 					break;

@@ -452,15 +452,15 @@ namespace Barramento_Ethernet
 					}
 				}
 			}
-			return KRelacaoModBusEscravo.TipoFuncaoModBusSlave.COIL; 
+			return KRelacaoModBusEscravo.TipoFuncaoModBusSlave.tfmbBitsSaida; 
 		}
 
 		private void inicializarRadioButtons()
 		{
-			m_radCoil.Tag = KRelacaoModBusEscravo.TipoFuncaoModBusSlave.COIL; 
-			m_radHoldingRegister.Tag = KRelacaoModBusEscravo.TipoFuncaoModBusSlave.HOLDING_REGISTER; 
-			m_radInputRegister.Tag = KRelacaoModBusEscravo.TipoFuncaoModBusSlave.INPUT_REGISTER; 
-			m_radInputStatus.Tag = KRelacaoModBusEscravo.TipoFuncaoModBusSlave.DISCRETE_INPUT; 
+			m_radCoil.Tag = KRelacaoModBusEscravo.TipoFuncaoModBusSlave.tfmbBitsSaida; 
+			m_radHoldingRegister.Tag = KRelacaoModBusEscravo.TipoFuncaoModBusSlave.tfmbWordSaida; 
+			m_radInputRegister.Tag = KRelacaoModBusEscravo.TipoFuncaoModBusSlave.tfmbWordEntrada; 
+			m_radInputStatus.Tag = KRelacaoModBusEscravo.TipoFuncaoModBusSlave.tfmbBitsEntrada; 
 		}
 
 		/// <summary>
@@ -598,8 +598,8 @@ namespace Barramento_Ethernet
 
 			KRelacaoModBusEscravo.TipoFuncaoModBusSlave tipoFuncao = converterControleFuncao();
 
-			if ( tipoFuncao == KRelacaoModBusEscravo.TipoFuncaoModBusSlave.INPUT_REGISTER
-				|| tipoFuncao == KRelacaoModBusEscravo.TipoFuncaoModBusSlave.HOLDING_REGISTER )
+			if ( tipoFuncao == KRelacaoModBusEscravo.TipoFuncaoModBusSlave.tfmbWordEntrada
+				|| tipoFuncao == KRelacaoModBusEscravo.TipoFuncaoModBusSlave.tfmbWordSaida )
 			{
 				if ( m_fopOperCP.DrabevexInicial.IsEquivalente(operIAuto) 
 					|| m_fopOperCP.DrabevexInicial.IsEquivalente(operFAuto)

@@ -69,7 +69,7 @@ namespace Barramento_Ethernet
 			{
 				PelvaBex.Registro.ModuloC.KSubRegRedundancia subReg = 
 					(PelvaBex.Registro.ModuloC.KSubRegRedundancia)m_cfgInterfaceEthernet3414.GetSubRegistro(
-							PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.REDUNDANCIA);
+							PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreRedundancia);
 				if (subReg != null)
 				{
 					subReg.SetNICTeamingHabilitado(false);
@@ -352,19 +352,19 @@ namespace Barramento_Ethernet
 		{
 			PelvaBex.Registro.ModuloC.KSubRegEthernetBasico reg = 
 					(PelvaBex.Registro.ModuloC.KSubRegEthernetBasico)m_cfgInterfaceEthernet3414.GetSubRegistro(
-							PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.EHTERNET_BASICO);
+							PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreBasico);
 			m_txtEnderecoIP.Text = reg.GetEnderecoIP();
 			m_txtMascaraSubrede.Text = reg.GetMascaraSubRede();
 			m_txtGateway.Text = reg.GetGatewayDefault();
 
 			PelvaBex.Registro.ModuloC.KSubRegParametrosGenericos gen = 
 					(PelvaBex.Registro.ModuloC.KSubRegParametrosGenericos)m_cfgInterfaceEthernet3414.GetSubRegistro(
-							PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.PARAMETROS_GENERICOS);
+							PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreGenerico);
 			m_chkProtocoloAlnetII.Checked = gen.IsProtocoloAlnetIIHabilitado();
 
 			PelvaBex.Registro.ModuloC.KSubRegParametrosModBus modBus =
 					(PelvaBex.Registro.ModuloC.KSubRegParametrosModBus)m_cfgInterfaceEthernet3414.GetSubRegistro(
-							PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.PARAMETROS_MODBUS);
+							PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreProtocoloModBus);
 			m_chkProtocoloModBus.Checked = modBus.IsProtocoloModBusHabilitado();
 			// Called directly because assigning Checked its current value raises no
 			// CheckedChanged. For example, with MODBUS off in the configuration, Checked goes from
@@ -387,10 +387,10 @@ namespace Barramento_Ethernet
 		{
 			PelvaBex.Registro.ModuloC.KSubRegParametrosGenericos gen = 
 				(PelvaBex.Registro.ModuloC.KSubRegParametrosGenericos)m_cfgInterfaceEthernet3414.GetSubRegistro(
-					PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.PARAMETROS_GENERICOS);
+					PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreGenerico);
 			PelvaBex.Registro.ModuloC.KSubRegParametrosModBus modBus =
 				(PelvaBex.Registro.ModuloC.KSubRegParametrosModBus)m_cfgInterfaceEthernet3414.GetSubRegistro(
-					PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.PARAMETROS_MODBUS);
+					PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreProtocoloModBus);
 			// Receives the current check box states, not the stored flags, so a protocol toggled
 			// in this dialog but not yet saved is already reflected in the advanced form.
 			frmConfigAvancadadasEthernet frm = new frmConfigAvancadadasEthernet(m_chkProtocoloAlnetII.Checked,
@@ -416,7 +416,7 @@ namespace Barramento_Ethernet
 		{
 			PelvaBex.Registro.ModuloC.KSubRegRedundancia subReg =
 					(PelvaBex.Registro.ModuloC.KSubRegRedundancia)m_cfgInterfaceEthernet3414.GetSubRegistro(
-							PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.REDUNDANCIA);
+							PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreRedundancia);
 			frmConfigRedundancia frm = new frmConfigRedundancia(subReg);
 			if (frm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
@@ -432,7 +432,7 @@ namespace Barramento_Ethernet
 			this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
 			PelvaBex.Registro.ModuloC.KSubRegModBusCliente subReg =
 				(PelvaBex.Registro.ModuloC.KSubRegModBusCliente)m_cfgInterfaceEthernet3414.GetSubRegistro(
-					PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.MOD_BUS_CLIENTE);
+					PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreModBusCliente);
 			frmModBusCliente frm = new frmModBusCliente(subReg);
 			this.Cursor = System.Windows.Forms.Cursors.Arrow;
 			if (frm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
@@ -449,7 +449,7 @@ namespace Barramento_Ethernet
 			this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
 			PelvaBex.Registro.ModuloC.KSubRegModBusServidor subReg =
 				(PelvaBex.Registro.ModuloC.KSubRegModBusServidor)m_cfgInterfaceEthernet3414.GetSubRegistro(
-					PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.MOD_BUS_SERVIDOR);
+					PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreModBusServidor);
 			frmModBusServidor frm = new frmModBusServidor(subReg);
 			this.Cursor = System.Windows.Forms.Cursors.Arrow;
 			if (frm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
@@ -469,7 +469,7 @@ namespace Barramento_Ethernet
 		{
 			PelvaBex.Registro.ModuloC.KSubRegEthernetBasico reg = 
 					(PelvaBex.Registro.ModuloC.KSubRegEthernetBasico)m_cfgInterfaceEthernet3414.GetSubRegistro(
-							PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.EHTERNET_BASICO);
+							PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreBasico);
 			if (!reg.SetEnderecoIP(m_txtEnderecoIP.Text))
 			{
 				System.Windows.Forms.MessageBox.Show("Endereço IP inválido.");
@@ -490,7 +490,7 @@ namespace Barramento_Ethernet
 
 			PelvaBex.Registro.ModuloC.KSubRegParametrosGenericos gen = 
 					(PelvaBex.Registro.ModuloC.KSubRegParametrosGenericos)m_cfgInterfaceEthernet3414.GetSubRegistro(
-							PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.PARAMETROS_GENERICOS);
+							PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreGenerico);
 			// The check box state is written into the sub-register here, overwriting any value for
 			// this flag set earlier by the advanced sub-dialog.
 			gen.SetProtocoloAlnetIIHabilitado(m_chkProtocoloAlnetII.Checked);
@@ -498,11 +498,11 @@ namespace Barramento_Ethernet
 
 			gen = 
 				(PelvaBex.Registro.ModuloC.KSubRegParametrosGenericos)m_cfgInterfaceEthernet3414.GetSubRegistro(
-					PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.PARAMETROS_GENERICOS);
+					PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreGenerico);
 
 			PelvaBex.Registro.ModuloC.KSubRegParametrosModBus modBus =
 					(PelvaBex.Registro.ModuloC.KSubRegParametrosModBus)m_cfgInterfaceEthernet3414.GetSubRegistro(
-							PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.PARAMETROS_MODBUS);
+							PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreProtocoloModBus);
 			// As with ALNET II, the MODBUS flag saved is always the check box state at the moment
 			// Ok is clicked.
 			modBus.SetProtocoloModBusHabilitado(m_chkProtocoloModBus.Checked);

@@ -279,11 +279,11 @@ namespace Barramento_Ethernet
 				configInterface = this.m_interfaceEthernet.GetInterfaceEthernet(i);
 				if (configInterface != null)
 				{
-					if (configInterface.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.ModuloEthernet3405)
+					if (configInterface.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.ieAL3405)
 					{						
 						return i;
 					}
-					if (configInterface.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.ModuloEthernet3412)
+					if (configInterface.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.iePX3412)
 					{						
 						return i;
 					}
@@ -364,7 +364,7 @@ namespace Barramento_Ethernet
 					KConfigInterfaceEthernet cfg = this.m_interfaceEthernet.GetInterfaceEthernet(i);
 					if (cfg != null)
 					{
-						KSubRegRedundancia subCfg = (KSubRegRedundancia)cfg.GetSubRegistro(KSubRegistroInterfaceEthernet.SubRegistroEthernet.Redundancia);
+						KSubRegRedundancia subCfg = (KSubRegRedundancia)cfg.GetSubRegistro(KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreRedundancia);
 						if (subCfg != null && subCfg.IsNICTeamingHabilitado())
 						{
 							listPos.Add(posBarr + 1);
@@ -386,14 +386,14 @@ namespace Barramento_Ethernet
 						// A partner slot that is empty or holds a 3405/3412 cannot act as a
 						// redundancy partner. Teaming on the previous slot is therefore cleared
 						// and saved back into the register.
-						if (cfg == null || (cfg.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.ModuloEthernet3405 || cfg.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.ModuloEthernet3412))
+						if (cfg == null || (cfg.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.ieAL3405 || cfg.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.iePX3412))
 						{
 							//3405/3412
 							KConfigInterfaceEthernet cfg3414 = this.m_interfaceEthernet.GetInterfaceEthernet((byte)posBarr - 1);
 							
 							// cfg3414 is taken from the slot where the first pass found teaming
 							// on, so that slot holds a module.
-							KSubRegRedundancia subCfg3414 = (KSubRegRedundancia)cfg3414.GetSubRegistro(KSubRegistroInterfaceEthernet.SubRegistroEthernet.Redundancia);
+							KSubRegRedundancia subCfg3414 = (KSubRegRedundancia)cfg3414.GetSubRegistro(KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreRedundancia);
 							subCfg3414.SetNICTeamingHabilitado(false);
 							cfg3414.SetSubRegistro(subCfg3414);
 							this.m_interfaceEthernet.SetInterfaceEthernet(cfg3414);
@@ -434,11 +434,11 @@ namespace Barramento_Ethernet
 		{
 			switch(cfgInterfaceEthernet.GetIDInterface())
 			{
-				case KConfigInterfaceEthernet.InterfaceEthernet.ModuloEthernet3414:
+				case KConfigInterfaceEthernet.InterfaceEthernet.iePX3414:
 					editarcfgInterfaceEthernet3414(iPosBarr, cfgInterfaceEthernet);
 					break;
-				case KConfigInterfaceEthernet.InterfaceEthernet.ModuloEthernet3412:
-				case KConfigInterfaceEthernet.InterfaceEthernet.ModuloEthernet3405:
+				case KConfigInterfaceEthernet.InterfaceEthernet.iePX3412:
+				case KConfigInterfaceEthernet.InterfaceEthernet.ieAL3405:
 					editarcfgInterfaceEthernet3405(cfgInterfaceEthernet);
 					break;
 			}	
@@ -466,9 +466,9 @@ namespace Barramento_Ethernet
 			if (iPosBarr + 1 < 16)
 			{
 				KConfigInterfaceEthernet nextInterfaceEthernet = this.m_interfaceEthernet.GetInterfaceEthernet((byte)iPosBarr + 1);
-				if (nextInterfaceEthernet != null && nextInterfaceEthernet.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.ModuloEthernet3414)
+				if (nextInterfaceEthernet != null && nextInterfaceEthernet.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.iePX3414)
 				{
-					KSubRegRedundancia subReg3414 = (KSubRegRedundancia)nextInterfaceEthernet.GetSubRegistro(KSubRegistroInterfaceEthernet.SubRegistroEthernet.Redundancia);
+					KSubRegRedundancia subReg3414 = (KSubRegRedundancia)nextInterfaceEthernet.GetSubRegistro(KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreRedundancia);
 					if (subReg3414 != null)
 					{
 						desabilitadoPorRedundancia = !subReg3414.IsNICTeamingHabilitado();
@@ -649,10 +649,11 @@ namespace Barramento_Ethernet
 
 		private void m_btnOk_Click(object sender, System.EventArgs e)
 		{			
-			// When verification fails, nothing is saved, no log is written and the form is not
-			// closed by this handler.
+			// When verification fails, nothing is saved and the form is not closed by this handler.
+			// The button's DialogResult OK is taken back, so a later close writes 0 to the log.
 			if (!verificarRegistros())
 			{
+				this.DialogResult = DialogResult.None;
 				return;
 			}
 
@@ -662,7 +663,7 @@ namespace Barramento_Ethernet
 			{				
 				KConfigInterfaceEthernet cfg = this.m_interfaceEthernet.GetInterfaceEthernet(iPosEthernetDoisModulos);
 				ComunicacaoParams cP = new ComunicacaoParams();
-				cP.SubRegEthernetBasico = (KSubRegEthernetBasico)(cfg.GetSubRegistro(KSubRegistroInterfaceEthernet.SubRegistroEthernet.Basico));
+				cP.SubRegEthernetBasico = (KSubRegEthernetBasico)(cfg.GetSubRegistro(KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreBasico));
 				cP.SalvarArquivoComunicacao(this.PathFileComunic);
 			}
 			else 
@@ -672,13 +673,13 @@ namespace Barramento_Ethernet
 				for (int i = 0; i < 16; i++)
 				{
 					KConfigInterfaceEthernet cfg = this.m_interfaceEthernet.GetInterfaceEthernet(i);
-					if (cfg != null && cfg.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.ModuloEthernet3414)
+					if (cfg != null && cfg.GetIDInterface() == KConfigInterfaceEthernet.InterfaceEthernet.iePX3414)
 					{
-						KSubRegParametrosGenericos subReg = (KSubRegParametrosGenericos)cfg.GetSubRegistro(KSubRegistroInterfaceEthernet.SubRegistroEthernet.ParametrosGenericos);
+						KSubRegParametrosGenericos subReg = (KSubRegParametrosGenericos)cfg.GetSubRegistro(KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreGenerico);
 						if (subReg != null && subReg.IsProtocoloAlnetIIHabilitado())
 						{
 							ComunicacaoParams cP = new ComunicacaoParams();
-							cP.SubRegEthernetBasico = (KSubRegEthernetBasico)(cfg.GetSubRegistro(KSubRegistroInterfaceEthernet.SubRegistroEthernet.Basico));
+							cP.SubRegEthernetBasico = (KSubRegEthernetBasico)(cfg.GetSubRegistro(KSubRegistroInterfaceEthernet.SubRegistroEthernet.sreBasico));
 							cP.SalvarArquivoComunicacao(this.PathFileComunic);
 							break;
 						}

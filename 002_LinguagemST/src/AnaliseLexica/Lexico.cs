@@ -92,7 +92,7 @@ namespace LinguagemST.AnaliseLexica
 
 			// EOF is written even when errors occurred, so the next stage always finds a
 			// terminator. Its text is whatever the current read holds after skipping.
-			gravarToken(TipoDeToken.EOF);
+			gravarToken(TipoDeToken.FimDeArquivo);
 
 			// Released so the instance keeps no reference to the source or the list between calls.
 			m_leitorArquivo = null;
@@ -348,26 +348,26 @@ namespace LinguagemST.AnaliseLexica
         /// </summary>
         private bool processarConstante(out TipoDeToken tipo)
         {
-            // Erro serves only as the no-match marker here; callers see it together with a false
+            // Indefinido serves only as the no-match marker here; callers see it together with a false
             // return.
-            tipo = TipoDeToken.Erro;
+            tipo = TipoDeToken.Indefinido;
 
             if (processarConstanteBinaria())
-                tipo = TipoDeToken.ConstBinaria;
+                tipo = TipoDeToken.ConstanteBinaria;
 
             else if (processarConstanteOctal())
-                tipo = TipoDeToken.ConstOctal;
+                tipo = TipoDeToken.ConstanteOctal;
 
             else if (processarConstanteHexa())
-                tipo = TipoDeToken.ConstHexa;
+                tipo = TipoDeToken.ConstanteHexadecimal;
 
             else if (processarConstanteReal())
-                tipo = TipoDeToken.ConstReal;
+                tipo = TipoDeToken.ConstanteReal;
 
             else if (processarConstanteInteira())
-                tipo = TipoDeToken.ConstInteiro;
+                tipo = TipoDeToken.ConstanteInteira;
 
-            return tipo != TipoDeToken.Erro;
+            return tipo != TipoDeToken.Indefinido;
         }
 
 
@@ -416,7 +416,7 @@ namespace LinguagemST.AnaliseLexica
 		        ListaDeErros.Instancia.Inserir(Erro.CriarSimboloInvalido(m_leitorArquivo.Coordenada));
 	        }
 
-	        tipo = TipoDeToken.Erro;
+	        tipo = TipoDeToken.Indefinido;
 	        return false;
         }
 
@@ -427,7 +427,7 @@ namespace LinguagemST.AnaliseLexica
         /// </summary>
         private bool processarRestanteIdentificador(out TipoDeToken tipo)
         {
-	        tipo = TipoDeToken.Erro;
+	        tipo = TipoDeToken.Indefinido;
 
 	        for (;;)
 		        if (lerAlfanumerico())
@@ -547,7 +547,7 @@ namespace LinguagemST.AnaliseLexica
 		        return true;
 	        }
 
-	        tipo = TipoDeToken.Erro;
+	        tipo = TipoDeToken.Indefinido;
 	        return false;
         }
 
@@ -638,32 +638,32 @@ namespace LinguagemST.AnaliseLexica
         /// </summary>
         private bool processarOperador(out TipoDeToken tipo)
         {
-	        tipo = TipoDeToken.Erro;
+	        tipo = TipoDeToken.Indefinido;
 
 	        if (m_leitorArquivo.CombinarTexto("<>"))
-		        tipo = TipoDeToken.Diferente;
+		        tipo = TipoDeToken.OperadorDiferenca;
 	        else if (m_leitorArquivo.CombinarTexto(">="))
-		        tipo = TipoDeToken.MaiorIgual;
+		        tipo = TipoDeToken.OperadorMaiorIgual;
 	        else if (m_leitorArquivo.CombinarTexto("<="))
-		        tipo = TipoDeToken.MenorIgual;
+		        tipo = TipoDeToken.OperadorMenorIgual;
 	        else if (m_leitorArquivo.CombinarTexto("**"))
-		        tipo = TipoDeToken.PotenciaPonteiro;
+		        tipo = TipoDeToken.OperadorPotencia;
 	        else if (m_leitorArquivo.CombinarTexto(":="))
-		        tipo = TipoDeToken.Atribuicao;
+		        tipo = TipoDeToken.OperadorAtribuicao;
 	        else if (m_leitorArquivo.CombinarCaracter('='))
-		        tipo = TipoDeToken.Igual;
+		        tipo = TipoDeToken.OperadorIgualdade;
 	        else if (m_leitorArquivo.CombinarCaracter('>'))
-		        tipo = TipoDeToken.Maior;
+		        tipo = TipoDeToken.OperadorMaiorQue;
 	        else if (m_leitorArquivo.CombinarCaracter('<'))
-		        tipo = TipoDeToken.Menor;
+		        tipo = TipoDeToken.OperadorMenorQue;
 	        else if (m_leitorArquivo.CombinarCaracter('+'))
-		        tipo = TipoDeToken.Soma;
+		        tipo = TipoDeToken.OperadorSoma;
 	        else if (m_leitorArquivo.CombinarCaracter('-'))
-		        tipo = TipoDeToken.Subtracao;
+		        tipo = TipoDeToken.OperadorMenos;
 	        else if (m_leitorArquivo.CombinarCaracter('*'))
-		        tipo = TipoDeToken.Multiplicacao;
+		        tipo = TipoDeToken.OperadorMultiplicacao;
 	        else if (m_leitorArquivo.CombinarCaracter('/'))
-		        tipo = TipoDeToken.Divisao;
+		        tipo = TipoDeToken.OperadorDivisao;
 	        else
 		        return false;
 	        return true;
@@ -675,20 +675,20 @@ namespace LinguagemST.AnaliseLexica
         /// </summary>
         private bool processarSinal(out TipoDeToken tipo)
         {
-	        tipo = TipoDeToken.Erro;
+	        tipo = TipoDeToken.Indefinido;
 
 	        if (m_leitorArquivo.CombinarTexto(".."))
-		        tipo = TipoDeToken.Limitador;
+		        tipo = TipoDeToken.PontoPonto;
 	        else if (m_leitorArquivo.CombinarCaracter('.'))
 		        tipo = TipoDeToken.Ponto;
 	        else if (m_leitorArquivo.CombinarCaracter('('))
-		        tipo = TipoDeToken.ParentesesAbre;
+		        tipo = TipoDeToken.AbreParentes;
 	        else if (m_leitorArquivo.CombinarCaracter(')'))
-		        tipo = TipoDeToken.ParentesesFecha;
+		        tipo = TipoDeToken.FechaParentes;
 	        else if (m_leitorArquivo.CombinarCaracter('['))
-		        tipo = TipoDeToken.ColcheteAbre;
+		        tipo = TipoDeToken.AbreConchete;
 	        else if (m_leitorArquivo.CombinarCaracter(']'))
-		        tipo = TipoDeToken.ColcheteFecha;
+		        tipo = TipoDeToken.FechaConchete;
 	        else if (m_leitorArquivo.CombinarCaracter(':'))
 		        tipo = TipoDeToken.DoisPontos;
 	        else if (m_leitorArquivo.CombinarCaracter(';'))
@@ -764,13 +764,13 @@ namespace LinguagemST.AnaliseLexica
 				case "VAR":		
 					return TipoDeToken.Var;
 				case "VAR_INPUT":		
-					return TipoDeToken.Var_input;
+					return TipoDeToken.VarInput;
 				case "VAR_IN_OUT":		
-					return TipoDeToken.Var_in_out;
+					return TipoDeToken.VarInOut;
 				case "VAR_OUTPUT":		
-					return TipoDeToken.Var_output;
+					return TipoDeToken.VarOutput;
 				case "END_VAR":		
-					return TipoDeToken.End_Var;
+					return TipoDeToken.EndVar;
 				case "BOOL":		
 					return TipoDeToken.Bool;
 				case "BYTE":		
@@ -788,19 +788,19 @@ namespace LinguagemST.AnaliseLexica
 				case "REAL":		
 					return TipoDeToken.Real;
 				case "OR":		
-					return TipoDeToken.OU;
+					return TipoDeToken.OperadorOr;
 				case "XOR":		
-					return TipoDeToken.XOR;
+					return TipoDeToken.OperadorXor;
 				case "AND":		
-					return TipoDeToken.E;
+					return TipoDeToken.OperadorAnd;
 				case "NOT":		
-					return TipoDeToken.Nao;
+					return TipoDeToken.OperadorNot;
 				case "MOD":		
-					return TipoDeToken.Mod;
+					return TipoDeToken.OperadorResto;
 				case "CASE":		
 					return TipoDeToken.Case;
 				case "END_CASE":		
-					return TipoDeToken.End_Case;
+					return TipoDeToken.EndCase;
 				case "ELSE":		
 					return TipoDeToken.Else;
 				case "FOR":		
@@ -812,25 +812,25 @@ namespace LinguagemST.AnaliseLexica
 				case "DO":		
 					return TipoDeToken.Do;
 				case "END_FOR":		
-					return TipoDeToken.End_For;
+					return TipoDeToken.EndFor;
 				case "WHILE":		
 					return TipoDeToken.While;
 				case "END_WHILE":		
-					return TipoDeToken.End_While;
+					return TipoDeToken.EndWhile;
 				case "IF":		
 					return TipoDeToken.If;
 				case "THEN":		
 					return TipoDeToken.Then;
 				case "ELSEIF":		
-					return TipoDeToken.elsif;
+					return TipoDeToken.ElseIf;
 				case "END_IF":		
-					return TipoDeToken.End_If;
+					return TipoDeToken.EndIf;
 				case "REPEAT":		
 					return TipoDeToken.Repeat;
 				case "UNTIL":		
 					return TipoDeToken.Until;
 				case "END_REPEAT":		
-					return TipoDeToken.End_Repeat;
+					return TipoDeToken.EndRepeat;
 				case "EXIT":		
 					return TipoDeToken.Exit;
 				case "RETURN":		
@@ -838,149 +838,149 @@ namespace LinguagemST.AnaliseLexica
 				case "FUNCTION":		
 					return TipoDeToken.Function;
 				case "END_FUNCTION":		
-					return TipoDeToken.End_Function;
+					return TipoDeToken.EndFunction;
 				case "PROGRAM":		
 					return TipoDeToken.Program;
 				case "END_PROGRAM":		
-					return TipoDeToken.End_Program;
+					return TipoDeToken.EndProgram;
 				case "TRUE":		
-					return TipoDeToken.True;
+					return TipoDeToken.ConstanteTrue;
 				case "FALSE":		
-					return TipoDeToken.False;
+					return TipoDeToken.ConstanteFalse;
 				case "BOOL_TO_BYTE":		
-					return TipoDeToken.Bool_to_byte;
+					return TipoDeToken.BoolToByte;
 				case "BOOL_TO_WORD":		
-					return TipoDeToken.Bool_to_word;
+					return TipoDeToken.BoolToWord;
 				case "BOOL_TO_DWORD":		
-					return TipoDeToken.Bool_to_dword;
+					return TipoDeToken.BoolToDword;
 				case "BOOL_TO_USINT":		
-					return TipoDeToken.Bool_to_usint;
+					return TipoDeToken.BoolToUsint;
 				case "BOOL_TO_INT":		
-					return TipoDeToken.Bool_to_int;
+					return TipoDeToken.BoolToInt;
 				case "BOOL_TO_DINT":		
-					return TipoDeToken.Bool_to_dint;
+					return TipoDeToken.BoolToDint;
 				case "BOOL_TO_REAL":		
-					return TipoDeToken.Bool_to_real;
+					return TipoDeToken.BoolToReal;
 				case "BYTE_TO_BOOL":		
-					return TipoDeToken.Byte_to_bool;
+					return TipoDeToken.ByteToBool;
 				case "BYTE_TO_WORD":		
-					return TipoDeToken.Byte_to_word;
+					return TipoDeToken.ByteToWord;
 				case "BYTE_TO_DWORD":		
-					return TipoDeToken.Byte_to_dword;
+					return TipoDeToken.ByteToDword;
 				case "BYTE_TO_USINT":		
-					return TipoDeToken.Byte_to_usint;
+					return TipoDeToken.ByteToUsint;
 				case "BYTE_TO_INT":		
-					return TipoDeToken.Byte_to_int;
+					return TipoDeToken.ByteToInt;
 				case "BYTE_TO_DINT":		
-					return TipoDeToken.Byte_to_dint;
+					return TipoDeToken.ByteToDint;
 				case "BYTE_TO_REAL":		
-					return TipoDeToken.Byte_to_real;
+					return TipoDeToken.ByteToReal;
 				case "WORD_TO_BOOL":		
-					return TipoDeToken.Word_to_bool;
+					return TipoDeToken.WordToBool;
 				case "WORD_TO_BYTE":		
-					return TipoDeToken.Word_to_byte;
+					return TipoDeToken.WordToByte;
 				case "WORD_TO_DWORD":		
-					return TipoDeToken.Word_to_dword;
+					return TipoDeToken.WordToDword;
 				case "WORD_TO_USINT":		
-					return TipoDeToken.Word_to_usint;
+					return TipoDeToken.WordToUsint;
 				case "WORD_TO_INT":		
-					return TipoDeToken.Word_to_int;
+					return TipoDeToken.WordToInt;
 				case "WORD_TO_DINT":		
-					return TipoDeToken.Word_to_dint;
+					return TipoDeToken.WordToDint;
 				case "WORD_TO_REAL":		
-					return TipoDeToken.Word_to_real;
+					return TipoDeToken.WordToReal;
 				case "DWORD_TO_BOOL":		
-					return TipoDeToken.Dword_to_bool;
+					return TipoDeToken.DwordToBool;
 				case "DWORD_TO_BYTE":		
-					return TipoDeToken.Dword_to_byte;
+					return TipoDeToken.DwordToByte;
 				case "DWORD_TO_WORD":		
-					return TipoDeToken.Dword_to_word;
+					return TipoDeToken.DwordToWord;
 				case "DWORD_TO_USINT":		
-					return TipoDeToken.Dword_to_usint;
+					return TipoDeToken.DwordToUsint;
 				case "DWORD_TO_INT":		
-					return TipoDeToken.Dword_to_int;
+					return TipoDeToken.DwordToInt;
 				case "DWORD_TO_DINT":		
-					return TipoDeToken.Dword_to_dint;
+					return TipoDeToken.DwordToDint;
 				case "DWORD_TO_REAL":		
-					return TipoDeToken.Dword_to_real;
+					return TipoDeToken.DwordToReal;
 				case "USINT_TO_BOOL":		
-					return TipoDeToken.Usint_to_bool;
+					return TipoDeToken.UsintToBool;
 				case "USINT_TO_BYTE":		
-					return TipoDeToken.Usint_to_byte;
+					return TipoDeToken.UsintToByte;
 				case "USINT_TO_WORD":		
-					return TipoDeToken.Usint_to_word;
+					return TipoDeToken.UsintToWord;
 				case "USINT_TO_DWORD":		
-					return TipoDeToken.Usint_to_dword;
+					return TipoDeToken.UsintToDword;
 				case "USINT_TO_INT":		
-					return TipoDeToken.Usint_to_int;
+					return TipoDeToken.UsintToInt;
 				case "USINT_TO_DINT":		
-					return TipoDeToken.Usint_to_dint;
+					return TipoDeToken.UsintToDint;
 				case "USINT_TO_REAL":		
-					return TipoDeToken.Usint_to_real;
+					return TipoDeToken.UsintToReal;
 				case "INT_TO_BOOL":		
-					return TipoDeToken.Int_to_bool;
+					return TipoDeToken.IntToBool;
 				case "INT_TO_BYTE":		
-					return TipoDeToken.Int_to_byte;
+					return TipoDeToken.IntToByte;
 				case "INT_TO_WORD":		
-					return TipoDeToken.Int_to_word;
+					return TipoDeToken.IntToWord;
 				case "INT_TO_DWORD":		
-					return TipoDeToken.Int_to_dword;
+					return TipoDeToken.IntToDword;
 				case "INT_TO_USINT":		
-					return TipoDeToken.Int_to_usint;
+					return TipoDeToken.IntToUsint;
 				case "INT_TO_DINT":		
-					return TipoDeToken.Int_to_dint;
+					return TipoDeToken.IntToDint;
 				case "INT_TO_REAL":		
-					return TipoDeToken.Int_to_real;
+					return TipoDeToken.IntToReal;
 				case "DINT_TO_BOOL":		
-					return TipoDeToken.Dint_to_bool;
+					return TipoDeToken.DintToBool;
 				case "DINT_TO_BYTE":		
-					return TipoDeToken.Dint_to_byte;
+					return TipoDeToken.DintToByte;
 				case "DINT_TO_WORD":		
-					return TipoDeToken.Dint_to_word;
+					return TipoDeToken.DintToWord;
 				case "DINT_TO_DWORD":		
-					return TipoDeToken.Dint_to_dword;
+					return TipoDeToken.DintToDword;
 				case "DINT_TO_USINT":		
-					return TipoDeToken.Dint_to_usint;
+					return TipoDeToken.DintToUsint;
 				case "DINT_TO_INT":		
-					return TipoDeToken.Dint_to_int;
+					return TipoDeToken.DintToInt;
 				case "DINT_TO_REAL":		
-					return TipoDeToken.Dint_to_real;
+					return TipoDeToken.DintToReal;
 				case "REAL_TO_BOOL":		
-					return TipoDeToken.Real_to_bool;
+					return TipoDeToken.RealToBool;
 				case "REAL_TO_BYTE":		
-					return TipoDeToken.Real_to_byte;
+					return TipoDeToken.RealToByte;
 				case "REAL_TO_WORD":		
-					return TipoDeToken.Real_to_word;
+					return TipoDeToken.RealToWord;
 				case "REAL_TO_DWORD":		
-					return TipoDeToken.Real_to_dword;
+					return TipoDeToken.RealToDword;
 				case "REAL_TO_USINT":		
-					return TipoDeToken.Real_to_usint;
+					return TipoDeToken.RealToUsint;
 				case "REAL_TO_INT":		
-					return TipoDeToken.Real_to_int;
+					return TipoDeToken.RealToInt;
 				case "REAL_TO_DINT":		
-					return TipoDeToken.Real_to_dint;
+					return TipoDeToken.RealToDint;
 				case "ANY_TO_BOOL":		
-					return TipoDeToken.Any_to_bool;
+					return TipoDeToken.AnyToBool;
 				case "ANY_TO_BYTE":		
-					return TipoDeToken.Any_to_byte;
+					return TipoDeToken.AnyToByte;
 				case "ANY_TO_WORD":		
-					return TipoDeToken.Any_to_word;
+					return TipoDeToken.AnyToWord;
 				case "ANY_TO_DWORD":		
-					return TipoDeToken.Any_to_dword;
+					return TipoDeToken.AnyToDword;
 				case "ANY_TO_USINT":		
-					return TipoDeToken.Any_to_usint;
+					return TipoDeToken.AnyToUsint;
 				case "ANY_TO_INT":		
-					return TipoDeToken.Any_to_int;
+					return TipoDeToken.AnyToInt;
 				case "ANY_TO_DINT":		
-					return TipoDeToken.Any_to_dint;
+					return TipoDeToken.AnyToDint;
 				case "ANY_TO_REAL":		
-					return TipoDeToken.Any_to_real;
+					return TipoDeToken.AnyToReal;
 				case "TEE":		
 					return TipoDeToken.Tee;
 				case "TED":		
 					return TipoDeToken.Ted;
 				case "INTERNAL_OVERFLOW":		
-					return TipoDeToken.Internal_overflow;
+					return TipoDeToken.InternalOverflow;
 				// Every word from here to the end of the switch shares PalavraReservada. These
 				// words can't be used as names, but they carry no token type of their own for
 				// later stages.
@@ -1011,7 +1011,7 @@ namespace LinguagemST.AnaliseLexica
 				case "VAR_CONFIG":
 				case "VAR_GLOBAL":
 				case "WITH":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "LD":
 				case "LDN":
 				case "ST":
@@ -1045,7 +1045,7 @@ namespace LinguagemST.AnaliseLexica
 				case "SHR":
 				case "ROR":
 				case "ROL":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "SINT":
 				case "LINT":
 				case "UINT":
@@ -1061,15 +1061,15 @@ namespace LinguagemST.AnaliseLexica
 				case "STRING":
 				case "LWORD":
 				case "WSTRING":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "STRUCT":
 				case "END_STRUCT":
 				case "TYPE":
 				case "END_TYPE":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "FUNCTION_BLOCK":
 				case "END_FUNCTION_BLOCK":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "BOOL_TO_SINT":
 				case "BOOL_TO_UINT":
 				case "BOOL_TO_LINT":
@@ -1077,7 +1077,7 @@ namespace LinguagemST.AnaliseLexica
 				case "BOOL_TO_UDINT":
 				case "BOOL_TO_LREAL":
 				case "BOOL_TO_LWORD":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "BYTE_TO_SINT":
 				case "BYTE_TO_UINT":
 				case "BYTE_TO_LINT":
@@ -1085,7 +1085,7 @@ namespace LinguagemST.AnaliseLexica
 				case "BYTE_TO_UDINT":
 				case "BYTE_TO_LREAL":
 				case "BYTE_TO_LWORD":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "WORD_TO_SINT":
 				case "WORD_TO_UINT":
 				case "WORD_TO_LINT":
@@ -1093,7 +1093,7 @@ namespace LinguagemST.AnaliseLexica
 				case "WORD_TO_UDINT":
 				case "WORD_TO_LREAL":
 				case "WORD_TO_LWORD":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "DWORD_TO_SINT":
 				case "DWORD_TO_UINT":
 				case "DWORD_TO_LINT":
@@ -1101,7 +1101,7 @@ namespace LinguagemST.AnaliseLexica
 				case "DWORD_TO_UDINT":
 				case "DWORD_TO_LREAL":
 				case "DWORD_TO_LWORD":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "LWORD_TO_USINT":
 				case "LWORD_TO_SINT":
 				case "LWORD_TO_INT":
@@ -1116,7 +1116,7 @@ namespace LinguagemST.AnaliseLexica
 				case "LWORD_TO_BYTE":
 				case "LWORD_TO_WORD":
 				case "LWORD_TO_DWORD":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "SINT_TO_USINT":
 				case "SINT_TO_INT":
 				case "SINT_TO_UINT":
@@ -1131,7 +1131,7 @@ namespace LinguagemST.AnaliseLexica
 				case "SINT_TO_WORD":
 				case "SINT_TO_DWORD":
 				case "SINT_TO_LWORD":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "USINT_TO_SINT":
 				case "USINT_TO_UINT":
 				case "USINT_TO_LINT":
@@ -1139,7 +1139,7 @@ namespace LinguagemST.AnaliseLexica
 				case "USINT_TO_UDINT":
 				case "USINT_TO_LREAL":
 				case "USINT_TO_LWORD":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "INT_TO_SINT":
 				case "INT_TO_UINT":
 				case "INT_TO_LINT":
@@ -1147,7 +1147,7 @@ namespace LinguagemST.AnaliseLexica
 				case "INT_TO_UDINT":
 				case "INT_TO_LREAL":
 				case "INT_TO_LWORD":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "UINT_TO_USINT":
 				case "UINT_TO_SINT":
 				case "UINT_TO_INT":
@@ -1162,7 +1162,7 @@ namespace LinguagemST.AnaliseLexica
 				case "UINT_TO_WORD":
 				case "UINT_TO_DWORD":
 				case "UINT_TO_LWORD":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "LINT_TO_USINT":
 				case "LINT_TO_SINT":
 				case "LINT_TO_INT":
@@ -1177,7 +1177,7 @@ namespace LinguagemST.AnaliseLexica
 				case "LINT_TO_WORD":
 				case "LINT_TO_DWORD":
 				case "LINT_TO_LWORD":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "ULINT_TO_USINT":
 				case "ULINT_TO_SINT":
 				case "ULINT_TO_INT":
@@ -1192,7 +1192,7 @@ namespace LinguagemST.AnaliseLexica
 				case "ULINT_TO_WORD":
 				case "ULINT_TO_DWORD":
 				case "ULINT_TO_LWORD":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "DINT_TO_SINT":
 				case "DINT_TO_UINT":
 				case "DINT_TO_LINT":
@@ -1200,7 +1200,7 @@ namespace LinguagemST.AnaliseLexica
 				case "DINT_TO_UDINT":
 				case "DINT_TO_LREAL":
 				case "DINT_TO_LWORD":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "UDINT_TO_USINT":
 				case "UDINT_TO_SINT":
 				case "UDINT_TO_INT":
@@ -1215,7 +1215,7 @@ namespace LinguagemST.AnaliseLexica
 				case "UDINT_TO_WORD":
 				case "UDINT_TO_DWORD":
 				case "UDINT_TO_LWORD":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "REAL_TO_SINT":
 				case "REAL_TO_UINT":
 				case "REAL_TO_LINT":
@@ -1223,7 +1223,7 @@ namespace LinguagemST.AnaliseLexica
 				case "REAL_TO_UDINT":
 				case "REAL_TO_LREAL":
 				case "REAL_TO_LWORD":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "LREAL_TO_USINT":
 				case "LREAL_TO_SINT":
 				case "LREAL_TO_INT":
@@ -1238,7 +1238,7 @@ namespace LinguagemST.AnaliseLexica
 				case "LREAL_TO_WORD":
 				case "LREAL_TO_DWORD":
 				case "LREAL_TO_LWORD":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "ANY_TO_SINT":
 				case "ANY_TO_LINT":
 				case "ANY_TO_UINT":
@@ -1254,7 +1254,7 @@ namespace LinguagemST.AnaliseLexica
 				case "ANY_TO_STRING":
 				case "ANY_TO_LWORD":
 				case "ANY_TO_WSTRING":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				case "CHP":
 				case "CHF":
 				case "ECR":
@@ -1263,18 +1263,18 @@ namespace LinguagemST.AnaliseLexica
 				case "ECH":
 				case "LTH":
 				case "LAH":
-					return TipoDeToken.PalavraReservada;
+					return TipoDeToken.PalavraReservadaFutura;
 				#endregion
 			}
 			//nota: subrotinas + variaveis locais + globais!
 
 			if (strPalavra.IndexOf("INTERNAL_") == 0)
-				return TipoDeToken.PalavraReservada;
+				return TipoDeToken.PalavraReservadaFutura;
 			// These prefix checks run only for words the switch didn't match. INTERNAL_OVERFLOW
 			// keeps its own type, while any other word starting with INTERNAL_ or ANY_TO_ becomes
 			// PalavraReservada. IndexOf returning 0 means the word begins with the prefix.
 			if (strPalavra.IndexOf("ANY_TO_") == 0)
-				return TipoDeToken.PalavraReservada;
+				return TipoDeToken.PalavraReservadaFutura;
 
             // Any other word is a plain identifier, including a keyword written in lower case.
             // gravarToken may then cut it to MAX_LEN_IDENTIFIER characters.

@@ -321,12 +321,12 @@ namespace LinguagemST.AnaliseSintatica
             // Parâmetros de entrada? Não...
             while (true)
             {
-                if (!Combinar(TipoDeToken.ParamEntrada)) break;
+                if (!Combinar(TipoDeToken.VarInput)) break;
                 ArrayList lstIdentif;
                 DataType dataType;
                 while (processarDeclaracaoParametros(out lstIdentif, out dataType))
                     declaracoes.Inserir(new DeclaracaoParametroEntrada(lstIdentif, dataType, pou));
-                if (!Casar(TipoDeToken.FimDeclaracaoVariaveis)) break;
+                if (!Casar(TipoDeToken.EndVar)) break;
                 break;
             }
             return true;
@@ -343,12 +343,12 @@ namespace LinguagemST.AnaliseSintatica
             // Parâmetros de saída? Não...
             while (true)
             {
-                if (!Combinar(TipoDeToken.ParamSaida)) break;
+                if (!Combinar(TipoDeToken.VarOutput)) break;
                 ArrayList lstIdentif;
                 DataType dataType;
                 while (processarDeclaracaoParametros(out lstIdentif, out dataType))
                     declaracoes.Inserir(new DeclaracaoParametroSaida(lstIdentif, dataType, pou));
-                if (!Casar(TipoDeToken.FimDeclaracaoVariaveis)) break;
+                if (!Casar(TipoDeToken.EndVar)) break;
                 break;
             }
             return true;
@@ -366,12 +366,12 @@ namespace LinguagemST.AnaliseSintatica
             // Parâmetros de entrada e saída? Não...
             while (true)
             {
-                if (!Combinar(TipoDeToken.ParamEntSai)) break;
+                if (!Combinar(TipoDeToken.VarInOut)) break;
                 ArrayList lstIdentif;
                 DataType dataType;
                 while (processarDeclaracaoParametros(out lstIdentif, out dataType))
                     declaracoes.Inserir(new DeclaracaoParametroEntSai(lstIdentif, dataType, pou));
-                if (!Casar(TipoDeToken.FimDeclaracaoVariaveis)) break;
+                if (!Casar(TipoDeToken.EndVar)) break;
                 break;
             }
             
@@ -390,11 +390,11 @@ namespace LinguagemST.AnaliseSintatica
 
             if (!processarListaDeIdentificadores(out lstIdentificadores))
                 return false;
-            if (!Casar(TipoDeToken.Dois_Pontos))
+            if (!Casar(TipoDeToken.DoisPontos))
                 return false;
             if (!Casar(processarTipoDeDado(out dataType)))
                 return false;
-            if (!Casar(TipoDeToken.PontoEVirgula))
+            if (!Casar(TipoDeToken.PontoVirgula))
                 return false;
 
             return true;
@@ -437,7 +437,7 @@ namespace LinguagemST.AnaliseSintatica
             while (processarDeclaracaoVariavel(ehConstant, out decVariaveis, pou))
                 declaracoesVariaveis.Inserir(decVariaveis);
 
-            if (!Casar(TipoDeToken.FimDeclaracaoVariaveis))
+            if (!Casar(TipoDeToken.EndVar))
                 return false;
 
             return true;
@@ -471,7 +471,7 @@ namespace LinguagemST.AnaliseSintatica
                 break;
             }
 
-            if (!Casar(TipoDeToken.Dois_Pontos))
+            if (!Casar(TipoDeToken.DoisPontos))
                 return false;
 
             DataType dataType;
@@ -480,7 +480,7 @@ namespace LinguagemST.AnaliseSintatica
             if (!Casar(processarDefinicaoVariavel(out dataType, out lstValores)))
                 return false;
 
-            if (!Casar(TipoDeToken.PontoEVirgula))
+            if (!Casar(TipoDeToken.PontoVirgula))
                 return false;
 
             decVars = new DeclaracaoVariaveis(ehConstant, lstIdentif, dataType, memoria, lstValores, pou);
@@ -500,18 +500,18 @@ namespace LinguagemST.AnaliseSintatica
 
             switch (oper.GetTipo())
             {
-                case Drabevex.KDrabevex.TipoDrabevex.AUX:
+                case Drabevex.KDrabevex.TipoDrabevex.AL_AUX:
                     return (oper.GetEndereco() <= LIMITE_DRABEVEX_AUX);
-                case Drabevex.KDrabevex.TipoDrabevex.OCT:
+                case Drabevex.KDrabevex.TipoDrabevex.AL_OCT:
                     return (oper.GetEndereco() <= LIMITE_DRABEVEX_OCT);
-                case Drabevex.KDrabevex.TipoDrabevex.MEM:
+                case Drabevex.KDrabevex.TipoDrabevex.AL_MEM:
                     return (oper.GetEndereco() <= LIMITE_DRABEVEX_MEM);
-                case Drabevex.KDrabevex.TipoDrabevex.INT:
+                case Drabevex.KDrabevex.TipoDrabevex.AL_INT:
                     return (oper.GetEndereco() <= LIMITE_DRABEVEX_INT);
-                case Drabevex.KDrabevex.TipoDrabevex.REAL:
+                case Drabevex.KDrabevex.TipoDrabevex.AL_REAL:
                     return (oper.GetEndereco() <= LIMITE_DRABEVEX_REAL);
-                case Drabevex.KDrabevex.TipoDrabevex.SCADA:
-                case Drabevex.KDrabevex.TipoDrabevex.ERRO:
+                case Drabevex.KDrabevex.TipoDrabevex.AL_REL:
+                case Drabevex.KDrabevex.TipoDrabevex.AL_NOP:
                     break;
             }
 
@@ -532,19 +532,19 @@ namespace LinguagemST.AnaliseSintatica
             // token.
             var coordLinhaInicio = m_listaDeTokens.Atual;
 
-            if (Combinar(TipoDeToken.OperMemSimples))
+            if (Combinar(TipoDeToken.DrabevexCPSimples))
                 oper = new Drabevex.KDrabevex(m_listaDeTokens.Ultimo.Texto);
-            else if (Combinar(TipoDeToken.OperMemColecao))
+            else if (Combinar(TipoDeToken.DrabevexCPTabela))
             {
                 String strSimboloDrabevex = m_listaDeTokens.Ultimo.Texto;
-                if (!Casar(TipoDeToken.Abre_Colchetes))
+                if (!Casar(TipoDeToken.AbreConchete))
                     return false;
 
                 Simbolo simDrabevexNumerico;
                 if (!Casar(processarNumeroNaoSinalizado(out simDrabevexNumerico)))
                     return false;
 
-                if (!Casar(TipoDeToken.Fecha_Colchetes))
+                if (!Casar(TipoDeToken.FechaConchete))
                     return false;
 
                 // The number's symbol name supplies the index text; an index of 12 gives the
@@ -582,7 +582,7 @@ namespace LinguagemST.AnaliseSintatica
 
             while (true)
             {
-                if (!Combinar(TipoDeToken.Dot))
+                if (!Combinar(TipoDeToken.Virgula))
                     break;
 
                 if (!Casar(TipoDeToken.Identificador))
@@ -621,7 +621,7 @@ namespace LinguagemST.AnaliseSintatica
                 // Allocated before the '=' test, so a declaration without an initializer gets an
                 // empty list rather than null.
                 lstValores = new ArrayList();
-                if (!Combinar(TipoDeToken.Igual))
+                if (!Combinar(TipoDeToken.OperadorAtribuicao))
                     break;
                 
                 Simbolo constante;
@@ -665,17 +665,17 @@ namespace LinguagemST.AnaliseSintatica
         {
             arrayType = null;
             
-            if (!Combinar(TipoDeToken.Tipo_Array))
+            if (!Combinar(TipoDeToken.Array))
                 return false;
 
-            if (!Casar(TipoDeToken.Abre_Colchetes))
+            if (!Casar(TipoDeToken.AbreConchete))
                 return false;
             
             Faixa intervaloMinMax;
             if (!Casar(processarFaixa(out intervaloMinMax)))
                 return false;
 
-            if (!Casar(TipoDeToken.Fecha_Colchetes))
+            if (!Casar(TipoDeToken.FechaConchete))
                 return false;
 			
             if (!Casar(TipoDeToken.Of))
@@ -705,16 +705,16 @@ namespace LinguagemST.AnaliseSintatica
         {
             lstValores = null;
 
-            if (!Combinar(TipoDeToken.Igual))
+            if (!Combinar(TipoDeToken.OperadorAtribuicao))
                 return false;
 
-            if (!Casar(TipoDeToken.Abre_Colchetes))
+            if (!Casar(TipoDeToken.AbreConchete))
                 return false;
 
             if (!Casar(processarListaDeInicElemArray(out lstValores)))
                 return false;
 
-            if (!Casar(TipoDeToken.Fecha_Colchetes))
+            if (!Casar(TipoDeToken.FechaConchete))
                 return false;
 
             return true;
@@ -736,7 +736,7 @@ namespace LinguagemST.AnaliseSintatica
 
             while (true)
             {
-                if (!Combinar(TipoDeToken.Dot))
+                if (!Combinar(TipoDeToken.Virgula))
                     break;
 
                 if (!processarConstante(out constante))
@@ -760,7 +760,7 @@ namespace LinguagemST.AnaliseSintatica
             if (!processarNumeroSinalizado(out simNumLimiteInferior))
                 return false;
             
-            if (!Casar(TipoDeToken.Ponto_Ponto))
+            if (!Casar(TipoDeToken.PontoPonto))
                 return false;
             
             Simbolo simNumLimiteSuperior;
@@ -782,7 +782,7 @@ namespace LinguagemST.AnaliseSintatica
         private bool processarFaixa2(Simbolo limiteInferior, out Faixa faixa)
         {
             faixa = null;
-            if (!Combinar(TipoDeToken.Ponto_Ponto))
+            if (!Combinar(TipoDeToken.PontoPonto))
                 return false;
 
             Simbolo simNumLimiteSuperior;
@@ -887,12 +887,12 @@ namespace LinguagemST.AnaliseSintatica
         private bool processarBooleano(out Simbolo constante)
         {
             constante = null;
-            if (Combinar(TipoDeToken.True))
+            if (Combinar(TipoDeToken.ConstanteTrue))
             {
                 constante = Simbolo.ConstanteTrue;
                 return true;
             }
-            if (Combinar(TipoDeToken.False))
+            if (Combinar(TipoDeToken.ConstanteFalse))
             {
                 constante = Simbolo.ConstanteFalse;
                 return true;
@@ -924,15 +924,15 @@ namespace LinguagemST.AnaliseSintatica
         {
             constante = null;
             Boolean ehNegativo = false;
-            if (Combinar(TipoDeToken.OperSubtracao))
+            if (Combinar(TipoDeToken.OperadorMenos))
                 ehNegativo = true;
 
-            if (Combinar(TipoDeToken.Inteiro))
+            if (Combinar(TipoDeToken.ConstanteInteira))
             {
                 constante = CriarConstanteInt(ehNegativo);
                 return true;
             }
-            if (Combinar(TipoDeToken.Mixed))
+            if (Combinar(TipoDeToken.ConstanteReal))
             {
                 constante = CriarConstanteReal(ehNegativo);
                 return true;
@@ -949,12 +949,12 @@ namespace LinguagemST.AnaliseSintatica
         {
             constante = null;
             
-            if (Combinar(TipoDeToken.Inteiro))
+            if (Combinar(TipoDeToken.ConstanteInteira))
             {
                 constante = CriarConstanteInt(false);
                 return true;
             }
-            if (Combinar(TipoDeToken.Mixed))
+            if (Combinar(TipoDeToken.ConstanteReal))
             {
                 constante = CriarConstanteReal(false);
                 return true;
@@ -971,42 +971,42 @@ namespace LinguagemST.AnaliseSintatica
         private bool processarTipoBasico(out DataType baseType)
         {
             baseType = null;
-            if (Combinar(TipoDeToken.Arranjo_USINT))
+            if (Combinar(TipoDeToken.Usint))
             {
                 baseType = BaseDataType.USINT;
                 return true;
             }
-            if (Combinar(TipoDeToken.Arranjo_INT))
+            if (Combinar(TipoDeToken.Int))
             {
                 baseType = BaseDataType.INT;
                 return true;
             }
-            if (Combinar(TipoDeToken.Arranjo_DINT))
+            if (Combinar(TipoDeToken.Dint))
             {
                 baseType = BaseDataType.DINT;
                 return true;
             }
-            if (Combinar(TipoDeToken.Arranjo_REAL))
+            if (Combinar(TipoDeToken.Real))
             {
                 baseType = BaseDataType.REAL;
                 return true;
             }
-            if (Combinar(TipoDeToken.Tipo_Bool))
+            if (Combinar(TipoDeToken.Bool))
             {
                 baseType = BaseDataType.BOOL;
                 return true;
             }
-            if (Combinar(TipoDeToken.Tipo_Byte))
+            if (Combinar(TipoDeToken.Byte))
             {
                 baseType = BaseDataType.BYTE;
                 return true;
             }
-            if (Combinar(TipoDeToken.Tipo_Word))
+            if (Combinar(TipoDeToken.Word))
             {
                 baseType = BaseDataType.WORD;
                 return true;
             }
-            if (Combinar(TipoDeToken.Tipo_Dword))
+            if (Combinar(TipoDeToken.Dword))
             {
                 baseType = BaseDataType.DWORD;
                 return true;
@@ -1056,7 +1056,7 @@ namespace LinguagemST.AnaliseSintatica
                 return (false);
             Token tkSimboloFuncao = m_listaDeTokens.Ultimo;
 
-            if (!Casar(TipoDeToken.Dois_Pontos))
+            if (!Casar(TipoDeToken.DoisPontos))
                 return false;
 
             DataType returnType;
@@ -1111,7 +1111,7 @@ namespace LinguagemST.AnaliseSintatica
 
             while (true)
             {
-                if (!Combinar(TipoDeToken.Dot))
+                if (!Combinar(TipoDeToken.Virgula))
                     break;
                 if (!Casar(processarExpressao(out exp)))
                     return false;
@@ -1133,7 +1133,7 @@ namespace LinguagemST.AnaliseSintatica
             blocoPrograma = null;
             decsVars = null;
 
-            if (!Combinar(TipoDeToken.Inicio))
+            if (!Combinar(TipoDeToken.Program))
                 return false;
 
             if (!Casar(TipoDeToken.Identificador))
@@ -1164,7 +1164,7 @@ namespace LinguagemST.AnaliseSintatica
             if (!Casar(processarListaDeComandos(out listaComandos)))
                 return false;
 
-            if (!Casar(TipoDeToken.Fim))
+            if (!Casar(TipoDeToken.EndProgram))
                 return false;
 
             // The three parameter sections and the locals are combined into one
@@ -1437,7 +1437,7 @@ namespace LinguagemST.AnaliseSintatica
             exp = null;
             Token tk;
             
-            if (Combinar(TipoDeToken.MemoriaFlag))
+            if (Combinar(TipoDeToken.InternalOverflow))
                 tk = m_listaDeTokens.Ultimo;
             else return false;
 
@@ -1468,11 +1468,11 @@ namespace LinguagemST.AnaliseSintatica
         private bool processarOutraExpressao(out ArvoreDeExpressao exp)
         {
             exp = null;
-            if (!Combinar(TipoDeToken.Abre_Parenteses))
+            if (!Combinar(TipoDeToken.AbreParentes))
                 return false;
             if (!Casar(processarExpressao(out exp)))
                 return false;
-            if (!Casar(Combinar(TipoDeToken.Fecha_Parenteses)))
+            if (!Casar(Combinar(TipoDeToken.FechaParentes)))
                 return false;
 
             return (true);
@@ -1548,13 +1548,13 @@ namespace LinguagemST.AnaliseSintatica
         private bool processarVariavelArray(out ArvoreDeExpressao expIndex)
         {
             expIndex = null;
-            if (!Combinar(TipoDeToken.Abre_Colchetes))
+            if (!Combinar(TipoDeToken.AbreConchete))
                 return false;
 
             if (!Casar(processarListaDeIndicesArray(out expIndex)))
                 return false;
             
-            if (!Casar(TipoDeToken.Fecha_Colchetes))
+            if (!Casar(TipoDeToken.FechaConchete))
                 return false;
             return (true);
         }
@@ -1596,322 +1596,322 @@ namespace LinguagemST.AnaliseSintatica
 
             // Every ordered pair of distinct types among BOOL, BYTE, WORD, DWORD, USINT, INT, DINT
             // and REAL has its own token, 56 in all. No token converts a type to itself.
-            if (Combinar(TipoDeToken.Tipo_Bool_Byte))
+            if (Combinar(TipoDeToken.BoolToByte))
             {
                 dataTypeOrigem = BaseDataType.BOOL;
                 dataTypeDestino = BaseDataType.BYTE;
             }
-            else if (Combinar(TipoDeToken.Tipo_Bool_Word))
+            else if (Combinar(TipoDeToken.BoolToWord))
             {
                 dataTypeOrigem = BaseDataType.BOOL;
                 dataTypeDestino = BaseDataType.WORD;
             }
-            else if (Combinar(TipoDeToken.Tipo_Bool_Dword))
+            else if (Combinar(TipoDeToken.BoolToDword))
             {
                 dataTypeOrigem = BaseDataType.BOOL;
                 dataTypeDestino = BaseDataType.DWORD;
             }
-            else if (Combinar(TipoDeToken.Tipo_Bool_Usint))
+            else if (Combinar(TipoDeToken.BoolToUsint))
             {
                 dataTypeOrigem = BaseDataType.BOOL;
                 dataTypeDestino = BaseDataType.USINT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Bool_Int))
+            else if (Combinar(TipoDeToken.BoolToInt))
             {
                 dataTypeOrigem = BaseDataType.BOOL;
                 dataTypeDestino = BaseDataType.INT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Bool_Dint))
+            else if (Combinar(TipoDeToken.BoolToDint))
             {
                 dataTypeOrigem = BaseDataType.BOOL;
                 dataTypeDestino = BaseDataType.DINT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Bool_Real))
+            else if (Combinar(TipoDeToken.BoolToReal))
             {
                 dataTypeOrigem = BaseDataType.BOOL;
                 dataTypeDestino = BaseDataType.REAL;
             }
-            else if (Combinar(TipoDeToken.Tipo_Byte_Bool))
+            else if (Combinar(TipoDeToken.ByteToBool))
             {
                 dataTypeOrigem = BaseDataType.BYTE;
                 dataTypeDestino = BaseDataType.BOOL;
             }
-            else if (Combinar(TipoDeToken.Tipo_Byte_Word))
+            else if (Combinar(TipoDeToken.ByteToWord))
             {
                 dataTypeOrigem = BaseDataType.BYTE;
                 dataTypeDestino = BaseDataType.WORD;
             }
-            else if (Combinar(TipoDeToken.Tipo_Byte_Dword))
+            else if (Combinar(TipoDeToken.ByteToDword))
             {
                 dataTypeOrigem = BaseDataType.BYTE;
                 dataTypeDestino = BaseDataType.DWORD;
             }
-            else if (Combinar(TipoDeToken.Tipo_Byte_Usint))
+            else if (Combinar(TipoDeToken.ByteToUsint))
             {
                 dataTypeOrigem = BaseDataType.BYTE;
                 dataTypeDestino = BaseDataType.USINT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Byte_Int))
+            else if (Combinar(TipoDeToken.ByteToInt))
             {
                 dataTypeOrigem = BaseDataType.BYTE;
                 dataTypeDestino = BaseDataType.INT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Byte_Dint))
+            else if (Combinar(TipoDeToken.ByteToDint))
             {
                 dataTypeOrigem = BaseDataType.BYTE;
                 dataTypeDestino = BaseDataType.DINT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Byte_Real))
+            else if (Combinar(TipoDeToken.ByteToReal))
             {
                 dataTypeOrigem = BaseDataType.BYTE;
                 dataTypeDestino = BaseDataType.REAL;
             }
-            else if (Combinar(TipoDeToken.Tipo_Word_Bool))
+            else if (Combinar(TipoDeToken.WordToBool))
             {
                 dataTypeOrigem = BaseDataType.WORD;
                 dataTypeDestino = BaseDataType.BOOL;
             }
-            else if (Combinar(TipoDeToken.Tipo_Word_Byte))
+            else if (Combinar(TipoDeToken.WordToByte))
             {
                 dataTypeOrigem = BaseDataType.WORD;
                 dataTypeDestino = BaseDataType.BYTE;
             }
-            else if (Combinar(TipoDeToken.Tipo_Word_Dword))
+            else if (Combinar(TipoDeToken.WordToDword))
             {
                 dataTypeOrigem = BaseDataType.WORD;
                 dataTypeDestino = BaseDataType.DWORD;
             }
-            else if (Combinar(TipoDeToken.Tipo_Word_Usint))
+            else if (Combinar(TipoDeToken.WordToUsint))
             {
                 dataTypeOrigem = BaseDataType.WORD;
                 dataTypeDestino = BaseDataType.USINT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Word_Int))
+            else if (Combinar(TipoDeToken.WordToInt))
             {
                 dataTypeOrigem = BaseDataType.WORD;
                 dataTypeDestino = BaseDataType.INT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Word_Dint))
+            else if (Combinar(TipoDeToken.WordToDint))
             {
                 dataTypeOrigem = BaseDataType.WORD;
                 dataTypeDestino = BaseDataType.DINT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Word_Real))
+            else if (Combinar(TipoDeToken.WordToReal))
             {
                 dataTypeOrigem = BaseDataType.WORD;
                 dataTypeDestino = BaseDataType.REAL;
             }
-            else if (Combinar(TipoDeToken.Tipo_Dword_Bool))
+            else if (Combinar(TipoDeToken.DwordToBool))
             {
                 dataTypeOrigem = BaseDataType.DWORD;
                 dataTypeDestino = BaseDataType.BOOL;
             }
-            else if (Combinar(TipoDeToken.Tipo_Dword_Byte))
+            else if (Combinar(TipoDeToken.DwordToByte))
             {
                 dataTypeOrigem = BaseDataType.DWORD;
                 dataTypeDestino = BaseDataType.BYTE;
             }
-            else if (Combinar(TipoDeToken.Tipo_Dword_Word))
+            else if (Combinar(TipoDeToken.DwordToWord))
             {
                 dataTypeOrigem = BaseDataType.DWORD;
                 dataTypeDestino = BaseDataType.WORD;
             }
-            else if (Combinar(TipoDeToken.Tipo_Dword_Usint))
+            else if (Combinar(TipoDeToken.DwordToUsint))
             {
                 dataTypeOrigem = BaseDataType.DWORD;
                 dataTypeDestino = BaseDataType.USINT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Dword_Int))
+            else if (Combinar(TipoDeToken.DwordToInt))
             {
                 dataTypeOrigem = BaseDataType.DWORD;
                 dataTypeDestino = BaseDataType.INT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Dword_Dint))
+            else if (Combinar(TipoDeToken.DwordToDint))
             {
                 dataTypeOrigem = BaseDataType.DWORD;
                 dataTypeDestino = BaseDataType.DINT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Dword_Real))
+            else if (Combinar(TipoDeToken.DwordToReal))
             {
                 dataTypeOrigem = BaseDataType.DWORD;
                 dataTypeDestino = BaseDataType.REAL;
             }
-            else if (Combinar(TipoDeToken.Tipo_Usint_Bool))
+            else if (Combinar(TipoDeToken.UsintToBool))
             {
                 dataTypeOrigem = BaseDataType.USINT;
                 dataTypeDestino = BaseDataType.BOOL;
             }
-            else if (Combinar(TipoDeToken.Tipo_Usint_Byte))
+            else if (Combinar(TipoDeToken.UsintToByte))
             {
                 dataTypeOrigem = BaseDataType.USINT;
                 dataTypeDestino = BaseDataType.BYTE;
             }
-            else if (Combinar(TipoDeToken.Tipo_Usint_Word))
+            else if (Combinar(TipoDeToken.UsintToWord))
             {
                 dataTypeOrigem = BaseDataType.USINT;
                 dataTypeDestino = BaseDataType.WORD;
             }
-            else if (Combinar(TipoDeToken.Tipo_Usint_Dword))
+            else if (Combinar(TipoDeToken.UsintToDword))
             {
                 dataTypeOrigem = BaseDataType.USINT;
                 dataTypeDestino = BaseDataType.DWORD;
             }
-            else if (Combinar(TipoDeToken.Tipo_Usint_Int))
+            else if (Combinar(TipoDeToken.UsintToInt))
             {
                 dataTypeOrigem = BaseDataType.USINT;
                 dataTypeDestino = BaseDataType.INT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Usint_Dint))
+            else if (Combinar(TipoDeToken.UsintToDint))
             {
                 dataTypeOrigem = BaseDataType.USINT;
                 dataTypeDestino = BaseDataType.DINT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Usint_Real))
+            else if (Combinar(TipoDeToken.UsintToReal))
             {
                 dataTypeOrigem = BaseDataType.USINT;
                 dataTypeDestino = BaseDataType.REAL;
             }
-            else if (Combinar(TipoDeToken.Tipo_Int_Bool))
+            else if (Combinar(TipoDeToken.IntToBool))
             {
                 dataTypeOrigem = BaseDataType.INT;
                 dataTypeDestino = BaseDataType.BOOL;
             }
-            else if (Combinar(TipoDeToken.Tipo_Int_Byte))
+            else if (Combinar(TipoDeToken.IntToByte))
             {
                 dataTypeOrigem = BaseDataType.INT;
                 dataTypeDestino = BaseDataType.BYTE;
             }
-            else if (Combinar(TipoDeToken.Tipo_Int_Word))
+            else if (Combinar(TipoDeToken.IntToWord))
             {
                 dataTypeOrigem = BaseDataType.INT;
                 dataTypeDestino = BaseDataType.WORD;
             }
-            else if (Combinar(TipoDeToken.Tipo_Int_Dword))
+            else if (Combinar(TipoDeToken.IntToDword))
             {
                 dataTypeOrigem = BaseDataType.INT;
                 dataTypeDestino = BaseDataType.DWORD;
             }
-            else if (Combinar(TipoDeToken.Tipo_Int_Usint))
+            else if (Combinar(TipoDeToken.IntToUsint))
             {
                 dataTypeOrigem = BaseDataType.INT;
                 dataTypeDestino = BaseDataType.USINT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Int_Dint))
+            else if (Combinar(TipoDeToken.IntToDint))
             {
                 dataTypeOrigem = BaseDataType.INT;
                 dataTypeDestino = BaseDataType.DINT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Int_Real))
+            else if (Combinar(TipoDeToken.IntToReal))
             {
                 dataTypeOrigem = BaseDataType.INT;
                 dataTypeDestino = BaseDataType.REAL;
             }
-            else if (Combinar(TipoDeToken.Tipo_Dint_Bool))
+            else if (Combinar(TipoDeToken.DintToBool))
             {
                 dataTypeOrigem = BaseDataType.DINT;
                 dataTypeDestino = BaseDataType.BOOL;
             }
-            else if (Combinar(TipoDeToken.Tipo_Dint_Byte))
+            else if (Combinar(TipoDeToken.DintToByte))
             {
                 dataTypeOrigem = BaseDataType.DINT;
                 dataTypeDestino = BaseDataType.BYTE;
             }
-            else if (Combinar(TipoDeToken.Tipo_Dint_Word))
+            else if (Combinar(TipoDeToken.DintToWord))
             {
                 dataTypeOrigem = BaseDataType.DINT;
                 dataTypeDestino = BaseDataType.WORD;
             }
-            else if (Combinar(TipoDeToken.Tipo_Dint_Dword))
+            else if (Combinar(TipoDeToken.DintToDword))
             {
                 dataTypeOrigem = BaseDataType.DINT;
                 dataTypeDestino = BaseDataType.DWORD;
             }
-            else if (Combinar(TipoDeToken.Tipo_Dint_Usint))
+            else if (Combinar(TipoDeToken.DintToUsint))
             {
                 dataTypeOrigem = BaseDataType.DINT;
                 dataTypeDestino = BaseDataType.USINT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Dint_Int))
+            else if (Combinar(TipoDeToken.DintToInt))
             {
                 dataTypeOrigem = BaseDataType.DINT;
                 dataTypeDestino = BaseDataType.INT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Dint_Real))
+            else if (Combinar(TipoDeToken.DintToReal))
             {
                 dataTypeOrigem = BaseDataType.DINT;
                 dataTypeDestino = BaseDataType.REAL;
             }
-            else if (Combinar(TipoDeToken.Tipo_Real_Bool))
+            else if (Combinar(TipoDeToken.RealToBool))
             {
                 dataTypeOrigem = BaseDataType.REAL;
                 dataTypeDestino = BaseDataType.BOOL;
             }
-            else if (Combinar(TipoDeToken.Tipo_Real_Byte))
+            else if (Combinar(TipoDeToken.RealToByte))
             {
                 dataTypeOrigem = BaseDataType.REAL;
                 dataTypeDestino = BaseDataType.BYTE;
             }
-            else if (Combinar(TipoDeToken.Tipo_Real_Word))
+            else if (Combinar(TipoDeToken.RealToWord))
             {
                 dataTypeOrigem = BaseDataType.REAL;
                 dataTypeDestino = BaseDataType.WORD;
             }
-            else if (Combinar(TipoDeToken.Tipo_Real_Dword))
+            else if (Combinar(TipoDeToken.RealToDword))
             {
                 dataTypeOrigem = BaseDataType.REAL;
                 dataTypeDestino = BaseDataType.DWORD;
             }
-            else if (Combinar(TipoDeToken.Tipo_Real_Usint))
+            else if (Combinar(TipoDeToken.RealToUsint))
             {
                 dataTypeOrigem = BaseDataType.REAL;
                 dataTypeDestino = BaseDataType.USINT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Real_Int))
+            else if (Combinar(TipoDeToken.RealToInt))
             {
                 dataTypeOrigem = BaseDataType.REAL;
                 dataTypeDestino = BaseDataType.INT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Real_Dint))
+            else if (Combinar(TipoDeToken.RealToDint))
             {
                 dataTypeOrigem = BaseDataType.REAL;
                 dataTypeDestino = BaseDataType.DINT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Any_Bool))
+            else if (Combinar(TipoDeToken.AnyToBool))
             {
                 dataTypeOrigem = BaseDataType.ANY;
                 dataTypeDestino = BaseDataType.BOOL;
             }
-            else if (Combinar(TipoDeToken.Tipo_Any_Byte))
+            else if (Combinar(TipoDeToken.AnyToByte))
             {
                 dataTypeOrigem = BaseDataType.ANY;
                 dataTypeDestino = BaseDataType.BYTE;
             }
-            else if (Combinar(TipoDeToken.Tipo_Any_Word))
+            else if (Combinar(TipoDeToken.AnyToWord))
             {
                 dataTypeOrigem = BaseDataType.ANY;
                 dataTypeDestino = BaseDataType.WORD;
             }
-            else if (Combinar(TipoDeToken.Tipo_Any_Dword))
+            else if (Combinar(TipoDeToken.AnyToDword))
             {
                 dataTypeOrigem = BaseDataType.ANY;
                 dataTypeDestino = BaseDataType.DWORD;
             }
-            else if (Combinar(TipoDeToken.Tipo_Any_Usint))
+            else if (Combinar(TipoDeToken.AnyToUsint))
             {
                 dataTypeOrigem = BaseDataType.ANY;
                 dataTypeDestino = BaseDataType.USINT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Any_Int))
+            else if (Combinar(TipoDeToken.AnyToInt))
             {
                 dataTypeOrigem = BaseDataType.ANY;
                 dataTypeDestino = BaseDataType.INT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Any_Dint))
+            else if (Combinar(TipoDeToken.AnyToDint))
             {
                 dataTypeOrigem = BaseDataType.ANY;
                 dataTypeDestino = BaseDataType.DINT;
             }
-            else if (Combinar(TipoDeToken.Tipo_Any_Real))
+            else if (Combinar(TipoDeToken.AnyToReal))
             {
                 dataTypeOrigem = BaseDataType.ANY;
                 dataTypeDestino = BaseDataType.REAL;
@@ -1933,24 +1933,24 @@ namespace LinguagemST.AnaliseSintatica
         private bool processarOperadorOr(out Operacao operacao)
         {
             operacao = null;
-            if (Combinar(TipoDeToken.OperOr))
-                operacao = new Operacao(TipoDeOperacao.Ou);
+            if (Combinar(TipoDeToken.OperadorOr))
+                operacao = new Operacao(TipoDeOperacao.OR);
 
             return (operacao != null);
         }
         private bool processarOperadorXor(out Operacao operacao)
         {
             operacao = null;
-            if (Combinar(TipoDeToken.OperXor))
-                operacao = new Operacao(TipoDeOperacao.Ouexclusivo);
+            if (Combinar(TipoDeToken.OperadorXor))
+                operacao = new Operacao(TipoDeOperacao.XOR);
 
             return (operacao != null);
         }
         private bool processarOperadorAnd(out Operacao operacao)
         {
             operacao = null;
-            if (Combinar(TipoDeToken.OperAnd))
-                operacao = new Operacao(TipoDeOperacao.E);
+            if (Combinar(TipoDeToken.OperadorAnd))
+                operacao = new Operacao(TipoDeOperacao.AND);
 
             return (operacao != null);
         }
@@ -1961,10 +1961,10 @@ namespace LinguagemST.AnaliseSintatica
         private bool processarOperadorComparacao(out Operacao operacao)
         {
             operacao = null;
-            if (Combinar(TipoDeToken.OperIgual))
-                operacao = new Operacao(TipoDeOperacao.Igual);
-            else if (Combinar(TipoDeToken.OperDiferente))
-                operacao = new Operacao(TipoDeOperacao.Diferente);
+            if (Combinar(TipoDeToken.OperadorIgualdade))
+                operacao = new Operacao(TipoDeOperacao.EQ);
+            else if (Combinar(TipoDeToken.OperadorDiferenca))
+                operacao = new Operacao(TipoDeOperacao.NE);
 
             return (operacao != null);
         }
@@ -1974,36 +1974,36 @@ namespace LinguagemST.AnaliseSintatica
         private bool processarOperadorRelacional(out Operacao operacao)
         {
             operacao = null;
-            if (Combinar(TipoDeToken.OperAbreMaior))
-                operacao = new Operacao(TipoDeOperacao.Maior);
-            else if (Combinar(TipoDeToken.OperAbreMenor))
-                operacao = new Operacao(TipoDeOperacao.Menor);
-            else if (Combinar(TipoDeToken.OperMaiorIgual))
-                operacao = new Operacao(TipoDeOperacao.MaiorigualQue);
-            else if (Combinar(TipoDeToken.OperMenorIgual))
-                operacao = new Operacao(TipoDeOperacao.MenorigualQue);
+            if (Combinar(TipoDeToken.OperadorMaiorQue))
+                operacao = new Operacao(TipoDeOperacao.GT);
+            else if (Combinar(TipoDeToken.OperadorMenorQue))
+                operacao = new Operacao(TipoDeOperacao.LT);
+            else if (Combinar(TipoDeToken.OperadorMaiorIgual))
+                operacao = new Operacao(TipoDeOperacao.GE);
+            else if (Combinar(TipoDeToken.OperadorMenorIgual))
+                operacao = new Operacao(TipoDeOperacao.LE);
 
             return (operacao != null);
         }
         private bool processarOperadorAdicao(out Operacao operacao)
         {
             operacao = null;
-            if (Combinar(TipoDeToken.OperAdicao))
-                operacao = new Operacao(TipoDeOperacao.Adicao);
-            else if (Combinar(TipoDeToken.OperSubtracao))
-                operacao = new Operacao(TipoDeOperacao.Subtracao);
+            if (Combinar(TipoDeToken.OperadorSoma))
+                operacao = new Operacao(TipoDeOperacao.ADD);
+            else if (Combinar(TipoDeToken.OperadorMenos))
+                operacao = new Operacao(TipoDeOperacao.SUB);
 
             return (operacao != null);
         }
         private bool processarOperadorMultiplicacao(out Operacao operacao)
         {
             operacao = null;
-            if (Combinar(TipoDeToken.OperDivisao))
-                operacao = new Operacao(TipoDeOperacao.Divisao);
-            else if (Combinar(TipoDeToken.OperMultiplicacao))
-                operacao = new Operacao(TipoDeOperacao.multiplicacao);
-            else if (Combinar(TipoDeToken.OperMod))
-                operacao = new Operacao(TipoDeOperacao.Mod);
+            if (Combinar(TipoDeToken.OperadorDivisao))
+                operacao = new Operacao(TipoDeOperacao.DIV);
+            else if (Combinar(TipoDeToken.OperadorMultiplicacao))
+                operacao = new Operacao(TipoDeOperacao.MUL);
+            else if (Combinar(TipoDeToken.OperadorResto))
+                operacao = new Operacao(TipoDeOperacao.MOD);
 
             return (operacao != null);
         }
@@ -2016,11 +2016,11 @@ namespace LinguagemST.AnaliseSintatica
         private bool processarOperadorUnario(out Operacao operacao)
         {
             operacao = null;
-            if (m_listaDeTokens.Atual.Tipo != TipoDeToken.OperSubtracao || !m_listaDeTokens.TestarProximo(TipoDeToken.Inteiro))
-                if (Combinar(TipoDeToken.OperSubtracao))
-                    operacao = new Operacao(TipoDeOperacao.MenosUnario);
-                else if (Combinar(TipoDeToken.OperNot))
-                    operacao = new Operacao(TipoDeOperacao.Negacao);
+            if (m_listaDeTokens.Atual.Tipo != TipoDeToken.OperadorMenos || !m_listaDeTokens.TestarProximo(TipoDeToken.ConstanteInteira))
+                if (Combinar(TipoDeToken.OperadorMenos))
+                    operacao = new Operacao(TipoDeOperacao.NEG);
+                else if (Combinar(TipoDeToken.OperadorNot))
+                    operacao = new Operacao(TipoDeOperacao.NOT);
 
             return (operacao != null);
         }
@@ -2031,8 +2031,8 @@ namespace LinguagemST.AnaliseSintatica
         private bool processarOperadorPotencia(out Operacao operacao)
         {
             operacao = null;
-            if (Combinar(TipoDeToken.OperPotencia))
-                operacao = new Operacao(TipoDeOperacao.Potencia);
+            if (Combinar(TipoDeToken.OperadorPotencia))
+                operacao = new Operacao(TipoDeOperacao.EXPT);
 
             return (operacao != null);
         }
@@ -2041,8 +2041,8 @@ namespace LinguagemST.AnaliseSintatica
         /// Command list: command ';' repeated. A command slot may be empty, so ";" or ";;" is
         /// accepted and adds no node. At least one ';' is required: if the first is missing it
         /// returns false and callers report it through Casar, so "IF c THEN" followed directly by
-        /// END_IF is rejected. Later iterations stop at the first slot not followed by ';' and
-        /// return true.
+        /// END_IF is rejected. Later iterations stop at the first empty slot not followed by ';'
+        /// and return true; a command there without its ';' is reported.
         /// </summary>
         private bool processarListaDeComandos(out ListaDeComandos listaComandos)
         {
@@ -2055,7 +2055,7 @@ namespace LinguagemST.AnaliseSintatica
             processarComando(out cmd);
 
             bool ret;
-            if (!Combinar(TipoDeToken.PontoEVirgula))
+            if (!Combinar(TipoDeToken.PontoVirgula))
                 ret = false;
             else
             {
@@ -2064,8 +2064,11 @@ namespace LinguagemST.AnaliseSintatica
                 while (true)
                 {
                     processarComando(out cmd);
-                    if (!Combinar(TipoDeToken.PontoEVirgula))
+                    if (!Combinar(TipoDeToken.PontoVirgula))
                     {
+                        // A command read here must still end with ';'.
+                        if (cmd != null)
+                            Casar(TipoDeToken.PontoVirgula);
                         ret = true;
                         break;
                     }
@@ -2156,7 +2159,7 @@ namespace LinguagemST.AnaliseSintatica
         private bool processarChamadaDeFuncaoUsuario(out LinguagemST.AnaliseSemantica.Util.ChamadaDeFuncao chamadaFuncao)
         {
             chamadaFuncao = null;
-            if (!Combinar(TipoDeToken.Identificador, TipoDeToken.Abre_Parenteses))
+            if (!Combinar(TipoDeToken.Identificador, TipoDeToken.AbreParentes))
                 return (false);
             // The two-token match consumed both the name and '(', so the name is one token back.
             Token tkSimboloFuncao = m_listaDeTokens.Penultimo;
@@ -2165,7 +2168,7 @@ namespace LinguagemST.AnaliseSintatica
             if (!Casar(processarListaDeExpressões(out listaExpressoes)))
                 return false;
 
-            if (!Casar(TipoDeToken.Fecha_Parenteses))
+            if (!Casar(TipoDeToken.FechaParentes))
                 return false;
 
             Simbolo simFuncao = GerenciadorSimbolos.PesquisarFuncao(tkSimboloFuncao);
@@ -2186,7 +2189,7 @@ namespace LinguagemST.AnaliseSintatica
             if (!processarVariavelComplexa(out expVar))
                 return false;
 
-            if (!Casar(TipoDeToken.Igual))
+            if (!Casar(TipoDeToken.OperadorAtribuicao))
                 return false;
 
             ArvoreDeExpressao expToAssign;
@@ -2323,7 +2326,7 @@ namespace LinguagemST.AnaliseSintatica
             if (!processarListaDeCasos(cmdCase))
                 return false;
 
-            if (!Casar(TipoDeToken.Dois_Pontos))
+            if (!Casar(TipoDeToken.DoisPontos))
                 return false;
 
             ListaDeComandos lstComandos;
@@ -2345,7 +2348,7 @@ namespace LinguagemST.AnaliseSintatica
 
             while (true)
             {
-                if (!Combinar(TipoDeToken.Dot))
+                if (!Combinar(TipoDeToken.Virgula))
                     break;
                 
                 if (!Casar(processarElementoListaCasos(cmdCase)))
@@ -2400,7 +2403,7 @@ namespace LinguagemST.AnaliseSintatica
             if (!Casar(processarVariavelDeControle(out tk)))
                 return false;
 
-            if (!Casar(TipoDeToken.Igual))
+            if (!Casar(TipoDeToken.OperadorAtribuicao))
                 return false;
 
             if (!Casar(processarExpressao(out expInicio)))
@@ -2516,7 +2519,7 @@ namespace LinguagemST.AnaliseSintatica
         {
             cmd = null;
 
-            if (!Combinar(TipoDeToken.Retorno))
+            if (!Combinar(TipoDeToken.Return))
                 return false;
 
             cmd = new ComandoRETURN(m_listaDeTokens.Ultimo.Coordenada);

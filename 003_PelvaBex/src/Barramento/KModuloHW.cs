@@ -133,7 +133,7 @@ namespace PelvaBex.Barramento
 			for(int i = 0 ;  i < GetQtdRelacoes(); i++)
 			{
 				drabevex = ((KFaixaDrabevex)GetRelacaoBarramento(i).GetFaixaOperEntrada()).GetDrabevexFinal();
-				if (drabevex.GetTipo() == KDrabevex.TipoDrabevex.TO)
+				if (drabevex.GetTipo() == KDrabevex.TipoDrabevex.AL_OCT)
 				{
 					res += ((KFaixaDrabevex)GetRelacaoBarramento(i).GetFaixaOperEntrada()).GetTamanho();
 				}
@@ -148,7 +148,7 @@ namespace PelvaBex.Barramento
 			for(int i = 0 ;  i < GetQtdRelacoes(); i++)
 			{
 				drabevex = ((KFaixaDrabevex)GetRelacaoBarramento(i).GetFaixaOperSaida()).GetDrabevexFinal();
-				if (drabevex.GetTipo() == KDrabevex.TipoDrabevex.TO)
+				if (drabevex.GetTipo() == KDrabevex.TipoDrabevex.AL_OCT)
 				{
 					res += ((KFaixaDrabevex)GetRelacaoBarramento(i).GetFaixaOperSaida()).GetTamanho();
 				}

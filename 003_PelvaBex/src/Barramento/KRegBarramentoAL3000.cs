@@ -12,7 +12,6 @@ using System.Collections;
 using System.Security;
 using PelvaBex.Registro.ModuloC;
 using Drabevex;
-using PelvaBex.Operacao;
 using PelvaBex.Barramento;
 using PelvaBex.ReferenciaCruzada;
 using PelvaBex.Verificador;

@@ -17,7 +17,6 @@ using System.Windows.Forms;
 using PelvaBex.Verificador;
 using PelvaBex.Registro.ModuloC;
 using PelvaBex.ReferenciaCruzada;
-using PelvaBex.PuxaTexto;
 
 using Skin;
 using Drabevex;
@@ -365,7 +364,7 @@ namespace PelvaBex.Barramento
             for (int iLinha = 0; iLinha < tela.GetQtdLinhas(); iLinha++)
             {
                 if (!tela.GetLinha(iLinha).GetStringValorConfigurado(relacao.GetBytesConfiguracao(), 
-                    ref strValor))
+                    out strValor))
                 {
                     string strMsg = KStringTable.GetInstance().GetString(
                         "IDS_ERRO_PARAMETRO_BARRAMENTO_RELACAO_MODULO");
@@ -400,19 +399,19 @@ namespace PelvaBex.Barramento
             // Ler faixa de drabevex deste barramento
             if (!m_fopbOperDiagCpu.SetTamanho(pby[iPos++]))
             {
-                return DESMONTAR_ERRO;
+                return RESULT_DESM_ERRO;
             }
 
             // Desmonta3b decodes a 3-byte operand into oper and returns the position after it, or
-            // DESMONTAR_ERRO; each check here stops loading at the first bad field.
+            // RESULT_DESM_ERRO; each check here stops loading at the first bad field.
             iPos = oper.Desmonta3b(ref pby, iPos);
-            if (iPos == DESMONTAR_ERRO)
+            if (iPos == RESULT_DESM_ERRO)
             {
-                return DESMONTAR_ERRO;
+                return RESULT_DESM_ERRO;
             }
             if (!m_fopbOperDiagCpu.SetDrabevexInicial(oper))
             {
-                return DESMONTAR_ERRO;
+                return RESULT_DESM_ERRO;
             }
 
             // Inicial de Octetos de Saida
@@ -424,36 +423,36 @@ namespace PelvaBex.Barramento
             // The next three operands are, in this fixed order, the starts of the clock read,
             // clock adjust and clock control ranges; their sizes keep the constructor values.
             iPos = oper.Desmonta3b(ref pby, iPos);
-            if (iPos == DESMONTAR_ERRO)
+            if (iPos == RESULT_DESM_ERRO)
             {
-                return DESMONTAR_ERRO;
+                return RESULT_DESM_ERRO;
             }
             // Faixa Leitura Relogio
             if (!m_fopLeituraRelog.SetDrabevexInicial(oper))
             {
-                return DESMONTAR_ERRO;
+                return RESULT_DESM_ERRO;
             }
 
             iPos = oper.Desmonta3b(ref pby, iPos);
-            if (iPos == DESMONTAR_ERRO)
+            if (iPos == RESULT_DESM_ERRO)
             {
-                return DESMONTAR_ERRO;
+                return RESULT_DESM_ERRO;
             }
             // Faixa Ajuste Relogio
             if (!m_fopAjusteRelog.SetDrabevexInicial(oper))
             {
-                return DESMONTAR_ERRO;
+                return RESULT_DESM_ERRO;
             }
 
             iPos = oper.Desmonta3b(ref pby, iPos);
-            if (iPos == DESMONTAR_ERRO)
+            if (iPos == RESULT_DESM_ERRO)
             {
-                return DESMONTAR_ERRO;
+                return RESULT_DESM_ERRO;
             }
             // Faixa Controle Relogio
             if (!m_fopControleRelog.SetDrabevexInicial(oper))
             {
-                return DESMONTAR_ERRO;
+                return RESULT_DESM_ERRO;
             }
 
             // Quantidade de modulos que estao no registro de barramento
@@ -470,13 +469,13 @@ namespace PelvaBex.Barramento
             // Before this operand, three single bytes were consumed: the number of relation
             // records (iTmp), the slave flag taken from bit 0, and the read-exchange size; the
             // SetTamanho results for the exchange ranges are not checked.
-            if (iPos == DESMONTAR_ERRO)
+            if (iPos == RESULT_DESM_ERRO)
             {
-                return DESMONTAR_ERRO;
+                return RESULT_DESM_ERRO;
             }
             if (!m_fopbLeituraAreaTroca.SetDrabevexInicial(oper))
             {
-                return DESMONTAR_ERRO;
+                return RESULT_DESM_ERRO;
             }
 
             // Numero de Bytes de Configuracao
@@ -486,13 +485,13 @@ namespace PelvaBex.Barramento
             iPos = oper.Desmonta3b(ref pby, iPos);
             // The write-exchange range follows the same pattern: one size byte, then its 3-byte
             // starting operand.
-            if (iPos == DESMONTAR_ERRO)
+            if (iPos == RESULT_DESM_ERRO)
             {
-                return DESMONTAR_ERRO;
+                return RESULT_DESM_ERRO;
             }
             if (!m_fopbEscritaAreaTroca.SetDrabevexInicial(oper))
             {
-                return DESMONTAR_ERRO;
+                return RESULT_DESM_ERRO;
             }
 
             // Skips one byte between the write-exchange operand and the flags byte.
@@ -565,7 +564,7 @@ namespace PelvaBex.Barramento
                     // failed switch aborts the load.
                     if (!modulo.TrocarHardFlex(pby[iPos + KRelacaoBarrGrano.POSICAO_ID_MODULO]))
                     {
-                        return DESMONTAR_ERRO;
+                        return RESULT_DESM_ERRO;
                     }
 
                     // Reads only the relations the HardFlex switch added, from qtdRelacFab up to
@@ -588,12 +587,66 @@ namespace PelvaBex.Barramento
                 if (iTravaLoop > 100)
                 {
                     // Mensagem Erro
-                    return DESMONTAR_ERRO;
+                    return RESULT_DESM_ERRO;
                 }
                 iTravaLoop++;
             }
             // On success the caller gets the position just past the last relation record, where
             // the next stored block starts.
+            return iPos;
+        }
+
+        //////////////////////////////////////////////////////////////////////
+        // Monta o Barramento Grano
+        //////////////////////////////////////////////////////////////////////
+        protected override int MontaRegistro(ref byte[] pby, int iPos)
+        {
+            // Espelho de DesmontaRegistro: mesmo cabecalho, na mesma ordem, e depois as
+            // relacoes de todos os modulos, cada modulo com as suas em ordem de lista.
+            pby[iPos++] = (byte)m_fopbOperDiagCpu.GetTamanho();
+            iPos = m_fopbOperDiagCpu.GetDrabevexInicial().Monta3b(ref pby, iPos);
+
+            // Inicial de Octetos de Saida
+            pby[iPos++] = (byte)(m_wPrimeiroOctetoSaida >> 8);
+            pby[iPos++] = (byte)(m_wPrimeiroOctetoSaida & 0xFF);
+
+            // Faixas Leitura, Ajuste e Controle Relogio
+            iPos = m_fopLeituraRelog.GetDrabevexInicial().Monta3b(ref pby, iPos);
+            iPos = m_fopAjusteRelog.GetDrabevexInicial().Monta3b(ref pby, iPos);
+            iPos = m_fopControleRelog.GetDrabevexInicial().Monta3b(ref pby, iPos);
+
+            // Quantidade de relacoes que estao no registro de barramento
+            pby[iPos++] = (byte)GetQtdRelacoes();
+
+            // Escravo Barramento?
+            pby[iPos++] = (byte)(m_isEscravoBarramento ? 0x01 : 0x00);
+
+            // Faixa Leitura Area Troca
+            pby[iPos++] = (byte)m_fopbLeituraAreaTroca.GetTamanho();
+            iPos = m_fopbLeituraAreaTroca.GetDrabevexInicial().Monta3b(ref pby, iPos);
+
+            // Faixa Escrita Area Troca
+            pby[iPos++] = (byte)m_fopbEscritaAreaTroca.GetTamanho();
+            iPos = m_fopbEscritaAreaTroca.GetDrabevexInicial().Monta3b(ref pby, iPos);
+
+            pby[iPos++] = 0;
+
+            // ModBus Slave Habilitado (bit 0) e Relogio Habilitado (bit 1)
+            pby[iPos++] = (byte)((m_isModBusSlaveHabilitado ? 0x01 : 0x00) | (m_isRelogioHabilitado ? 0x02 : 0x00));
+            pby[iPos++] = 0;
+            pby[iPos++] = 0;
+
+            // Elementos de reserva
+            for (int iBytesReserva = 0; iBytesReserva < NUM_BYTES_RESERVA; iBytesReserva++)
+            {
+                pby[iPos++] = 0;
+            }
+
+            // Montar todos modulos presentes
+            foreach (KModuloHWGrano modulo in m_lstModulosHw)
+            {
+                iPos = modulo.Montar(ref pby, iPos);
+            }
             return iPos;
         }
         #endregion
@@ -664,7 +717,7 @@ namespace PelvaBex.Barramento
                             KDrabevex.TipoDrabevex tipo = relGrano.GetFaixaOperEntrada().GetDrabevexInicial().GetTipo();
                             // With isSomenteOcteto true, bit ranges keep their current start and
                             // the bit counter does not move; only octet ranges are renumbered.
-                            if (tipo == KDrabevex.TipoDrabevex.toBEntrada && !isSomenteOcteto)
+                            if (tipo == KDrabevex.TipoDrabevex.AL_MEM && !isSomenteOcteto)
                             {
                                 relGrano.SetOperInicialEntrada(operBitTrabalho);
                                 // The counter moves one past the range's last operand; for
@@ -672,7 +725,7 @@ namespace PelvaBex.Barramento
                                 // the next bit range starting at %M108.
                                 operBitTrabalho = relGrano.GetFaixaOperEntrada().GetDrabevexFinal() + 1;
                             }
-                            else if (tipo == KDrabevex.TipoDrabevex.toSaida)
+                            else if (tipo == KDrabevex.TipoDrabevex.AL_OCT)
                             {
                                 // Input ranges of octet type draw from the input-octet counter, so
                                 // for example a range of two octets takes %E0 and %E1 and the next
@@ -686,12 +739,12 @@ namespace PelvaBex.Barramento
                         if (relGrano.GetFaixaOperSaida().GetTamanho() > 0)
                         {
                             KDrabevex.TipoDrabevex tipo = relGrano.GetFaixaOperSaida().GetDrabevexInicial().GetTipo();
-                            if (tipo == KDrabevex.TipoDrabevex.toBEntrada && !isSomenteOcteto)
+                            if (tipo == KDrabevex.TipoDrabevex.AL_MEM && !isSomenteOcteto)
                             {
                                 relGrano.SetOperInicialSaida(operBitTrabalho);
                                 operBitTrabalho = relGrano.GetFaixaOperSaida().GetDrabevexFinal() + 1;
                             }
-                            else if (tipo == KDrabevex.TipoDrabevex.toSaida)
+                            else if (tipo == KDrabevex.TipoDrabevex.AL_OCT)
                             {
                                 // Output octet ranges start at the first output octet, "%S2" by
                                 // default, and advance the same way.
@@ -706,7 +759,7 @@ namespace PelvaBex.Barramento
                             // Diagnostic ranges are renumbered only when they are bit type; other
                             // diagnostic types keep their start.
                             KDrabevex.TipoDrabevex tipo = relGrano.GetFaixaOperDiagnostico().GetDrabevexInicial().GetTipo();
-                            if (tipo == KDrabevex.TipoDrabevex.toBEntrada && !isSomenteOcteto)
+                            if (tipo == KDrabevex.TipoDrabevex.AL_MEM && !isSomenteOcteto)
                             {
                                 relGrano.SetOperInicialDiagnostico(operBitTrabalho);
                                 operBitTrabalho = relGrano.GetFaixaOperDiagnostico().GetDrabevexFinal() + 1;

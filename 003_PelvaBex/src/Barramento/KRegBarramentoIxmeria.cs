@@ -478,7 +478,7 @@ namespace PelvaBex.Barramento
 							switch( iTipoDrabevex )
 							{
 
-							case KDrabevex.TipoDrabevex.toAccessInput: 
+							case KDrabevex.TipoDrabevex.AL_OCT: 
 								relacao.SetOperInicialEntrada( operOctetoEntrada );
 
 								// The counter moves just past this relation's range: a range
@@ -497,7 +497,7 @@ namespace PelvaBex.Barramento
 							switch( iTipoDrabevex )
 							{
 
-							case KDrabevex.TipoDrabevex.toAccessInput: 
+							case KDrabevex.TipoDrabevex.AL_OCT: 
 								relacao.SetOperInicialEntrada( operOctetoSaida );
 
 								operOctetoSaida	= relacao.GetFaixaOperSaida().GetDrabevexFinal() + 1;

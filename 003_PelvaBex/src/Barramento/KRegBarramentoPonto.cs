@@ -11,16 +11,12 @@
 using System;
 using System.Collections;
 using Drabevex;
-using MTComp.Global;
 using MTUtil;
 using Skin;
-using ICSharpCode.SharpZipLib.Core;
 using System.IO;
 using PelvaBex.Verificador;
-using LingST;
 using PelvaBex.Registro;
 using PelvaBex.Registro.ModuloC;
-using Regua;
 using CommonST;
 using PelvaBex.ReferenciaCruzada;
 
@@ -360,7 +356,7 @@ namespace PelvaBex.Barramento
                         if (relacao.IsDrabevexEntrada() && relacao.GetFaixaOperEntrada().GetTamanho() > 0)
                         {
                             KDrabevex.TipoDrabevex tipo = relacao.GetFaixaOperEntrada().GetDrabevexInicial().GetTipo();
-                            if (tipo == KDrabevex.TipoDrabevex.otE)
+                            if (tipo == KDrabevex.TipoDrabevex.AL_OCT)
                             {
                                 relacao.SetOperInicialEntrada(operIniEntDig);
                                 operIniEntDig = relacao.GetFaixaOperEntrada().GetDrabevexFinal() + 1;
@@ -376,7 +372,7 @@ namespace PelvaBex.Barramento
                         if (relacao.IsDrabevexSaida() && relacao.GetFaixaOperSaida().GetTamanho() > 0)
                         {
                             KDrabevex.TipoDrabevex tipo = relacao.GetFaixaOperSaida().GetDrabevexInicial().GetTipo();
-                            if (tipo == KDrabevex.TipoDrabevex.otE)
+                            if (tipo == KDrabevex.TipoDrabevex.AL_OCT)
                             {
                                 relacao.SetOperInicialEntrada(operIniSaiDig);
                                 operIniSaiDig = relacao.GetFaixaOperSaida().GetDrabevexFinal() + 1;

@@ -106,7 +106,7 @@ namespace PelvaBex.Barramento
 			
 			if(getQtdOctetoEntrada() - 1 + moduloNovo.GetQtdOctetosEntrada() >= GetPrimeiroDrabevexSaidaDigital() )
 			{
-				throw MToolException.CriarStringTableMessageFormatada(KStringTable.GetInstance().GetString("IDS_ERRO_NUM_OCT"));
+				throw MToolException.CriarStringTableMessage("IDS_ERRO_NUM_OCT");
 			}
 			
 			m_lstModulosHw.Add(moduloNovo.Clone());
@@ -127,7 +127,7 @@ namespace PelvaBex.Barramento
 			// module returns false with an empty message.
 			if(iPosicaoBarramento == 0 && !PodeBarramentoVazio())
 			{
-                strMsgErro = KStringTable.GetInstance().GetString("IDS_ERRO_BAR_VAZIO");
+                strMsgErro = PelvaBex.KStringTable.GetInstance().GetString("IDS_ERRO_BAR_VAZIO");
 				return false;
 			}
 
@@ -221,7 +221,7 @@ namespace PelvaBex.Barramento
 				for(int i = 0 ; i < mod.GetQtdRelacoes() ; i++)
 				{
 					drabevex = ((KFaixaDrabevex)mod.GetRelacaoBarramento(i).GetFaixaOperEntrada()).GetDrabevexFinal();
-					if (drabevex.GetTipo() == KDrabevex.TipoDrabevex.TO && res < drabevex.GetEndereco())
+					if (drabevex.GetTipo() == KDrabevex.TipoDrabevex.AL_OCT && res < drabevex.GetEndereco())
 					{
 						res = (int)drabevex.GetEndereco();
 					}
@@ -239,7 +239,7 @@ namespace PelvaBex.Barramento
 				for(int i = 0 ; i < mod.GetQtdRelacoes() ; i++)
 				{
 					drabevex = ((KFaixaDrabevex)mod.GetRelacaoBarramento(i).GetFaixaOperSaida()).GetDrabevexFinal();
-					if (drabevex.GetTipo() == KDrabevex.TipoDrabevex.TO && res < drabevex.GetEndereco())
+					if (drabevex.GetTipo() == KDrabevex.TipoDrabevex.AL_OCT && res < drabevex.GetEndereco())
 					{
 						res = (int)drabevex.GetEndereco();
 					}
@@ -268,7 +268,7 @@ namespace PelvaBex.Barramento
 			// octet. With last input 5, first output 8 and last output 10, a range ending at 4 and
 			// the range 9..9 are declared, but 6..7 is not. Operands of other types are never
 			// declared.
-			if(type == KDrabevex.TipoDrabevex.TO)
+			if(type == KDrabevex.TipoDrabevex.AL_OCT)
 			{
 				iUltimoOctetoEntrada = getUltimoOctetoEntrada();
 				iUltimoOctetoSaida = getUltimoOctetoSaida();

@@ -5,10 +5,9 @@
  * them again. Bus position and absolute relation number live in bytes 1 and 0 of the
  * configuration. Consistency rules come from the skin lines IB/IW, QB/QW and Diagnóstico.
  */
-using PelvaBex.Drabevex;
+using Drabevex;
 using System.Collections.Specialized;
 using PelvaBex.ReferenciaCruzada;
-using PelvaBex.Logger;
 
 namespace PelvaBex.Barramento
 {

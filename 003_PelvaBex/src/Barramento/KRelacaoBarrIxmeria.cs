@@ -4,10 +4,9 @@
  * position and absolute relation number are bytes 1 and 0 of the configuration. Consistency rules
  * come from the skin lines IB/IW, QB/QW and Diagnóstico.
  */
-using PelvaBex.Drabevex;
+using Drabevex;
 using PelvaBex.ReferenciaCruzada;
 using System.Collections.Specialized;
-using PelvaBex.Logger;
 
 namespace PelvaBex.Barramento
 {

@@ -8,9 +8,8 @@
  * cross-references.
  */
 using System;
-using PelvaBex.Drabevex;
+using Drabevex;
 using PelvaBex.Registro.ModuloC;
-using PelvaBex.Logger;
 using PelvaBex.ReferenciaCruzada;
 
 namespace PelvaBex.Barramento

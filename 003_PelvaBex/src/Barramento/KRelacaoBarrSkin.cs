@@ -9,11 +9,10 @@
 using System.Text;
 using System.Collections.Specialized;
 using PelvaBex.Util;
-using PelvaBex.Logger;
 using PelvaBex.ReferenciaCruzada;
 using Skin;
 using Skin.Formas;
-using PelvaBex.Drabevex;
+using Drabevex;
 
 namespace PelvaBex.Barramento
 {
@@ -117,10 +116,10 @@ namespace PelvaBex.Barramento
 				// the line.
 				switch(skinOper.GetOrientacao())
 				{
-					case CSkinDrabevex.Orientacao.oriByte:						
+					case CSkinDrabevex.Orientacao.orByte:						
 						faixa=new KFaixaDrabevexPorByte();
 						break;
-					case CSkinDrabevex.Orientacao.oriWord:						
+					case CSkinDrabevex.Orientacao.orOper:						
 						faixa=new KFaixaDrabevex();;
 						break;
 					default:
@@ -142,7 +141,7 @@ namespace PelvaBex.Barramento
 				ulValorOri+= byAValorOper[2];
 				ulValorOri+=(ulong)(byAValorOper[1]<<8);
 				ulValorOri+=(ulong)(byAValorOper[0]<<16);
-				m_skinTela.GetLinha(i).SetValorConfigurado(m_pbyConfiguracoes ,ulValorOri,false);
+				m_skinTela.GetLinha(i).SetValorConfigurado(m_pbyConfiguracoes ,ulValorOri);
 			}			
 		}
 		

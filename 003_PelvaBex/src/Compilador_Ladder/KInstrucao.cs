@@ -1176,7 +1176,7 @@ namespace PelvaBex.Compilador_Ladder
 
                 // Operands of type toValTotal add no entry; the KXrefUnitLadder built for them at
                 // the top of the loop is simply dropped.
-                if (m_opAParam[i].GetTipo() != Drabevex.KDrabevex.TipoDrabevex.toValTotal)
+                if (m_opAParam[i].GetTipo() != Drabevex.KDrabevex.TipoDrabevex.AL_NOP)
                 {
                     xRefLadderUnit.SetFaixaDrabevex(m_opAParam[i].Clone());
                     xRefLadderUnit.SetInstrucao(GetIdInst());
@@ -1202,7 +1202,7 @@ namespace PelvaBex.Compilador_Ladder
             // toValTotal are skipped, as in XRefFull.
             for (int i = 0; i < m_iQtdParam; i++)
             {
-                if (m_opAParam[i].GetTipo() != Drabevex.KDrabevex.TipoDrabevex.toValTotal)
+                if (m_opAParam[i].GetTipo() != Drabevex.KDrabevex.TipoDrabevex.AL_NOP)
                 {
                     m_opAParam[i].Substituir(opcoes);
                 }

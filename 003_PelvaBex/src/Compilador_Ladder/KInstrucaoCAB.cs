@@ -77,7 +77,7 @@ namespace PelvaBex.Compilador_Ladder
             else if (iNumParam == IDX_QDT_VALORES )
             {
                 // Any count that is not a constant of type toM throws ArgumentException.
-                if (op.GetTipo() != Drabevex.KDrabevex.TipoDrabevex.toM || !op.IsConstante())
+                if (op.GetTipo() != Drabevex.KDrabevex.TipoDrabevex.AL_MEM || !op.IsConstante())
                 {
                     throw new System.ArgumentException("Quantidade de parâmetros da CAB deve ser %KM");
                 }

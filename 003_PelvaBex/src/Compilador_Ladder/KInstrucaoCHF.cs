@@ -118,7 +118,7 @@ namespace PelvaBex.Compilador_Ladder
                 if (skinOper != null)
                 {
                     unitXRef.SetObsDetalhe(skinTela.GetLinha(iCont).GetCaption());
-                    if (skinTela.GetLinha(iCont).GetStringValorConfigurado(aByteConfig, ref strValor))
+                    if (skinTela.GetLinha(iCont).GetStringValorConfigurado(aByteConfig, out strValor))
                     {
                         unitXRef.SetFaixaDrabevex(skinOper.GetFaixaDrabevex());
                         kXRefLista.Add(unitXRef);
@@ -141,7 +141,7 @@ namespace PelvaBex.Compilador_Ladder
             string strObs;
             for (int iCont = 0; iCont < m_RungDataParamChfIn.GetQtdParam(); iCont++)
 			{
-				if (m_RungDataParamChfIn.GetParam(iCont).GetTipo() != KDrabevex.TipoDrabevex.toConstante)
+				if (!m_RungDataParamChfIn.GetParam(iCont).IsConstante())
                 {
                     strObs = string.Format("Parâmetro Entrada {0}", iCont);
                     unitXRef.SetObsDetalhe(strObs);
@@ -152,7 +152,7 @@ namespace PelvaBex.Compilador_Ladder
             unitXRef.SetTipoAcesso(KXRefUnit.TipoAcesso.taAcessoEscrita);
             for (int iCont = 0; iCont < m_RungDataParamChfOut.GetQtdParam(); iCont++)
 			{
-                if (m_RungDataParamChfOut.GetParam(iCont).GetTipo() != KDrabevex.TipoDrabevex.toConstante)
+                if (!m_RungDataParamChfOut.GetParam(iCont).IsConstante())
                 {
                     strObs = string.Format("Parâmetro Saída {0}", iCont);
                     unitXRef.SetObsDetalhe(strObs);
@@ -178,14 +178,14 @@ namespace PelvaBex.Compilador_Ladder
         {
             for (int iCont = 0; iCont < m_RungDataParamChfIn.GetQtdParam(); iCont++)
             {
-                if (m_RungDataParamChfIn.GetParam(iCont).GetTipo() != KDrabevex.TipoDrabevex.toConstante)
+                if (!m_RungDataParamChfIn.GetParam(iCont).IsConstante())
                 {
                     m_RungDataParamChfIn.GetParam(iCont).Substituir(opcoes);
                 }
             }
             for (int iCont = 0; iCont < m_RungDataParamChfOut.GetQtdParam(); iCont++)
             {
-                if (m_RungDataParamChfOut.GetParam(iCont).GetTipo() != KDrabevex.TipoDrabevex.toConstante)
+                if (!m_RungDataParamChfOut.GetParam(iCont).IsConstante())
                 {
                     m_RungDataParamChfOut.GetParam(iCont).Substituir(opcoes);
                 }
@@ -234,16 +234,16 @@ namespace PelvaBex.Compilador_Ladder
                     // continue inside the switch applies to the for loop.
                     switch (skinOper.GetOrientacao())
                     {
-                        case CSkinDrabevex.Orientacao.osOrdenacaoFixa:
+                        case CSkinDrabevex.Orientacao.orByte:
                             faixa = new KFaixaDrabevexPorByte();
                             break;
-                        case CSkinDrabevex.Orientacao.osOrdenacaoMista:
+                        case CSkinDrabevex.Orientacao.orOper:
                             faixa = new KFaixaDrabevex();
                             break;
                         default:
                             continue;
                     }
-                    if (skinTela.GetLinha(iCont).GetStringValorConfigurado(aByteConfig, ref strValor))
+                    if (skinTela.GetLinha(iCont).GetStringValorConfigurado(aByteConfig, out strValor))
                     {
                         // The row's range comes from the skin. Only when Substituir returns true
                         // is the new initial operand written back into the row's configuration
@@ -334,8 +334,8 @@ namespace PelvaBex.Compilador_Ladder
                         skinOperOut = skinTelaOut.GetLinha(iIdxLinhaOut).GetForma() as CSkinDrabevex;
                         if (skinOperOut != null)
                         {
-                            if ( skinTelaIn.GetLinha(iIdxLinhaIn).GetStringValorConfigurado(m_RungDataParamChfIn.GetData(), ref strValor ) &&
-                                 skinTelaOut.GetLinha(iIdxLinhaOut).GetStringValorConfigurado(m_RungDataParamChfOut.GetData(), ref strValor ) && 
+                            if ( skinTelaIn.GetLinha(iIdxLinhaIn).GetStringValorConfigurado(m_RungDataParamChfIn.GetData(), out strValor ) &&
+                                 skinTelaOut.GetLinha(iIdxLinhaOut).GetStringValorConfigurado(m_RungDataParamChfOut.GetData(), out strValor ) && 
                                  skinOperIn.GetFaixaDrabevex().IsFaixaSobrePoe(skinOperOut.GetFaixaDrabevex()))
                             {
                                 string strOcorr = KStringTable.GetInstance().GetString("IDS_ERRO_FAIXAS_DRABEVEXS_CHF_ENTRADA_X_SAIDA");
@@ -382,7 +382,7 @@ namespace PelvaBex.Compilador_Ladder
                 // Every row, whether an operand or not, must have a configured value. A row
                 // without one adds an error naming the screen and the caption, and it is not
                 // compared any further.
-                if (!skinTela.GetLinha(iIdxLinha).GetStringValorConfigurado(aByteConfig, ref strDescricao))
+                if (!skinTela.GetLinha(iIdxLinha).GetStringValorConfigurado(aByteConfig, out strDescricao))
                 {
                     strOcorr = KStringTable.GetInstance().GetString("IDS_ERRO_PARAMETRO_CHF");
                     strDescricao = string.Format( strOcorr, strTela, skinTela.GetLinha(iIdxLinha).GetCaption() );
@@ -393,7 +393,7 @@ namespace PelvaBex.Compilador_Ladder
                 skinOper = skinTela.GetLinha(iIdxLinha).GetForma() as CSkinDrabevex;
                 if (skinOper != null)
                 {
-                    skinTela.GetLinha(iIdxLinha).GetStringValorConfigurado(aByteConfig, ref strValor);
+                    skinTela.GetLinha(iIdxLinha).GetStringValorConfigurado(aByteConfig, out strValor);
                     strCaption = skinTela.GetLinha(iIdxLinha).GetCaption();
                     // The inner loop starts at the current row and skips it, so each operand row
                     // is compared only with later rows and each pair is checked once. Overlapping
@@ -406,7 +406,7 @@ namespace PelvaBex.Compilador_Ladder
                             if (skinOperComp != null)
                             {
                                 skinTela.GetLinha(iIdxLinhaComp).GetCaption();
-                                if ( skinTela.GetLinha(iIdxLinhaComp).GetStringValorConfigurado(aByteConfig, ref strValor) &&
+                                if ( skinTela.GetLinha(iIdxLinhaComp).GetStringValorConfigurado(aByteConfig, out strValor) &&
                                     skinOper.GetFaixaDrabevex().IsFaixaSobrePoe(skinOperComp.GetFaixaDrabevex()))
                                 {
                                     strOcorr = KStringTable.GetInstance().GetString("IDS_ERRO_PARAMETRO_CHF_FAIXA_OPER");

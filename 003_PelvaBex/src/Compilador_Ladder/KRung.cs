@@ -89,7 +89,7 @@ namespace PelvaBex.Compilador_Ladder
 			if (m_drabevex.IsIndireto ()) {
 				Drabevex.KDrabevex.TipoDrabevex tipoPonteiro =  new Drabevex.KDrabevex.TipoDrabevex ();
 				bool isTabelaPonteiro = false;
-				m_drabevex.GetDadoPonteiro (ref tipoPonteiro, ref isTabelaPonteiro);
+				m_drabevex.GetDadoPonteiro (out tipoPonteiro, out isTabelaPonteiro);
 				wDrabevex.SetTabela (isTabelaPonteiro);
 				wDrabevex.SetTipo ((int)tipoPonteiro);
 			} else {
@@ -196,7 +196,7 @@ namespace PelvaBex.Compilador_Ladder
 			
 			// The operand text is appended in parentheses only when the operand has a type other
 			// than otNENHUM.
-			if (GetOperand().GetTipo() != Drabevex.KDrabevex.TipoDrabevex.otNENHUM) {
+			if (GetOperand().GetTipo() != Drabevex.KDrabevex.TipoDrabevex.AL_NOP) {
 				
 				string drabevexResult = GetOperand().ToString();
 				

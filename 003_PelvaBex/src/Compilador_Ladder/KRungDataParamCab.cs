@@ -45,7 +45,7 @@ namespace PelvaBex.Compilador_Ladder
 			// from the string table with both limits. For example, 0 or 256 parameters throw.
 			if((iQtdParams<QTD_MIN_PARAMETRO)||(iQtdParams>QTD_MAX_PARAMETRO))
 			{
-				KStringTable stringTable = KStringTable.GetInstance();
+				PelvaBex.KStringTable stringTable = PelvaBex.KStringTable.GetInstance();
 
 				string errorString  = "IDS_ERRO_NUMERO_PARAMETROS_CAB_INVALIDO";
 
@@ -113,7 +113,7 @@ namespace PelvaBex.Compilador_Ladder
 		private void PassarTodosValoresParaNormal() 
 		{
 			// Todos os valores ficam no estado Normal
-			m_faixaValores.SetEstadoValor(KValorDrabevex.EstadoValor.vlNormal);
+			m_faixaValores.SetEstadoValor(KValorDrabevex.EstadoValor.evNormal);
 		}
 
 		/// <summary>

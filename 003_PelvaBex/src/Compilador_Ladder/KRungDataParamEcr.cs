@@ -4,9 +4,9 @@
  * The 6×6 matrix m_ADrabevexs keeps one line per row, with columns 0-2 for the local side and 3-5
  * for the remote side. Each side holds a table base operand (or null), then the start operand or
  * start index, then the end operand or end index (or null for a single element). SetData decodes
- * the byte form into this matrix, getFaixaDrabevex turns a row back into a KFaixaDrabevex, and
- * setFaixaDrabevex writes one in. Cross-reference and operand substitution both go through these
- * range methods.
+ * the byte form into this matrix and GetData writes it, getFaixaDrabevex turns a row back into a
+ * KFaixaDrabevex, and setFaixaDrabevex writes one in. Cross-reference and operand substitution both
+ * go through these range methods.
  */
 namespace PelvaBex.Compilador_Ladder
 {
@@ -88,7 +88,7 @@ namespace PelvaBex.Compilador_Ladder
 			
 			// analisando flags
 			int iDefinicaoLinhas = Abyte[iCont++];
-			if ((iDefinicaoLinhas & ((Abyte[iCont])&0x40))==1) {
+			if (((Abyte[iCont])&0x40)!=0) {
 				m_isPrioritaria = true;
 			} else {
 				m_isPrioritaria = false;
@@ -127,10 +127,10 @@ namespace PelvaBex.Compilador_Ladder
 					{
 						// Only BIT, BYTE, OTHER and WORD tables take the indexed form. Other table
 						// types fall through to the plain decoding below.
-						if ((operAux.GetTipo()==KDrabevex.TipoDrabevex.otBIT)
-							||(operAux.GetTipo()==KDrabevex.TipoDrabevex.otBYTE)
-							||(operAux.GetTipo()==KDrabevex.TipoDrabevex.otOTHER)
-							||(operAux.GetTipo()==KDrabevex.TipoDrabevex.otWORD))
+						if ((operAux.GetTipo()==KDrabevex.TipoDrabevex.AL_MEM)
+							||(operAux.GetTipo()==KDrabevex.TipoDrabevex.AL_BCD)
+							||(operAux.GetTipo()==KDrabevex.TipoDrabevex.AL_REAL)
+							||(operAux.GetTipo()==KDrabevex.TipoDrabevex.AL_INT))
 						{
 							Array.Copy(Abyte, iCont, AbyteEntrada,0,3);
 					
@@ -203,6 +203,69 @@ namespace PelvaBex.Compilador_Ladder
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// Obtem o array de bytes do Rung Data, no formato lido por SetData.
+		/// </summary>
+		/// <returns>Array de bytes do Rung Data.</returns>
+		public override byte[] GetData()
+		{
+			// The lines in use are the leading rows with a local start cell. Byte 0 is their
+			// count, byte 1 the priority flag (0x40), then one byte per line telling whether the
+			// local (0x01) and remote (0x02) ranges have an end cell. Each side's block opens with
+			// a zero byte; a table entry is the table operand in 3 bytes plus the start and end
+			// indexes in a byte each, a plain entry the start operand in 3 bytes plus the last two
+			// bytes of the end operand.
+			int iDefinicaoLinhas = 0;
+			while (iDefinicaoLinhas < NUMERO_LINHA_MAXIMA && m_ADrabevexs[iDefinicaoLinhas, 1] != null)
+			{
+				iDefinicaoLinhas++;
+			}
+
+			byte[] Abyte = new byte[2 + iDefinicaoLinhas + 2 * (1 + 5 * iDefinicaoLinhas)];
+			int iCont = 0;
+			Abyte[iCont++] = (byte) iDefinicaoLinhas;
+			Abyte[iCont++] = (byte) (m_isPrioritaria ? 0x40 : 0x00);
+			for (int lin = 0; lin < iDefinicaoLinhas; lin++)
+			{
+				Abyte[iCont++] = (byte) ((m_ADrabevexs[lin, 2] != null ? 0x01 : 0x00) | (m_ADrabevexs[lin, 5] != null ? 0x02 : 0x00));
+			}
+
+			for (int ilocal = 0; ilocal < 4; ilocal += 3)
+			{
+				iCont++;
+				for (int lin = 0; lin < iDefinicaoLinhas; lin++)
+				{
+					KDrabevex operTabela = m_ADrabevexs[lin, 0 + ilocal];
+					KDrabevex operInicial = m_ADrabevexs[lin, 1 + ilocal];
+					KDrabevex operFinal = m_ADrabevexs[lin, 2 + ilocal];
+					if (operTabela != null)
+					{
+						iCont = operTabela.Monta3b(ref Abyte, iCont);
+						Abyte[iCont++] = (byte) operInicial.GetEndereco();
+						if (operFinal != null)
+						{
+							Abyte[iCont++] = (byte) operFinal.GetEndereco();
+						}
+					}
+					else
+					{
+						iCont = operInicial.Monta3b(ref Abyte, iCont);
+						if (operFinal != null)
+						{
+							byte[] AbyteFinal = new byte[3];
+							operFinal.Monta3b(ref AbyteFinal, 0);
+							Abyte[iCont++] = AbyteFinal[1];
+							Abyte[iCont++] = AbyteFinal[2];
+						}
+					}
+				}
+			}
+
+			byte[] AbyteRetorno = new byte[iCont];
+			Array.Copy(Abyte, AbyteRetorno, iCont);
+			return AbyteRetorno;
 		}
 
 		/// <summary>

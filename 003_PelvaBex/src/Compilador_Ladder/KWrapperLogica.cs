@@ -2,7 +2,6 @@
  * Forwards rung placement and lookup at a given row and column to the KLogica instance passed in,
  * so callers can work on a logic through this object instead of calling it directly.
  */
-using ICSharp;
 
 namespace PelvaBex.Compilador_Ladder
 {

@@ -10,7 +10,6 @@
  */
 using System;
 using Drabevex;
-using ICSharp;
 using PelvaBex.ModuloSW;
 using PelvaBex.InterfaceSirius;
 
@@ -339,19 +338,19 @@ namespace PelvaBex.Comunicacao
 			
 			switch( oper.GetTipoSubdivisao() )
 			{
-				case KDrabevex.TipoSubdivisaoDrabevex.NENHUMA : 
+				case KDrabevex.TipoSubdivisaoDrabevex.AL_BITL : 
 					usMask = 1; 
 					break;
-				case KDrabevex.TipoSubdivisaoDrabevex.BIT : 
+				case KDrabevex.TipoSubdivisaoDrabevex.AL_BITH : 
 					usMask = 1; 
 					break;
-				case KDrabevex.TipoSubdivisaoDrabevex.TETRADE: 
+				case KDrabevex.TipoSubdivisaoDrabevex.AL_NIBBLE: 
 					usMask = 15; 
 					break;
-				case KDrabevex.TipoSubdivisaoDrabevex.BYTE:
+				case KDrabevex.TipoSubdivisaoDrabevex.AL_BYTE:
 					usMask = 255;
 					break;
-				case KDrabevex.TipoSubdivisaoDrabevex.DWORD:
+				case KDrabevex.TipoSubdivisaoDrabevex.AL_WORD:
 					usMask = 65535;
 					break;
 			}
@@ -382,13 +381,13 @@ namespace PelvaBex.Comunicacao
 			// values for the whole range.
 			switch(fop.GetDrabevexInicial().GetTipo())
 			{
-				case KDrabevex.TipoDrabevex.MEMORIA:
+				case KDrabevex.TipoDrabevex.AL_MEM:
 					return KInterfaceSiriusDLL.GetInstance().MonitorarTabMemoria(m_canal, fop, pbyValores);
-				case KDrabevex.TipoDrabevex.REAL:
+				case KDrabevex.TipoDrabevex.AL_REAL:
 					return KInterfaceSiriusDLL.GetInstance().MonitorarTabReal(m_canal, fop, pbyValores);
-				case KDrabevex.TipoDrabevex.DECIMAL:
+				case KDrabevex.TipoDrabevex.AL_BCD:
 					return KInterfaceSiriusDLL.GetInstance().MonitorarTabDecimal(m_canal, fop, pbyValores);
-				case KDrabevex.TipoDrabevex.INTEIRO:
+				case KDrabevex.TipoDrabevex.AL_INT:
 					return KInterfaceSiriusDLL.GetInstance().MonitorarTabInteiro(m_canal, fop, pbyValores);
 				// Table types without a read here return ERR_ERROPROTOCOLO without contacting the
 				// controller.
@@ -433,13 +432,13 @@ namespace PelvaBex.Comunicacao
 			{
 				switch( fop.GetDrabevexInicial().GetTipo() )
 				{
-					case KDrabevex.TipoDrabevex.MEMORIA:
+					case KDrabevex.TipoDrabevex.AL_MEM:
 						return KInterfaceSiriusDLL.GetInstance().ForcarTabMem( m_canal, fop, pbyValores );
-					case KDrabevex.TipoDrabevex.INTEIRO:
+					case KDrabevex.TipoDrabevex.AL_INT:
 						return KInterfaceSiriusDLL.GetInstance().ForcarTabInt( m_canal, fop, pbyValores );
-					case KDrabevex.TipoDrabevex.REAL:
+					case KDrabevex.TipoDrabevex.AL_REAL:
 						return KInterfaceSiriusDLL.GetInstance().ForcarTabReal( m_canal, fop, pbyValores );
-					case KDrabevex.TipoDrabevex.DECIMAL:
+					case KDrabevex.TipoDrabevex.AL_BCD:
 						return KInterfaceSiriusDLL.GetInstance().ForcarTabDec( m_canal, fop, pbyValores );
 					// Table types not listed above are forced with the memory-table call.
 					default:
@@ -479,7 +478,11 @@ namespace PelvaBex.Comunicacao
 			// Cleared first, so every early return below leaves an empty list.
 			pontosForcados.LimpaLista();
 
-            LerStatusCP(estado);
+            retorno = LerStatusCP(estado);
+            if (retorno != ErrCom.COM_OK)
+            {
+                return retorno;
+            }
 			// When the status reports no forcing, the table is not requested and the empty list
 			// comes back with COM_OK.
 			if( !estado.isForcamentoReles ) 

@@ -13,7 +13,6 @@ using System.Threading;
 using System.Collections;
 using System.Runtime.CompilerServices;
 using Drabevex;
-using ICSharp;
 
 namespace PelvaBex.Comunicacao
 {
@@ -98,7 +97,7 @@ namespace PelvaBex.Comunicacao
 
             internal String GetStringValor( int iIndice )
             {
-                return m_valores.ToString( iIndice, KValorDrabevex.BaseNumerica.DECIMAL );
+                return m_valores.ToString( iIndice, KValorDrabevex.BaseNumerica.Decimal );
             }
         }
         /// <summary>
@@ -351,7 +350,7 @@ namespace PelvaBex.Comunicacao
 			// First looks for a request for exactly this one operand.
 			KValorDrabevex valorOper = GetFaixaValoresDrabevex(fop, endereco).GetValor(0);
 		
-			if(valorOper.GetEstadoValor() != KValorDrabevex.EstadoValor.NAO_LIDO)
+			if(valorOper.GetEstadoValor() != KValorDrabevex.EstadoValor.evNaoInicializado)
 			{
 				return valorOper;
 			}
@@ -364,10 +363,10 @@ namespace PelvaBex.Comunicacao
 				if(PedidoMonitoracao.GetEnderecoCp().Equals(endereco) && 
 					PedidoMonitoracao.GetFaixaDrabevex().Contem(oper)
 					&&
-					PedidoMonitoracao.GetFaixaValoresDrabevex().GetValor(oper).GetEstadoValor() != KValorDrabevex.EstadoValor.NAO_LIDO)
+					PedidoMonitoracao.GetFaixaValoresDrabevex().GetValor(oper).GetEstadoValor() != KValorDrabevex.EstadoValor.evNaoInicializado)
 				{
 					valorOper.SetValor(PedidoMonitoracao.GetFaixaValoresDrabevex().GetValor(oper).GetValor() );
-					valorOper.SetEstadoValor(KValorDrabevex.EstadoValor.SUCESSO);
+					valorOper.SetEstadoValor(KValorDrabevex.EstadoValor.evNormal);
 					return valorOper;
 				}
 			}
@@ -382,7 +381,8 @@ namespace PelvaBex.Comunicacao
         public KListaPontosForcados GetPontosForcados(KEnderecoCP endereco)
 		{
 			// Clone of the list last read for that controller; an unknown controller gives an
-			// empty list.
+			// empty list. The lock waits for a refill under way (it empties the list first).
+			lock( m_ListaPostosForcados )
 			foreach( KListasPontosForcadosCP pontosForcadosCP in m_ListaPostosForcados )
 			{
 				if( pontosForcadosCP.m_endereco.Equals( endereco ) )
@@ -492,11 +492,11 @@ namespace PelvaBex.Comunicacao
 					if( comunicacaoCp.MonitorarDrabevex(pedido.GetFaixaDrabevex(), faixaValoresOper ) == ErrCom.COM_OK)
 					{	
 						pedido.SetFaixaValor(faixaValoresOper);
-						pedido.SetEstadoValor(KValorDrabevex.EstadoValor.SUCESSO);
+						pedido.SetEstadoValor(KValorDrabevex.EstadoValor.evNormal);
 					}
 					else
 					{
-						pedido.SetEstadoValor(KValorDrabevex.EstadoValor.ERRO);
+						pedido.SetEstadoValor(KValorDrabevex.EstadoValor.evInvalido);
 					}
 					
 					// The event fires after every request, successful or not, so handlers run on

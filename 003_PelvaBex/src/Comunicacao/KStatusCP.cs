@@ -11,7 +11,6 @@
 using System;
 using PelvaBex;
 using PelvaBex.Registro.ModuloC;
-using PelvaBex.Protocolo;
 
 namespace PelvaBex.Comunicacao
 {

@@ -9,7 +9,6 @@
  */
 using System;
 using PelvaBex;
-using PelvaBex.Protocolo;
 
 namespace PelvaBex.Comunicacao
 {

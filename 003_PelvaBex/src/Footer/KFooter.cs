@@ -7,7 +7,6 @@
  * add or drop records with AlocarRegistro and DesalocarRegistro. A status record is present from
  * construction and is re-added before each build if it was removed.
  */
-using ICSharpCode.SharpZipLib.Zip;
 using Drabevex;
 using System.Collections;
 using PelvaBex.ModuloSW ;
@@ -339,7 +338,7 @@ namespace PelvaBex.Footer
 		/// <returns></returns>
 		public static bool IsPodeColocarFooter( KModulo modulo )
 		{
-            if ((modulo.GetTipoModulo() == KModulo.TipoModulo.Execucao && modulo.GetTipoLinguagem() != KModulo.TipoLinguagem.OutraLinguagem) ||
+            if ((modulo.GetTipoModulo() == KModulo.TipoModulo.Execucao && modulo.GetTipoLinguagem() != KModulo.TipoLinguagem.Linguagem_C) ||
                 (modulo.GetTipoLinguagem() == KModulo.TipoLinguagem.VHDL))
             {
                 return false;

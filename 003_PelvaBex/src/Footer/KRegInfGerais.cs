@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Drabevex.Laser.CommonST;
 using MTUtil;
 using System.Xml.Serialization;
 

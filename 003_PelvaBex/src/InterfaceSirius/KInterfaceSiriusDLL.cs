@@ -14,8 +14,7 @@ using System.Runtime.InteropServices;
 using System.Diagnostics;
 using PelvaBex.ModuloSW;
 using PelvaBex.Comunicacao;
-using PelvaBex.Drabevex;
-using PelvaBex.ManipuladorArquivos;
+using Drabevex;
 using System.Timers;
 
 
@@ -667,9 +666,9 @@ namespace PelvaBex.InterfaceSirius
             //3 Removendo as conexões da Lista Principal
             while(listaRemoverConexao.Count != 0)
             {
-                // The match compares the queued connection's ToString text with GetIP, so a
-                // removal happens only when those two yield the same string.
-                String strIPRemover = listaRemoverConexao[0].ToString();
+                // The match is by IP, so each queued connection removes the list entry with its
+                // IP.
+                String strIPRemover = ((KConexaoEthernet)listaRemoverConexao[0]).GetIP();
 
                 //3.1 Percorre a Lista Principal procurando a conexão a ser encerrada.
                 for (int i = 0; i < m_listaDeHOrionCanalEthernet.Count; i++)
@@ -1409,7 +1408,7 @@ namespace PelvaBex.InterfaceSirius
         /// </summary>
         internal ErrCom MonitorarTabMemoria(KEnderecoCP enderecoCP, KFaixaDrabevex fop, byte[] pvValores)
         {
-            if (fop.GetDrabevexInicial().GetTipo() != KDrabevex.TipoDrabevex.drabevexMemoriaInterna)
+            if (fop.GetDrabevexInicial().GetTipo() != KDrabevex.TipoDrabevex.AL_MEM)
                 return ErrCom.ERR_ERROPROTOCOLO;
 
             int hOrion = retornarHOrion(enderecoCP);
@@ -1428,7 +1427,7 @@ namespace PelvaBex.InterfaceSirius
         /// </summary>
         internal ErrCom MonitorarTabDecimal(KEnderecoCP enderecoCP, KFaixaDrabevex fop, byte[] pvValores)
         {
-            if (fop.GetDrabevexInicial().GetTipo() != KDrabevex.TipoDrabevex.drabevexMemoriaDecimal)
+            if (fop.GetDrabevexInicial().GetTipo() != KDrabevex.TipoDrabevex.AL_BCD)
                 return ErrCom.ERR_ERROPROTOCOLO;
 
             int hOrion = retornarHOrion(enderecoCP);
@@ -1447,7 +1446,7 @@ namespace PelvaBex.InterfaceSirius
         /// </summary>
         internal ErrCom MonitorarTabInteiro(KEnderecoCP enderecoCP, KFaixaDrabevex fop, byte[] pvValores)
         {
-            if (fop.GetDrabevexInicial().GetTipo() != KDrabevex.TipoDrabevex.drabevexMemoriaInteira)
+            if (fop.GetDrabevexInicial().GetTipo() != KDrabevex.TipoDrabevex.AL_INT)
                 return ErrCom.ERR_ERROPROTOCOLO;
 
             int hOrion = retornarHOrion(enderecoCP);
@@ -1466,7 +1465,7 @@ namespace PelvaBex.InterfaceSirius
         /// </summary>
         internal ErrCom MonitorarTabReal(KEnderecoCP enderecoCP, KFaixaDrabevex fop, byte[] pvValores)
         {
-            if (fop.GetDrabevexInicial().GetTipo() != KDrabevex.TipoDrabevex.drabevexMemoriaReal)
+            if (fop.GetDrabevexInicial().GetTipo() != KDrabevex.TipoDrabevex.AL_REAL)
                 return ErrCom.ERR_ERROPROTOCOLO;
 
             int hOrion = retornarHOrion(enderecoCP);

@@ -202,10 +202,18 @@ namespace PelvaBex.ModuloSW
             int iPos=0;
             iPos=m_cabecalho.Montar(ref pby);
             iPos=MontarEspecializado(ref pby,iPos);
+            if (iPos==0)
+            {
+                return false;
+            }
             // modulos VHDL nao possuem footer
             if (GetTipoLinguagem()!=KModulo.TipoLinguagem.VHDL)
             {
                 iPos=m_footer.Montar(ref pby,iPos);
+                if (iPos==0)
+                {
+                    return false;
+                }
             }
             // The size must be written before the checksum, because CalculaCheckSun sums bytes
             // only up to that size and skips index 9.
@@ -933,6 +941,7 @@ namespace PelvaBex.ModuloSW
 				if (m_footer.GetRegistro(KRegFooter.IDRegistro.idRegInformacoesGerais, out pReg))
 				{
 					((KRegInfGerais)pReg).RetirarSenha();
+					m_footer.SetRegistro(pReg);
                 }
                 // Limpar a senha se modulo zerar a senha:
                 m_isSenhaCorretaInformada=false;

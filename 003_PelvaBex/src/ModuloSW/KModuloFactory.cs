@@ -102,6 +102,10 @@ namespace PelvaBex.ModuloSW
             //
 
             KModulo kmod = Criar(tm, tl, ta );
+            if (kmod == null)
+            {
+                return null;
+            }
 
             //
             // abre o módulo correspondente

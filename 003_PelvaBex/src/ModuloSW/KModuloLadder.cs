@@ -244,7 +244,7 @@ namespace PelvaBex.ModuloSW
         }
 
         /// <summary>
-        /// Every logic gets the same options. Nothing in this method marks the module modified.
+        /// Every logic gets the same options, and the module is then marked modified.
         /// </summary>
         public override void  SubstituirDrabevex(KOpcoesSubstituicao opcoes)
         {
@@ -255,6 +255,7 @@ namespace PelvaBex.ModuloSW
  	             this[i].SubstituirDrabevex(opcoes);
 
             }
+            SetModificado(true);
 
 	        return;
         }
@@ -509,7 +510,7 @@ namespace PelvaBex.ModuloSW
                     }
                     if (oper.IsConstante())
                     {
-                        if (oper.GetTipo() == KDrabevex.TipoDrabevex.opInteiro)
+                        if (oper.GetTipo() == KDrabevex.TipoDrabevex.AL_INT)
                         {
                             i = oper.Desmonta3b(ref pby, i);
                         }
@@ -570,7 +571,7 @@ namespace PelvaBex.ModuloSW
                     }
                     if (oper.IsConstante())
                     {
-                        if (oper.GetTipo() == KDrabevex.TipoDrabevex.opInteiro)
+                        if (oper.GetTipo() == KDrabevex.TipoDrabevex.AL_INT)
                         {
                             i = oper.Monta3b(ref pby, i);
                         }

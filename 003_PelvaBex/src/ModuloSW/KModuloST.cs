@@ -10,7 +10,6 @@
  */
 using System;
 using System.Collections;
-using Utilitarios;
 
 using Drabevex;
 using Interface;
@@ -130,7 +129,7 @@ namespace PelvaBex.ModuloSW
             Verificar(out erros, out listaTagsUsadas, out listaVarUsadas);
             foreach (Erro err in erros)
             {
-                KOcorrVerificacaoUnit.TipoOcorrVerific tipoOcorr = (err.Gravidade == Gravidade.Aviso) ? KOcorrVerificacaoUnit.TipoOcorrVerific.ovAviso : KOcorrVerificacaoUnit.TipoOcorrVerific.ovErro;
+                KOcorrVerificacaoUnit.TipoOcorrVerific tipoOcorr = (err.Gravidade == Gravidade.Warning) ? KOcorrVerificacaoUnit.TipoOcorrVerific.tovWarning : KOcorrVerificacaoUnit.TipoOcorrVerific.tovErro;
                 ocorrLista.Add(
                     new KOcorrVerificUnitST(err.NomeModulo, tipoOcorr, err.Descricao,
                                                                         err.LinhaInicio, err.ColunaInicio,
@@ -256,8 +255,8 @@ namespace PelvaBex.ModuloSW
         /// <summary>
         /// Compiles the current source and returns whether it succeeded, setting byACodigoBinario
         /// and erros from the compiler; the two tag lists are always returned new and empty. Side
-        /// effects happen on every call, success or not: m_xrefLista is rebuilt, the temporary
-        /// operand settings are rewritten, and QuandoVerificarModulo is raised with the errors.
+        /// effects happen on every call, success or not: m_xrefLista is rebuilt and
+        /// QuandoVerificarModulo is raised with the errors.
         /// </summary>
         private bool Compilar( out byte[] byACodigoBinario, out Erro[] erros,
                                out ListaDeTags listaTagsUsadas, out ListaDeTags listaVarUsadas)
@@ -332,15 +331,15 @@ namespace PelvaBex.ModuloSW
                         KXRefUnit.TipoAcesso tipo = KXRefUnit.TipoAcesso.taAcessoIndefinido;
                         switch (s.AcessoRealizado)
                         {
-                            case Acesso.LEITURA:
+                            case Acesso.SomenteLeitura:
                                 tipo = KXRefUnit.TipoAcesso.taAcessoLeitura;
                                 break;
-                            case Acesso.ESCRITA:
+                            case Acesso.SomenteEscrita:
                                 tipo = KXRefUnit.TipoAcesso.taAcessoEscrita;
                                 break;
                             // Read-write access is recorded as a write; any access value not
                             // listed keeps taAcessoIndefinido.
-                            case Acesso.READWRITE:
+                            case Acesso.LeituraEscrita:
                                 tipo = KXRefUnit.TipoAcesso.taAcessoEscrita;
                                 break;
                         }
@@ -355,10 +354,6 @@ namespace PelvaBex.ModuloSW
                     }
                 }
             }
-
-            SetOperMTemporario(new KDrabevex("%M0000"), 10, true);
-            SetOperITemporario(new KDrabevex("%I0000"), 10, true);
-            SetOperFTemporario(new KDrabevex("%F0000"), 10, true);
 
             InserirXRefParaFaixa(GetFaixaOperMTemporario(), KXRefUnitST.LocalModulo.DrabevexTemporario);
             InserirXRefParaFaixa(GetFaixaOperITemporario(), KXRefUnitST.LocalModulo.DrabevexTemporario);
@@ -393,7 +388,7 @@ namespace PelvaBex.ModuloSW
 
         /// <summary>
         /// Same as Compilar with the binary discarded, so it has all of Compilar's side effects,
-        /// including the rewritten temporary settings and the event.
+        /// including the event.
         /// </summary>
         public bool Verificar(out Erro[] erros, out ListaDeTags listaTagsUsadas,
                                                 out ListaDeTags listaVarUsadas)

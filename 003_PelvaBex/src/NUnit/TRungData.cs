@@ -40,7 +40,7 @@ namespace	PelvaBex.NUnit
 			// The rung at (1,0) carries the CHP operand itself, which must have type CHP and
 			// address 5.
 			KDrabevex	oper	 = rung1.GetOperand();
-			Assert.IsTrue(oper.GetTipo()==KDrabevex.TipoDrabevex.CHP);
+			Assert.IsTrue(oper.GetTipo()==KDrabevex.TipoDrabevex.AL_MEM);
 			Assert.IsTrue(oper.GetEndereco()==5);
 
 			KInstrucaoCHP	instr	 = new KInstrucaoCHP();

@@ -111,7 +111,7 @@ namespace PelvaBex.Projeto_Kernel
                     unidSkinAux.m_tipo == tipo)
                 {
                     if (CSkinArquivo.GetInstance().GetDispositivo(unidSkinAux.m_strArqSkin,
-                        wID, ref dispositivoSkin))
+                        wID, out dispositivoSkin))
                         return dispositivoSkin;
                     else
                         throw new Exception("Erro com arquivos skin.");
@@ -137,7 +137,7 @@ namespace PelvaBex.Projeto_Kernel
                     unidSkinAux.m_tipo == tipo)
                 {
                     if (CSkinArquivo.GetInstance().GetDispositivo(unidSkinAux.m_strArqSkin,
-                        strNome, ref dispositivoSkin))
+                        strNome, out dispositivoSkin))
                         return dispositivoSkin;
                     else
                         throw new Exception("Erro com arquivos skin.");
@@ -257,7 +257,7 @@ namespace PelvaBex.Projeto_Kernel
             }
             // pega o caminho de acordo com o tipo
             string strDir;
-            strDir = m_strPathMtool + strSkinDir + "\\";
+            strDir = (m_strPathMtool + strSkinDir + "\\").Replace('\\', Path.DirectorySeparatorChar);
             return strDir;
         }
 

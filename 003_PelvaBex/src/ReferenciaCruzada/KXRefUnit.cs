@@ -10,7 +10,6 @@ using PelvaBex.Compilador_Ladder;
 using Drabevex;
 using PelvaBex.Verificador;
 using PelvaBex.ReferenciaCruzada;
-using MTStringTable;
 
 
 namespace PelvaBex.ReferenciaCruzada

@@ -7,7 +7,6 @@
 using Drabevex;
 using PelvaBex.Compilador_Ladder;
 using PelvaBex.Verificador;
-using MTStringTable;
 using PelvaBex.ModuloSW;
 using PelvaBex.Registro.ModuloC;
 

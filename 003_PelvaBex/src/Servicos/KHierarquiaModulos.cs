@@ -31,8 +31,8 @@ namespace PelvaBex.Servicos
     /// </summary>
     private KHierarquiaModulos m_parent;
     /// <summary>
-    /// Set on a node whose own module already appears among its ancestors; that node's calls are
-    /// not expanded.
+    /// Set on a node that calls a module already among its ancestors; that call is not
+    /// expanded.
     /// </summary>
     private bool m_isCircular;
     private KInfoModulo m_InfoModulo;
@@ -129,10 +129,10 @@ namespace PelvaBex.Servicos
         // The child path is this module's directory plus a prefix, the name and a three-digit
         // number; for example name ABC with number 7 gives path + "F-ABC.007".
         string             strModulo_CHF   = modulo.GetPath()+"F-"+chf.GetChfName()+"."+(chf.GetChfNumero()).ToString("000");
-        // The check tests this module, not the callee, against the ancestors. Tracing A calls B
-        // calls A: the root A node and the B node pass. A second A node fails because the root is
-        // A, so it is marked circular, and its call back to B gets a node that is never expanded.
-        if(verificaRefCircular(m_strModulo))
+        // The callee is tested against the ancestors. Tracing A calls B calls A: the B node's call
+        // back to A fails because the root is A, so B is marked circular and that call gets a node
+        // that is never expanded.
+        if(verificaRefCircular(strModulo_CHF))
           tipChld.getModulosChield(m_strModulo, strModulo_CHF, xrefUnit);
         else
           m_isCircular = true;
@@ -155,7 +155,7 @@ namespace PelvaBex.Servicos
 
         KHierarquiaModulos tipChld       = new KHierarquiaModulos(this);
         string             strModulo_CHP   = modulo.GetPath()+"P-"+chp.GetCHPName()+"."+(chp.GetCHPNumero()).ToString("000");
-        if(verificaRefCircular(m_strModulo))        
+        if(verificaRefCircular(strModulo_CHP))        
           tipChld.getModulosChield(m_strModulo, strModulo_CHP, xrefUnit);        
         else
           m_isCircular = true;

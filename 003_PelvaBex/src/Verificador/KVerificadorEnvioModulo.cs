@@ -98,7 +98,7 @@ namespace PelvaBex.Verificador
 				// The module appends its own verification occurrences to the same list.
 				moduloPrj.VerificarModulo(listaErros);
 				//ständrd
-				if (moduloPrj.GetTipoLinguagem() == KModulo.TipoLinguagem.Standard)
+				if (moduloPrj.GetTipoLinguagem() == KModulo.TipoLinguagem.Ladder)
 				{
 					//Consistência do nivel de tipos de drabevexs.
 					consisteDrabevex(moduloPrj, listaErros);
@@ -220,53 +220,53 @@ namespace PelvaBex.Verificador
 			{
 				//Teste Drabevexs Simples.
 				string strAdvertencia;
-				if (!isMesmaQtdDeclaradaOperSimples (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.Gen_bit, out strAdvertencia))
+				if (!isMesmaQtdDeclaradaOperSimples (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.AL_MEM, out strAdvertencia))
 				{
 					ocorr.SetDescricao(strAdvertencia);
 					listaErros.Add(ocorr);
 				}
-				if (!isMesmaQtdDeclaradaOperSimples (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.Gen_Int, out strAdvertencia))
+				if (!isMesmaQtdDeclaradaOperSimples (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.AL_INT, out strAdvertencia))
 				{
 					ocorr.SetDescricao(strAdvertencia);
 					listaErros.Add(ocorr);
 				}
-				if (!isMesmaQtdDeclaradaOperSimples (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.Ret_bit, out strAdvertencia))
+				if (!isMesmaQtdDeclaradaOperSimples (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.AL_BCD, out strAdvertencia))
 				{
 					ocorr.SetDescricao(strAdvertencia);
 					listaErros.Add(ocorr);
 				}
-				if (!isMesmaQtdDeclaradaOperSimples (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.Gen_Float, out strAdvertencia))
+				if (!isMesmaQtdDeclaradaOperSimples (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.AL_REAL, out strAdvertencia))
 				{
 					ocorr.SetDescricao(strAdvertencia);
 					listaErros.Add(ocorr);
 				}
-				if (!isMesmaQtdDeclaradaOperSimples (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.Boleano_NEXT, out strAdvertencia))
+				if (!isMesmaQtdDeclaradaOperSimples (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.AL_OCT, out strAdvertencia))
 				{
 					ocorr.SetDescricao(strAdvertencia);
 					listaErros.Add(ocorr);
 				}
-				if (!isMesmaQtdDeclaradaOperSimples (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.Inteiro_NEXT, out strAdvertencia))
+				if (!isMesmaQtdDeclaradaOperSimples (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.AL_AUX, out strAdvertencia))
 				{
 					ocorr.SetDescricao(strAdvertencia);
 					listaErros.Add(ocorr);
 				}
 				//Teste Drabevex tabela.
-				if (!isMesmaQtdDeclaradaOperTabela (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.Gen_bit, out strAdvertencia))
+				if (!isMesmaQtdDeclaradaOperTabela (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.AL_MEM, out strAdvertencia))
 				{
 					ocorr.SetDescricao(strAdvertencia);
 					listaErros.Add(ocorr);
 				}
-				if (!isMesmaQtdDeclaradaOperTabela (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.Gen_Int, out strAdvertencia))
+				if (!isMesmaQtdDeclaradaOperTabela (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.AL_INT, out strAdvertencia))
 				{
 					ocorr.SetDescricao(strAdvertencia);
 					listaErros.Add(ocorr);			
 				}
-				if (!isMesmaQtdDeclaradaOperTabela (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.Ret_bit, out strAdvertencia))
+				if (!isMesmaQtdDeclaradaOperTabela (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.AL_BCD, out strAdvertencia))
 				{
 					ocorr.SetDescricao(strAdvertencia);
 					listaErros.Add(ocorr);
 				}
-				if (!isMesmaQtdDeclaradaOperTabela (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.Gen_Float, out strAdvertencia))
+				if (!isMesmaQtdDeclaradaOperTabela (regDrabevexPrj, regDrabevexCP, KDrabevex.TipoDrabevex.AL_REAL, out strAdvertencia))
 				{
 					ocorr.SetDescricao(strAdvertencia);
 					listaErros.Add(ocorr);
@@ -332,8 +332,8 @@ namespace PelvaBex.Verificador
 			//Size da tabela
 			for (int i=0; i<iQtdePrj; i++)
 			{
-				int iQtdeSizePrj= regPrj.GetQuantidadePosicoes(operTabela);
-				int iQtdeSizeCP = regCP.GetQuantidadePosicoes(operTabela);
+				int iQtdeSizePrj= regPrj.GetQuantidadePosicoes(operTabela + i);
+				int iQtdeSizeCP = regCP.GetQuantidadePosicoes(operTabela + i);
 				if (iQtdeSizePrj != iQtdeSizeCP)
 				{
 					// This message is fixed text and is not taken from the string table, unlike
@@ -387,6 +387,7 @@ namespace PelvaBex.Verificador
 								// executive version as its three arguments.
 								string strMontaOcorrencia = String.Format(strOcorrencia, idInstrucao, KTipoCpu.GetNomeCpu(m_statusCP.TipoCpu), m_statusCP.VersaoExecutivo.ToString());
 								ocorrencia.SetDescricao(strMontaOcorrencia);
+								listaErros.Add(ocorrencia);
 							}
 						}
 					}
@@ -476,7 +477,7 @@ namespace PelvaBex.Verificador
 			for (int i=0; i<listaGeral.GetQtdOcorrencias(); i++)
 			{
 				//Verificando se a cpu pode drabevexs inteiros.
-				if (bPodeInteiro == false && listaGeral.GetOcorrencia(i).GetFaixaDrabevex().GetDrabevexInicial().GetTipo() == KDrabevex.TipoDrabevex.Gen_Int)
+				if (bPodeInteiro == false && listaGeral.GetOcorrencia(i).GetFaixaDrabevex().GetDrabevexInicial().GetTipo() == KDrabevex.TipoDrabevex.AL_INT)
 				{
 					string strAdvert = KStringTable.GetInstance().GetString("IDS_ERRO_VERIFICACAO_ENVIO_DRABEVEX_INVALIDO");
 					// The template gets the CPU name, the executive version, the operand type
@@ -484,7 +485,7 @@ namespace PelvaBex.Verificador
 					string strAdvertVerific = String.Format(strAdvert,
 						KTipoCpu.GetNomeCpu(m_statusCP.TipoCpu), 
 						m_statusCP.VersaoExecutivo.ToString(), 
-						KDrabevex.GetNomeDrabevex(KDrabevex.TipoDrabevex.Gen_Int), 
+						KDrabevex.GetNomeDrabevex(KDrabevex.TipoDrabevex.AL_INT), 
 						listaGeral.GetOcorrencia(i).GetModulo(), 
 						listaGeral.GetOcorrencia(i).GetLocalizacao());
 					ocorrencia.SetDescricao(strAdvertVerific);
@@ -494,13 +495,13 @@ namespace PelvaBex.Verificador
 					bRetorno = false;
 				}
 				//Verificando se a cpu pode drabevexs reais.
-				if (bPodeFloat == false && listaGeral.GetOcorrencia(i).GetFaixaDrabevex().GetDrabevexInicial().GetTipo() == KDrabevex.TipoDrabevex.Gen_Float)
+				if (bPodeFloat == false && listaGeral.GetOcorrencia(i).GetFaixaDrabevex().GetDrabevexInicial().GetTipo() == KDrabevex.TipoDrabevex.AL_REAL)
 				{
 					string strAdvert = KStringTable.GetInstance().GetString("IDS_ERRO_VERIFICACAO_ENVIO_DRABEVEX_INVALIDO");
 					string strAdvertVerific = String.Format(strAdvert,
 						KTipoCpu.GetNomeCpu(m_statusCP.TipoCpu), 
 						m_statusCP.VersaoExecutivo.ToString(), 
-						KDrabevex.GetNomeDrabevex(KDrabevex.TipoDrabevex.Gen_Float), 
+						KDrabevex.GetNomeDrabevex(KDrabevex.TipoDrabevex.AL_REAL), 
 						listaGeral.GetOcorrencia(i).GetModulo(), 
 						listaGeral.GetOcorrencia(i).GetLocalizacao());
 					ocorrencia.SetDescricao(strAdvertVerific);

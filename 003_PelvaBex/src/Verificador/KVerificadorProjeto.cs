@@ -12,7 +12,6 @@ using System.Text;
 using System.Collections;
 using System.Collections.Specialized;
 using System.IO;
-using PelvaBex.Compilador_Asm8051;
 using PelvaBex.Compilador_Ladder;
 using PelvaBex.Registro.ModuloC;
 using PelvaBex.Registro.ModCEstendido;
@@ -20,7 +19,6 @@ using PelvaBex.ModuloSW;
 using PelvaBex.ReferenciaCruzada;
 using PelvaBex.Registro;
 using PelvaBex.Barramento;
-using PelvaBex.ModuloSW.Protecao;
 
 namespace PelvaBex.Verificador
 {
@@ -37,9 +35,9 @@ namespace PelvaBex.Verificador
         /// </summary>
         private PelvaBex.ModuloSW.KModuloConfiguracao m_moduloC;
 
-        private PelvaBex.ModuloSW.KProjeto m_projeto;
+        private PelvaBex.KProjeto m_projeto;
 
-		public KVerificadorProjeto(PelvaBex.ModuloSW.KProjeto projeto)
+		public KVerificadorProjeto(PelvaBex.KProjeto projeto)
 		{
 			m_projeto = projeto;
 		}

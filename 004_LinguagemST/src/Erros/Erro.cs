@@ -264,7 +264,7 @@ namespace LinguagemST.Erros
                     format = CStringTable.GetInstance().GetString("IDS_NUMERO_PARAMETROS_ENT_SAI_INVALIDO");
                     break;
                 case CodigoDeErro.NumeroParametrosSaidaInvalido:
-                    format = CStringTable.GetInstance().GetString("IDS_NUMERO_PARAMETROS_ENT_INVALIDO");
+                    format = CStringTable.GetInstance().GetString("IDS_NUMERO_PARAMETROS_SAI_INVALIDO");
                     break;
                 case CodigoDeErro.ProcedimentoNaoPermiteParametros:
                     format = CStringTable.GetInstance().GetString("IDS_PROCEDIMENTO_NAO_PERMITE_PARAMETRO");

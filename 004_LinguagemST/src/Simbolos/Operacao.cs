@@ -521,6 +521,31 @@ namespace LinguagemST.Simbolos
 		}
 
 		/// <summary>
+		/// Gives the relation with its operands swapped: a &gt; b is b &lt; a, so GT becomes LT and
+		/// GE becomes LE, while EQ and NE stay. It keeps the form, so JMP_GT becomes JMP_LT. Other
+		/// kinds throw.
+		/// </summary>
+		public Operacao EspelharOperadorRelacional()
+		{
+			switch (m_tipo)
+			{
+				case TipoDeOperacao.EQ: case TipoDeOperacao.NE:
+				case TipoDeOperacao.JMP_EQ: case TipoDeOperacao.JMP_NE:
+					return new Operacao(m_tipo);
+				case TipoDeOperacao.GT: return new Operacao(TipoDeOperacao.LT);
+				case TipoDeOperacao.GE: return new Operacao(TipoDeOperacao.LE);
+				case TipoDeOperacao.LT: return new Operacao(TipoDeOperacao.GT);
+				case TipoDeOperacao.LE: return new Operacao(TipoDeOperacao.GE);
+				case TipoDeOperacao.JMP_GT: return new Operacao(TipoDeOperacao.JMP_LT);
+				case TipoDeOperacao.JMP_GE: return new Operacao(TipoDeOperacao.JMP_LE);
+				case TipoDeOperacao.JMP_LT: return new Operacao(TipoDeOperacao.JMP_GT);
+				case TipoDeOperacao.JMP_LE: return new Operacao(TipoDeOperacao.JMP_GE);
+				default:
+					throw new Exception();
+			}
+		}
+
+		/// <summary>
 		/// These return the instances created in the static constructor, so every access gives the
 		/// same object.
 		/// </summary>

@@ -240,6 +240,15 @@ namespace LinguagemST.Simbolos
             return Simbolo.CriarVariavelOuArray(strNome, strEscopo, (baseType), drabevex, acesso, coordDeclaracao);
 		}
 
+		/// <summary>
+		/// Variable made by the compiler itself (diagnostic, temporaries): read and written, with
+		/// no place in the source.
+		/// </summary>
+		public static Simbolo CriarVariavel(string strNome, string strEscopo, BaseDataType baseType, Drabevex.KDrabevex drabevex)
+		{
+			return CriarVariavel(strNome, strEscopo, baseType, drabevex, Acesso.LeituraEscrita, null);
+		}
+
         public static Simbolo CriarArray(
             string               strNome,
             string               strEscopo,
@@ -375,7 +384,7 @@ namespace LinguagemST.Simbolos
 				if (dataType.Valor >= 0)
 					iValor = (UInt32)dataType.Valor;
 				else
-					iValor = (UInt32)(4294967295L - dataType.Valor + 1L);
+					iValor = (UInt32)(4294967295L + dataType.Valor + 1L);
 
 				return iValor;
 			}

@@ -3,8 +3,8 @@
  * label, and ComandoCASE builds a CASE statement. Conditions (constants or ranges) are added and
  * then the statement list of each case; ListaDeCasos groups the conditions given before each
  * statement list into one Caso. Code generation evaluates the selector once, emits every case's
- * tests as jumps to that case's start label, then each case body followed by a jump to the common
- * end label, then the ELSE statements and the end label.
+ * tests as jumps to that case's start label, then the ELSE statements and a jump to the common end
+ * label, then each case body followed by a jump to the end label, and the end label.
  */
 using System;
 using System.Collections;
@@ -104,6 +104,11 @@ namespace LinguagemST.AnaliseSemantica.Comandos
 			foreach(Caso caso in m_listaCasos.ListaCasos)
 				caso.GerarSaltoParaListaComandos(varComp, geradorCod);
 
+			// No test matched: the ELSE statements run here, then control goes to the end.
+			if(ListaComandosElse != null)
+				ListaComandosElse.GerarComando(geradorCod);
+			geradorCod.GerarSalto(labelfim);
+
 			// Case bodies follow all tests; each opens with its start label, the target of its
 			// tests, and ends with a jump to the common end label.
 			ListaDeComandos listaComandos;
@@ -118,9 +123,6 @@ namespace LinguagemST.AnaliseSemantica.Comandos
 			}//foreach			
 			
 			
-				if(ListaComandosElse != null)
-					ListaComandosElse.GerarComando(geradorCod);
-							
 				geradorCod.GerarLabel(labelfim);
 				GerenciadorSimbolos.LiberarVariavelTemporaria(varComp);
 			

@@ -31,16 +31,16 @@ namespace LinguagemST.AnaliseSemantica.Util
         public ConsisteDrabevex()
         {
             m_tabelas = new Hashtable();
-            m_tabelas.Add(TipoDrabevex.BOOL, new DrabevexTabela(TipoDrabevex.BOOL));
-            m_tabelas.Add(TipoDrabevex.DINT, new DrabevexTabela(TipoDrabevex.DINT));
-            m_tabelas.Add(TipoDrabevex.UDINT, new DrabevexTabela(TipoDrabevex.UDINT));
+            m_tabelas.Add(TipoDrabevex.AL_MEM, new DrabevexTabela(TipoDrabevex.AL_MEM));
+            m_tabelas.Add(TipoDrabevex.AL_INT, new DrabevexTabela(TipoDrabevex.AL_INT));
+            m_tabelas.Add(TipoDrabevex.AL_REAL, new DrabevexTabela(TipoDrabevex.AL_REAL));
 
             m_simples = new Hashtable();
-            m_simples.Add(TipoDrabevex.BOOL, new DrabevexSimples(TipoDrabevex.BOOL));
-            m_simples.Add(TipoDrabevex.DINT, new DrabevexSimples(TipoDrabevex.DINT));
-            m_simples.Add(TipoDrabevex.UDINT, new DrabevexSimples(TipoDrabevex.UDINT));
-            m_simples.Add(TipoDrabevex.USINT, new DrabevexSimples(TipoDrabevex.USINT));
-            m_simples.Add(TipoDrabevex.BYTE, new DrabevexSimples(TipoDrabevex.BYTE));
+            m_simples.Add(TipoDrabevex.AL_MEM, new DrabevexSimples(TipoDrabevex.AL_MEM));
+            m_simples.Add(TipoDrabevex.AL_INT, new DrabevexSimples(TipoDrabevex.AL_INT));
+            m_simples.Add(TipoDrabevex.AL_REAL, new DrabevexSimples(TipoDrabevex.AL_REAL));
+            m_simples.Add(TipoDrabevex.AL_AUX, new DrabevexSimples(TipoDrabevex.AL_AUX));
+            m_simples.Add(TipoDrabevex.AL_OCT, new DrabevexSimples(TipoDrabevex.AL_OCT));
         }
 
         private DrabevexSimples getOperSimples(TipoDrabevex tipoDrabevex)
@@ -222,13 +222,13 @@ namespace LinguagemST.AnaliseSemantica.Util
             {
                 switch (tipoDrabevex)
                 {
-                    case TipoDrabevex.BYTE:
-                    case TipoDrabevex.USINT:
+                    case TipoDrabevex.AL_OCT:
+                    case TipoDrabevex.AL_AUX:
                         return 1;
-                    case TipoDrabevex.BOOL:
+                    case TipoDrabevex.AL_MEM:
                         return 2;
-                    case TipoDrabevex.DINT:
-                    case TipoDrabevex.UDINT:
+                    case TipoDrabevex.AL_INT:
+                    case TipoDrabevex.AL_REAL:
                         return 4;
                     default:
                         throw new ArgumentException();

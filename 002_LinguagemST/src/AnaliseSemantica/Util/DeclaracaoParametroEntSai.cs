@@ -30,7 +30,7 @@ namespace LinguagemST.AnaliseSemantica.Util
 
 		public override void GerarComando(GeradorCodigo geradorCod)
 		{
-            this.declararParametros(Acesso.ReadWrite, this.POU.ParametrosEntradaSaída);
+            this.declararParametros(Acesso.LeituraEscrita, this.POU.ParametrosEntradaSaída);
 		}
 		#endregion
 	}

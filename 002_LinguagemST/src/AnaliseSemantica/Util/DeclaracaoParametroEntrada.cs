@@ -33,7 +33,7 @@ namespace LinguagemST.AnaliseSemantica.Util
         /// </summary>
         public override void GerarComando(GeradorCodigo geradorCod)
         {
-            this.declararParametros(Acesso.ReadOnly, this.POU.ParametrosEntrada);
+            this.declararParametros(Acesso.SomenteLeitura, this.POU.ParametrosEntrada);
         }
         #endregion
     }

@@ -29,7 +29,7 @@ namespace LinguagemST.AnaliseSemantica.Util
 
         public override void GerarComando(GeradorCodigo geradorCod)
         {
-            this.declararParametros(Acesso.WriteOnly, this.POU.ParametrosSaída);
+            this.declararParametros(Acesso.SomenteEscrita, this.POU.ParametrosSaída);
         }
         #endregion
     }

@@ -70,10 +70,10 @@ namespace LinguagemST.AnaliseSemantica.Util
 			{
 				switch(m_drabevexCP.GetTipo())
 				{
-					case KDrabevex.TipoDrabevex.BYTE:
-					case KDrabevex.TipoDrabevex.USINT:
-					case KDrabevex.TipoDrabevex.WORD:
-						if (m_drabevexCP.GetTipoSubdivisao() == KDrabevex.TipoSubdivisaoDrabevex.BIT &&
+					case KDrabevex.TipoDrabevex.AL_OCT:
+					case KDrabevex.TipoDrabevex.AL_AUX:
+					case KDrabevex.TipoDrabevex.AL_MEM:
+						if (m_drabevexCP.GetTipoSubdivisao() == KDrabevex.TipoSubdivisaoDrabevex.AL_BITL &&
 							DataType.Equals(BaseDataType.BOOL))
 							return true;
 						break;
@@ -88,14 +88,14 @@ namespace LinguagemST.AnaliseSemantica.Util
 			BaseDataType baseType = DataType.BaseType;
 			switch(m_drabevexCP.GetTipo())
 			{
-				case KDrabevex.TipoDrabevex.BYTE: 
-				case KDrabevex.TipoDrabevex.USINT: 
+				case KDrabevex.TipoDrabevex.AL_OCT: 
+				case KDrabevex.TipoDrabevex.AL_AUX: 
 					return baseType.EhBYTE || baseType.EhUSINT;
-				case KDrabevex.TipoDrabevex.WORD: 
+				case KDrabevex.TipoDrabevex.AL_MEM: 
 					return baseType.EhWORD || baseType.EhINT;
-				case KDrabevex.TipoDrabevex.DWORD: 
+				case KDrabevex.TipoDrabevex.AL_INT: 
 					return baseType.EhDWORD || baseType.EhDINT;
-				case KDrabevex.TipoDrabevex.REAL: 
+				case KDrabevex.TipoDrabevex.AL_REAL: 
 					return baseType.EhREAL;
 			}
 
@@ -177,7 +177,7 @@ namespace LinguagemST.AnaliseSemantica.Util
 			{
 				m_lstVariaveis = new Simbolo[identificadores.Length];
 
-				Acesso acesso = this.m_ehConstant ? Acesso.READ_ONLY : Acesso.PUBLIC;
+				Acesso acesso = this.m_ehConstant ? Acesso.SomenteLeitura : Acesso.LeituraEscrita;
 
 				int indice = 0;
 				foreach(Token token in identificadores)

@@ -108,6 +108,22 @@ namespace LinguagemST.AnaliseSemantica.Util
       }
 	  
       /// <summary>
+      /// Entrega uma variavel temporaria livre do tipo fornecido; se nao houver,
+      /// cria uma nova (__TEMP_tipo_n, no escopo atual) e a registra como usada.
+      /// </summary>
+      public Simbolo Alocar (BaseDataType baseType)
+      {
+         Simbolo varTemp = getVarTempLivre (baseType.Tipo);
+         if (null != varTemp)
+            return varTemp;
+
+         int iNumero = m_iAContadoresVarCriadas [(int)baseType.Tipo]++;
+         varTemp = Simbolo.CriarVariavel (string.Format ("__TEMP_{0}_{1}", baseType.Tipo, iNumero), GerenciadorSimbolos.Escopo, baseType, null, Acesso.LeituraEscrita, null);
+         inserirVarTemp (varTemp);
+         return varTemp;
+      }
+
+      /// <summary>
       /// Faz a liberacao de uma variavel temporaria para que possa ser utilizada
       /// futuramente. Se a variavel nao existir na lista nenhuma operacao sera
       /// executada.

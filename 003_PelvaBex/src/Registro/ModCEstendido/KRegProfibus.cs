@@ -354,7 +354,7 @@ namespace PelvaBex.Registro.ModCEstendido
 		/// </summary>
 		public bool IsDrabevexDeclarado (Drabevex.KFaixaDrabevex fop)
 		{
-			if (fop.GetDrabevexInicial().GetTipo() != Drabevex.KDrabevex.TipoDrabevex.tpAUX_OCTAL)
+			if (fop.GetDrabevexInicial().GetTipo() != Drabevex.KDrabevex.TipoDrabevex.AL_AUX)
 				return false ;
 
 			foreach (KRelacoesProfibus relac in m_AListaRelacoes)

@@ -307,10 +307,10 @@ namespace PelvaBex.Registro.ModCEstendido
 		public override double GetTempoAtualização () 
 		{
 			double tempoS = TEMPO_PROCESSAMENTO_PROFIBUS_MS 
-				+ (getQtdBytesOperRelacoes(Drabevex.KDrabevex.TipoDrabevex.tpINT_MEMORIA) + getQtdBytesOperRelacoes(Drabevex.KDrabevex.TipoDrabevex.tpXB)) * TEMPO_PROCESSAMENTO_BYTE_MEM_INT
-				+ (getQtdBytesOperRelacoes(Drabevex.KDrabevex.TipoDrabevex.tpAUX_OCTAL) + getQtdBytesOperRelacoes(Drabevex.KDrabevex.TipoDrabevex.tpLINKH)) * TEMPO_PROCESSAMENTO_BYTE_AUX_OCT
-				+ (getQtdRelacoesUsamOper(Drabevex.KDrabevex.TipoDrabevex.tpINT_MEMORIA) + getQtdRelacoesUsamOper(Drabevex.KDrabevex.TipoDrabevex.tpXB)) * TEMPO_PROCESSAMENTO_RELACAO_MEM_INT
-				+ (getQtdRelacoesUsamOper(Drabevex.KDrabevex.TipoDrabevex.tpAUX_OCTAL) + getQtdRelacoesUsamOper(Drabevex.KDrabevex.TipoDrabevex.tpLINKH)) * TEMPO_PROCESSAMENTO_RELACAO_AUX_OCT ;
+				+ (getQtdBytesOperRelacoes(Drabevex.KDrabevex.TipoDrabevex.AL_INT) + getQtdBytesOperRelacoes(Drabevex.KDrabevex.TipoDrabevex.AL_MEM)) * TEMPO_PROCESSAMENTO_BYTE_MEM_INT
+				+ (getQtdBytesOperRelacoes(Drabevex.KDrabevex.TipoDrabevex.AL_AUX) + getQtdBytesOperRelacoes(Drabevex.KDrabevex.TipoDrabevex.AL_OCT)) * TEMPO_PROCESSAMENTO_BYTE_AUX_OCT
+				+ (getQtdRelacoesUsamOper(Drabevex.KDrabevex.TipoDrabevex.AL_INT) + getQtdRelacoesUsamOper(Drabevex.KDrabevex.TipoDrabevex.AL_MEM)) * TEMPO_PROCESSAMENTO_RELACAO_MEM_INT
+				+ (getQtdRelacoesUsamOper(Drabevex.KDrabevex.TipoDrabevex.AL_AUX) + getQtdRelacoesUsamOper(Drabevex.KDrabevex.TipoDrabevex.AL_OCT)) * TEMPO_PROCESSAMENTO_RELACAO_AUX_OCT ;
 			return tempoS * 1000 ;
 		}
 

@@ -474,17 +474,17 @@ namespace PelvaBex.Registro.ModCEstendido
          // bytes of toMemoriaInterna gives 1.4 + 10×0.003 + 1×0.016 = 1.446, and the method
          // returns 1446.
          dbTempoTotalUSeg = TEMPO_PROCESSAMENTO_PROFIBUS_MS +
-                           (getQtdBytesOperRelacoes( KDrabevex.TipoDrabevex.toMemoriaInterna ) +
-                           getQtdBytesOperRelacoes( KDrabevex.TipoDrabevex.toMemoriaRetentiva )  ) *
+                           (getQtdBytesOperRelacoes( KDrabevex.TipoDrabevex.AL_MEM ) +
+                           getQtdBytesOperRelacoes( KDrabevex.TipoDrabevex.AL_INT )  ) *
                            TEMPO_PROCESSAMENTO_BYTE_MEM_INT +
-                           (getQtdBytesOperRelacoes( KDrabevex.TipoDrabevex.toBlocoAuxiliarOctal  ) +
-                           getQtdBytesOperRelacoes( KDrabevex.TipoDrabevex.toMemoriaSaida )  ) *
+                           (getQtdBytesOperRelacoes( KDrabevex.TipoDrabevex.AL_AUX  ) +
+                           getQtdBytesOperRelacoes( KDrabevex.TipoDrabevex.AL_OCT )  ) *
                            TEMPO_PROCESSAMENTO_BYTE_AUX_OCT +
-                           (getQtdRelacoesUsamOper( KDrabevex.TipoDrabevex.toMemoriaInterna ) +
-                           getQtdRelacoesUsamOper( KDrabevex.TipoDrabevex.toMemoriaRetentiva )) *
+                           (getQtdRelacoesUsamOper( KDrabevex.TipoDrabevex.AL_MEM ) +
+                           getQtdRelacoesUsamOper( KDrabevex.TipoDrabevex.AL_INT )) *
                            TEMPO_PROCESSAMENTO_RELACAO_MEM_INT +
-                           (getQtdRelacoesUsamOper( KDrabevex.TipoDrabevex.toBlocoAuxiliarOctal ) +
-                           getQtdRelacoesUsamOper( KDrabevex.TipoDrabevex.toMemoriaSaida ) ) *
+                           (getQtdRelacoesUsamOper( KDrabevex.TipoDrabevex.AL_AUX ) +
+                           getQtdRelacoesUsamOper( KDrabevex.TipoDrabevex.AL_OCT ) ) *
                            TEMPO_PROCESSAMENTO_RELACAO_AUX_OCT;
 
          // The sum is multiplied by 1000 before it is returned. With an empty relation list only
@@ -939,6 +939,11 @@ namespace PelvaBex.Registro.ModCEstendido
       private KFaixaDrabevex m_fopDiagSlave = new KFaixaDrabevex();
       private KFaixaDrabevex m_fopErros = new KFaixaDrabevex();
       private KFaixaDrabevex m_fopControle = new KFaixaDrabevex();
+
+      /// <summary>
+      /// Bloco de 4 bytes de offset do PB, gravado logo apos as posicoes.
+      /// </summary>
+      private KOffSetProfibus m_cOffSetPb = new KOffSetProfibus();
 
       #region constantes
 

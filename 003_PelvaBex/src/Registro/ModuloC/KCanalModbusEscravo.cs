@@ -13,7 +13,7 @@ using MTUtil;
 using PelvaBex.Registro;
 using PelvaBex.Verificador;
 using PelvaBex.ReferenciaCruzada;
-using KStringTable = MTUtil.KStringTable;
+using KStringTable = PelvaBex.KStringTable;
 
 namespace PelvaBex.Registro.ModuloC
 {

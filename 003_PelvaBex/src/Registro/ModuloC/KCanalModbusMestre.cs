@@ -12,10 +12,7 @@ using System.Collections;
 using Drabevex;
 using PelvaBex.ReferenciaCruzada;
 using PelvaBex.Verificador;
-using MTCommonTypes;
 using PelvaBex;
-using PelvaBex.JanelaLog;
-using MTComponentesXE;
 
 namespace PelvaBex.Registro.ModuloC
 {
@@ -70,9 +67,9 @@ namespace PelvaBex.Registro.ModuloC
             return pModbus;
         }
 
-        public override PelvaBex.Registro.KRegistroComunicacao.ProtocoloSerial GetTipoSerial()
+        public override PelvaBex.Registro.ModuloC.KRegistroComunicacao.ProtocoloSerial GetTipoSerial()
         {
-            return PelvaBex.Registro.KRegistroComunicacao.ProtocoloSerial.psModBusMestre;
+            return PelvaBex.Registro.ModuloC.KRegistroComunicacao.ProtocoloSerial.psModBusMestre;
         }
 
         /// <summary>

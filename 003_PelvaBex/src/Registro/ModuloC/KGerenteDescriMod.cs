@@ -42,7 +42,7 @@ namespace PelvaBex.Registro.ModuloC
 			Module[] modArq =  Assembly.GetExecutingAssembly().GetModules();
 			string strNomeArquivo = modArq[0].FullyQualifiedName;
 			strNomeArquivo = Path.GetDirectoryName(strNomeArquivo);
-			c_strNomeDescriMod = strNomeArquivo + "\\" + DESCRI_MOD;
+			c_strNomeDescriMod = Path.Combine(strNomeArquivo, DESCRI_MOD);
 		}
 
 		/// <summary>

@@ -239,9 +239,9 @@ namespace PelvaBex.Registro.ModuloC
 			int iPosicao = modulo.GetPosicaoBarramento();
 			
 			string secaoModulo = SECAO_MODULO+iPosicao.ToString()+"";
-			// The name is stored under NomeModulo in the Param_Modulo section, while position
-			// lookups read PO_Modulo in Desenho.
-			KIniFile.IniWriteString(secaoModulo, CHAVE_NOME_MODULO, strNomeModulo, m_strArqGBL);
+			// The name goes where ImportarModulo reads it: PO_Modulo of the slave position in
+			// Desenho.
+			KIniFile.IniWriteString(SECAO_DESENHO, string.Format("{0}{1}", CHAVE_PO_MODULO, converterPosicaoEscrava(iPosicao)), strNomeModulo, m_strArqGBL);
 
 			//Salva os parametros
 			PelvaBex.Barramento.KRelacaoBarrPonto rel = (PelvaBex.Barramento.KRelacaoBarrPonto)modulo.GetRelacaoBarramento(0);

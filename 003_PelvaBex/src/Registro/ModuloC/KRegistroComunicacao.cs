@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Drabevex;
 using PelvaBex;
-using PelvaBex.Transporte;
 
 namespace PelvaBex.Registro.ModuloC
 {

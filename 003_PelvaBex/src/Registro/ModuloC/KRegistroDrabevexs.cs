@@ -11,10 +11,8 @@
  */
 using System;
 using System.Linq;
-using PelvaBex.Linguaguem.LD;
-using PelvaBex.Drabevex;
+using Drabevex;
 using PelvaBex.ReferenciaCruzada;
-using PelvaBex.Util.Conversor;
 using PelvaBex.Verificador;
 
 namespace PelvaBex.Registro.ModuloC
@@ -180,19 +178,19 @@ namespace PelvaBex.Registro.ModuloC
             // adds nothing.
             for (int iLeitura = 0; iLeitura < m_byATamanhoTabelasMemoria.Length; iLeitura++)
             {
-                lTotal += m_byATamanhoTabelasMemoria[iLeitura] * KDrabevex.GetQtdBytesOper(KDrabevex.TipoDrabevex.topOperMemoria);
+                lTotal += m_byATamanhoTabelasMemoria[iLeitura] * KDrabevex.GetQtdBytesOper(KDrabevex.TipoDrabevex.AL_MEM);
             }
             for (int iLeitura = 0; iLeitura < m_byATamanhoTabelasInteiro.Length; iLeitura++)
             {
-                lTotal += m_byATamanhoTabelasInteiro[iLeitura] * KDrabevex.GetQtdBytesOper(KDrabevex.TipoDrabevex.topOperInteiro);
+                lTotal += m_byATamanhoTabelasInteiro[iLeitura] * KDrabevex.GetQtdBytesOper(KDrabevex.TipoDrabevex.AL_INT);
             }
             for (int iLeitura = 0; iLeitura < m_byATamanhoTabelasDecimal.Length; iLeitura++)
             {
-                lTotal += m_byATamanhoTabelasDecimal[iLeitura] * KDrabevex.GetQtdBytesOper(KDrabevex.TipoDrabevex.topOperDecimal);
+                lTotal += m_byATamanhoTabelasDecimal[iLeitura] * KDrabevex.GetQtdBytesOper(KDrabevex.TipoDrabevex.AL_BCD);
             }
             for (int iLeitura = 0; iLeitura < m_byATamanhoTabelasReal.Length; iLeitura++)
             {
-                lTotal += m_byATamanhoTabelasReal[iLeitura] * KDrabevex.GetQtdBytesOper(KDrabevex.TipoDrabevex.topOperReal);
+                lTotal += m_byATamanhoTabelasReal[iLeitura] * KDrabevex.GetQtdBytesOper(KDrabevex.TipoDrabevex.AL_REAL);
             }
 
             return lTotal;
@@ -232,10 +230,10 @@ namespace PelvaBex.Registro.ModuloC
             // table arrays and report 0.
             switch (tipo)
             {
-                case KDrabevex.TipoDrabevex.topOperMemoria: return (byte)m_byATamanhoTabelasMemoria.Length;
-                case KDrabevex.TipoDrabevex.topOperInteiro: return (byte)m_byATamanhoTabelasInteiro.Length;
-                case KDrabevex.TipoDrabevex.topOperDecimal: return (byte)m_byATamanhoTabelasDecimal.Length;
-                case KDrabevex.TipoDrabevex.topOperReal: return (byte)m_byATamanhoTabelasReal.Length;
+                case KDrabevex.TipoDrabevex.AL_MEM: return (byte)m_byATamanhoTabelasMemoria.Length;
+                case KDrabevex.TipoDrabevex.AL_INT: return (byte)m_byATamanhoTabelasInteiro.Length;
+                case KDrabevex.TipoDrabevex.AL_BCD: return (byte)m_byATamanhoTabelasDecimal.Length;
+                case KDrabevex.TipoDrabevex.AL_REAL: return (byte)m_byATamanhoTabelasReal.Length;
 
                 default: return 0;
             }
@@ -254,22 +252,22 @@ namespace PelvaBex.Registro.ModuloC
            // other kind gets false without any change.
            switch (tipo)
             {
-                case KDrabevex.TipoDrabevex.topOperMemoria:
+                case KDrabevex.TipoDrabevex.AL_MEM:
                     if (!setQtdTabelas(byQtdTabela, ref m_byATamanhoTabelasMemoria, (byte)m_byATamanhoTabelasMemoria.Length))
                         return false;
                     return true;
 
-                case KDrabevex.TipoDrabevex.topOperInteiro:
+                case KDrabevex.TipoDrabevex.AL_INT:
                     if (!setQtdTabelas(byQtdTabela, ref m_byATamanhoTabelasInteiro, (byte)m_byATamanhoTabelasInteiro.Length))
                         return false;
                     return true;
 
-                case KDrabevex.TipoDrabevex.topOperDecimal:
+                case KDrabevex.TipoDrabevex.AL_BCD:
                     if (!setQtdTabelas(byQtdTabela, ref m_byATamanhoTabelasDecimal, (byte)m_byATamanhoTabelasDecimal.Length))
                         return false;
                     return true;
 
-                case KDrabevex.TipoDrabevex.topOperReal:
+                case KDrabevex.TipoDrabevex.AL_REAL:
                     if (!setQtdTabelas(byQtdTabela, ref m_byATamanhoTabelasReal, (byte)m_byATamanhoTabelasReal.Length))
                         return false;
                     return true;
@@ -336,10 +334,10 @@ namespace PelvaBex.Registro.ModuloC
 
             switch (operTabela.GetTipo())
             {
-                case KDrabevex.TipoDrabevex.topOperMemoria: return m_byATamanhoTabelasMemoria[operTabela.GetEndereco()];
-                case KDrabevex.TipoDrabevex.topOperInteiro: return m_byATamanhoTabelasInteiro[operTabela.GetEndereco()];
-                case KDrabevex.TipoDrabevex.topOperDecimal: return m_byATamanhoTabelasDecimal[operTabela.GetEndereco()];
-                case KDrabevex.TipoDrabevex.topOperReal: return m_byATamanhoTabelasReal[operTabela.GetEndereco()];
+                case KDrabevex.TipoDrabevex.AL_MEM: return m_byATamanhoTabelasMemoria[operTabela.GetEndereco()];
+                case KDrabevex.TipoDrabevex.AL_INT: return m_byATamanhoTabelasInteiro[operTabela.GetEndereco()];
+                case KDrabevex.TipoDrabevex.AL_BCD: return m_byATamanhoTabelasDecimal[operTabela.GetEndereco()];
+                case KDrabevex.TipoDrabevex.AL_REAL: return m_byATamanhoTabelasReal[operTabela.GetEndereco()];
 
                 default: return 0;
             }
@@ -363,19 +361,19 @@ namespace PelvaBex.Registro.ModuloC
 
             switch (operTabela.GetTipo())
             {
-                case KDrabevex.TipoDrabevex.topOperMemoria:
+                case KDrabevex.TipoDrabevex.AL_MEM:
                     m_byATamanhoTabelasMemoria[operTabela.GetEndereco()] = byNumPosicoes;
                     return true;
 
-                case KDrabevex.TipoDrabevex.topOperInteiro:
+                case KDrabevex.TipoDrabevex.AL_INT:
                     m_byATamanhoTabelasInteiro[operTabela.GetEndereco()] = byNumPosicoes;
                     return true;
 
-                case KDrabevex.TipoDrabevex.topOperDecimal:
+                case KDrabevex.TipoDrabevex.AL_BCD:
                     m_byATamanhoTabelasDecimal[operTabela.GetEndereco()] = byNumPosicoes;
                     return true;
 
-                case KDrabevex.TipoDrabevex.topOperReal:
+                case KDrabevex.TipoDrabevex.AL_REAL:
                     m_byATamanhoTabelasReal[operTabela.GetEndereco()] = byNumPosicoes;
                     return true;
 
@@ -405,10 +403,10 @@ namespace PelvaBex.Registro.ModuloC
 
             switch (tipo)
             {
-                case KDrabevex.TipoDrabevex.topOperMemoria: return DIVISOR_MEMORIA;
-                case KDrabevex.TipoDrabevex.topOperInteiro:
-                case KDrabevex.TipoDrabevex.topOperDecimal:
-                case KDrabevex.TipoDrabevex.topOperReal: return DIVISOR_BCD_INT_REAL;
+                case KDrabevex.TipoDrabevex.AL_MEM: return DIVISOR_MEMORIA;
+                case KDrabevex.TipoDrabevex.AL_INT:
+                case KDrabevex.TipoDrabevex.AL_BCD:
+                case KDrabevex.TipoDrabevex.AL_REAL: return DIVISOR_BCD_INT_REAL;
 
                 default: return 1;
             }
@@ -425,12 +423,12 @@ namespace PelvaBex.Registro.ModuloC
             // retentive range, fop is left unchanged and false is returned.
             switch (tipo)
             {
-                case KDrabevex.TipoDrabevex.topOperMemoria: fop = m_fopRetentivoMemoria.Clone(); return true;
-                case KDrabevex.TipoDrabevex.topOperInteiro: fop = m_fopRetentivoInteiro.Clone(); return true;
-                case KDrabevex.TipoDrabevex.topOperDecimal: fop = m_fopRetentivoDecimal.Clone(); return true;
-                case KDrabevex.TipoDrabevex.topOperReal: fop = m_fopRetentivoReal.Clone(); return true;
-                case KDrabevex.TipoDrabevex.topOperOctetos: fop = m_fopRetentivoOcteto.Clone(); return true;
-                case KDrabevex.TipoDrabevex.topOperAuxiliar: fop = m_fopRetentivoAuxiliar.Clone(); return true;
+                case KDrabevex.TipoDrabevex.AL_MEM: fop = m_fopRetentivoMemoria.Clone(); return true;
+                case KDrabevex.TipoDrabevex.AL_INT: fop = m_fopRetentivoInteiro.Clone(); return true;
+                case KDrabevex.TipoDrabevex.AL_BCD: fop = m_fopRetentivoDecimal.Clone(); return true;
+                case KDrabevex.TipoDrabevex.AL_REAL: fop = m_fopRetentivoReal.Clone(); return true;
+                case KDrabevex.TipoDrabevex.AL_OCT: fop = m_fopRetentivoOcteto.Clone(); return true;
+                case KDrabevex.TipoDrabevex.AL_AUX: fop = m_fopRetentivoAuxiliar.Clone(); return true;
 
                 default: return false;
             }
@@ -448,12 +446,12 @@ namespace PelvaBex.Registro.ModuloC
             // CPU-dependent step from GetStepRetentivo.
             switch (tipo)
             {
-                case KDrabevex.TipoDrabevex.topOperMemoria: return recalcularOperRetentivo(ref m_fopRetentivoMemoria, m_fopMemoria, GetStepRetentivo(tipo), iQtdDrabevex);
-                case KDrabevex.TipoDrabevex.topOperInteiro: return recalcularOperRetentivo(ref m_fopRetentivoInteiro, m_fopInteiro, GetStepRetentivo(tipo), iQtdDrabevex);
-                case KDrabevex.TipoDrabevex.topOperDecimal: return recalcularOperRetentivo(ref m_fopRetentivoDecimal, m_fopDecimal, GetStepRetentivo(tipo), iQtdDrabevex);
-                case KDrabevex.TipoDrabevex.topOperReal: return recalcularOperRetentivo(ref m_fopRetentivoReal, m_fopReal, GetStepRetentivo(tipo), iQtdDrabevex);
-                case KDrabevex.TipoDrabevex.topOperOctetos: return recalcularOperRetentivo(ref m_fopRetentivoOcteto, m_fopOcteto, GetStepRetentivo(tipo), iQtdDrabevex);
-                case KDrabevex.TipoDrabevex.topOperAuxiliar: return recalcularOperRetentivo(ref m_fopRetentivoAuxiliar, m_fopAuxiliar, GetStepRetentivo(tipo), iQtdDrabevex);
+                case KDrabevex.TipoDrabevex.AL_MEM: return recalcularOperRetentivo(ref m_fopRetentivoMemoria, m_fopMemoria, GetStepRetentivo(tipo), iQtdDrabevex);
+                case KDrabevex.TipoDrabevex.AL_INT: return recalcularOperRetentivo(ref m_fopRetentivoInteiro, m_fopInteiro, GetStepRetentivo(tipo), iQtdDrabevex);
+                case KDrabevex.TipoDrabevex.AL_BCD: return recalcularOperRetentivo(ref m_fopRetentivoDecimal, m_fopDecimal, GetStepRetentivo(tipo), iQtdDrabevex);
+                case KDrabevex.TipoDrabevex.AL_REAL: return recalcularOperRetentivo(ref m_fopRetentivoReal, m_fopReal, GetStepRetentivo(tipo), iQtdDrabevex);
+                case KDrabevex.TipoDrabevex.AL_OCT: return recalcularOperRetentivo(ref m_fopRetentivoOcteto, m_fopOcteto, GetStepRetentivo(tipo), iQtdDrabevex);
+                case KDrabevex.TipoDrabevex.AL_AUX: return recalcularOperRetentivo(ref m_fopRetentivoAuxiliar, m_fopAuxiliar, GetStepRetentivo(tipo), iQtdDrabevex);
 
                 default: return false;
             }
@@ -508,12 +506,12 @@ namespace PelvaBex.Registro.ModuloC
             // fop unchanged.
             switch (tipo)
             {
-                case KDrabevex.TipoDrabevex.topOperMemoria: fop = m_fopMemoria.Clone(); return true;
-                case KDrabevex.TipoDrabevex.topOperInteiro: fop = m_fopInteiro.Clone(); return true;
-                case KDrabevex.TipoDrabevex.topOperDecimal: fop = m_fopDecimal.Clone(); return true;
-                case KDrabevex.TipoDrabevex.topOperReal: fop = m_fopReal.Clone(); return true;
-                case KDrabevex.TipoDrabevex.topOperOctetos: fop = m_fopOcteto.Clone(); return true;
-                case KDrabevex.TipoDrabevex.topOperAuxiliar: fop = m_fopAuxiliar.Clone(); return true;
+                case KDrabevex.TipoDrabevex.AL_MEM: fop = m_fopMemoria.Clone(); return true;
+                case KDrabevex.TipoDrabevex.AL_INT: fop = m_fopInteiro.Clone(); return true;
+                case KDrabevex.TipoDrabevex.AL_BCD: fop = m_fopDecimal.Clone(); return true;
+                case KDrabevex.TipoDrabevex.AL_REAL: fop = m_fopReal.Clone(); return true;
+                case KDrabevex.TipoDrabevex.AL_OCT: fop = m_fopOcteto.Clone(); return true;
+                case KDrabevex.TipoDrabevex.AL_AUX: fop = m_fopAuxiliar.Clone(); return true;
 
                 default: return false;
             }
@@ -532,22 +530,22 @@ namespace PelvaBex.Registro.ModuloC
             // retentive counts, whose step depends on the CPU.
             switch (tipo)
             {
-                case KDrabevex.TipoDrabevex.topOperMemoria:
+                case KDrabevex.TipoDrabevex.AL_MEM:
                     return recalcularDrabevexsDeclarados(ref m_fopMemoria, ref m_fopRetentivoMemoria, DIVISOR_MEMORIA, iQtdDrabevex);
 
-                case KDrabevex.TipoDrabevex.topOperInteiro:
+                case KDrabevex.TipoDrabevex.AL_INT:
                     return recalcularDrabevexsDeclarados(ref m_fopInteiro, ref m_fopRetentivoInteiro, DIVISOR_BCD_INT_REAL, iQtdDrabevex);
 
-                case KDrabevex.TipoDrabevex.topOperDecimal:
+                case KDrabevex.TipoDrabevex.AL_BCD:
                     return recalcularDrabevexsDeclarados(ref m_fopDecimal, ref m_fopRetentivoDecimal, DIVISOR_BCD_INT_REAL, iQtdDrabevex);
 
-                case KDrabevex.TipoDrabevex.topOperReal:
+                case KDrabevex.TipoDrabevex.AL_REAL:
                     return recalcularDrabevexsDeclarados(ref m_fopReal, ref m_fopRetentivoReal, DIVISOR_BCD_INT_REAL, iQtdDrabevex);
 
-                case KDrabevex.TipoDrabevex.topOperOctetos:
+                case KDrabevex.TipoDrabevex.AL_OCT:
                     return recalcularDrabevexsDeclarados(ref m_fopOcteto, ref m_fopRetentivoOcteto, 1, iQtdDrabevex);
 
-                case KDrabevex.TipoDrabevex.topOperAuxiliar:
+                case KDrabevex.TipoDrabevex.AL_AUX:
                     return recalcularDrabevexsDeclarados(ref m_fopAuxiliar, ref m_fopRetentivoAuxiliar, 1, iQtdDrabevex);
 
                 default: return false;
@@ -632,11 +630,11 @@ namespace PelvaBex.Registro.ModuloC
             {
                 switch (oper.GetTipo())
                 {
-                    case KDrabevex.TipoDrabevex.topOperInteiro:
+                    case KDrabevex.TipoDrabevex.AL_INT:
                         if (!KTipoCpu.IsInteiro(GetTipoCpu()))
                             return false;
                         break;
-                    case KDrabevex.TipoDrabevex.topOperReal:
+                    case KDrabevex.TipoDrabevex.AL_REAL:
                         if (!KTipoCpu.IsPontoFlutuante(GetTipoCpu()))
                             return false;
                         break;
@@ -656,7 +654,7 @@ namespace PelvaBex.Registro.ModuloC
 
             switch (oper.GetTipo())
             {
-                case KDrabevex.TipoDrabevex.topOperMemoria:
+                case KDrabevex.TipoDrabevex.AL_MEM:
                     if (iNumTabela < m_byATamanhoTabelasMemoria.Length)
                     {
                         if (oper.IsPosicaoTabela() && oper.GetPosicaoTabela() >= m_byATamanhoTabelasMemoria[iNumTabela])
@@ -664,7 +662,7 @@ namespace PelvaBex.Registro.ModuloC
                         return true;
                     }
                     break;
-                case KDrabevex.TipoDrabevex.topOperInteiro:
+                case KDrabevex.TipoDrabevex.AL_INT:
                     if (iNumTabela < m_byATamanhoTabelasInteiro.Length)
                     {
                         if (oper.IsPosicaoTabela() && oper.GetPosicaoTabela() >= m_byATamanhoTabelasInteiro[iNumTabela])
@@ -672,7 +670,7 @@ namespace PelvaBex.Registro.ModuloC
                         return true;
                     }
                     break;
-                case KDrabevex.TipoDrabevex.topOperDecimal:
+                case KDrabevex.TipoDrabevex.AL_BCD:
                     if (iNumTabela < m_byATamanhoTabelasDecimal.Length)
                     {
                         if (oper.IsPosicaoTabela() && oper.GetPosicaoTabela() >= m_byATamanhoTabelasDecimal[iNumTabela])
@@ -680,7 +678,7 @@ namespace PelvaBex.Registro.ModuloC
                         return true;
                     }
                     break;
-                case KDrabevex.TipoDrabevex.topOperReal:
+                case KDrabevex.TipoDrabevex.AL_REAL:
                     if (iNumTabela < m_byATamanhoTabelasReal.Length)
                     {
                         if (oper.IsPosicaoTabela() && oper.GetPosicaoTabela() >= m_byATamanhoTabelasReal[iNumTabela])
@@ -759,7 +757,7 @@ namespace PelvaBex.Registro.ModuloC
                     string strMensagem = KStringTable.GetInstance().GetString("IDS_ERRO_DRABEVEX_INVALIDO_PARA_CPU");
                     // The localized message is filled with the operand kind's name and the CPU's
                     // name.
-                    string nomeDesc = String.Format(strMensagem, KDrabevex.GetNomeDrabevex(KDrabevex.TipoDrabevex.topOperInteiro), KTipoCpu.GetNomeCpu(GetTipoCpu()));
+                    string nomeDesc = String.Format(strMensagem, KDrabevex.GetNomeDrabevex(KDrabevex.TipoDrabevex.AL_INT), KTipoCpu.GetNomeCpu(GetTipoCpu()));
                     ocorr.SetDescricao(nomeDesc);
                     ocorrLista.Add(ocorr);
                 }
@@ -776,7 +774,7 @@ namespace PelvaBex.Registro.ModuloC
 
                     // MSG = Drabevex {0} invalido para CPU {1}.
                     string strMensagem = KStringTable.GetInstance().GetString("IDS_ERRO_DRABEVEX_INVALIDO_PARA_CPU");
-                    string nomeDesc = String.Format(strMensagem, KDrabevex.GetNomeDrabevex(KDrabevex.TipoDrabevex.topOperReal), KTipoCpu.GetNomeCpu(GetTipoCpu()));
+                    string nomeDesc = String.Format(strMensagem, KDrabevex.GetNomeDrabevex(KDrabevex.TipoDrabevex.AL_REAL), KTipoCpu.GetNomeCpu(GetTipoCpu()));
                     ocorr.SetDescricao(nomeDesc);
                     ocorrLista.Add(ocorr);
                 }
@@ -847,19 +845,19 @@ namespace PelvaBex.Registro.ModuloC
 
             // Resizes the array to the stored count before the loop, so the loop reads exactly
             // that many size bytes.
-            SetQuantidadeTabelas(KDrabevex.TipoDrabevex.topOperMemoria, pby[iPos++]);
+            SetQuantidadeTabelas(KDrabevex.TipoDrabevex.AL_MEM, pby[iPos++]);
             for (int iLeitura = 0; iLeitura < m_byATamanhoTabelasMemoria.Length; iLeitura++)
             {
                 // Every entry is overwritten from the record, so sizes kept from before the load
                 // do not survive.
                 m_byATamanhoTabelasMemoria[iLeitura] = pby[iPos++];
             }
-            SetQuantidadeTabelas(KDrabevex.TipoDrabevex.topOperInteiro, pby[iPos++]);
+            SetQuantidadeTabelas(KDrabevex.TipoDrabevex.AL_INT, pby[iPos++]);
             for (int iLeitura = 0; iLeitura < m_byATamanhoTabelasInteiro.Length; iLeitura++)
             {
                 m_byATamanhoTabelasInteiro[iLeitura] = pby[iPos++];
             }
-            SetQuantidadeTabelas(KDrabevex.TipoDrabevex.topOperDecimal, pby[iPos++]);
+            SetQuantidadeTabelas(KDrabevex.TipoDrabevex.AL_BCD, pby[iPos++]);
             for (int iLeitura = 0; iLeitura < m_byATamanhoTabelasDecimal.Length; iLeitura++)
             {
                 m_byATamanhoTabelasDecimal[iLeitura] = pby[iPos++];
@@ -873,7 +871,7 @@ namespace PelvaBex.Registro.ModuloC
                 iPos++;
             }
 
-            SetQuantidadeTabelas(KDrabevex.TipoDrabevex.topOperReal, pby[iPos++]);
+            SetQuantidadeTabelas(KDrabevex.TipoDrabevex.AL_REAL, pby[iPos++]);
             for (int iLeitura = 0; iLeitura < m_byATamanhoTabelasReal.Length; iLeitura++)
             {
                 m_byATamanhoTabelasReal[iLeitura] = pby[iPos++];

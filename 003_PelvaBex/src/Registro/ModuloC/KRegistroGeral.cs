@@ -6,7 +6,6 @@
  * cross reference and operand replacement do nothing for this record.
  */
 using System.Data;
-using PelvaBex.Transporte;
 
 namespace PelvaBex.Registro.ModuloC
 {

@@ -362,7 +362,7 @@ namespace PelvaBex.Registro.ModuloC
             // rounded up to whole 16-bit words, and the Modbus size is divided by that and rounded
             // up. For example, a 4-byte operand takes 2 words, so 5 registers need 3 operands. In
             // every other case the base size equals the Modbus size.
-            if ((GetDrabevexInicial().GetTipo() != KDrabevex.TipoDrabevex.toT)
+            if ((GetDrabevexInicial().GetTipo() != KDrabevex.TipoDrabevex.AL_NOP)
                 && (!GetDrabevexInicial().IsSubdivisao()))
             {
                 int iQtdBytesWord = KDrabevex.GetQtdBytesOper(

@@ -460,8 +460,16 @@ namespace PelvaBex.Registro.ModuloC
                 return true;
             }
 
-            // Reached when neither end of the other relation falls inside this range; for example,
-            // other 20..25 against this 10..19.
+            //se este intervalo inteiro contido no recebido
+            if (intervalo(relacao.GetEnderecoModBus(), m_wEnderecoModBus, relacao.GetEnderecoFinalModbus()))
+            {
+                // This range lies inside the other one; for example, this 10..12 against other
+                // 5..20.
+                return true;
+            }
+
+            // Reached when the two ranges share no address; for example, other 20..25 against
+            // this 10..19.
             return false;
         }
 

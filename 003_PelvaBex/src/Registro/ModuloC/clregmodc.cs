@@ -14,7 +14,6 @@ using System.Collections;
 using Drabevex;
 using PelvaBex.Barramento;
 using PelvaBex.Verificador;
-using PelvaBex.UtilSupervisor;
 using PelvaBex.ReferenciaCruzada;
 
 namespace PelvaBex.Registro.ModuloC
@@ -556,11 +555,15 @@ namespace PelvaBex.Registro.ModuloC
             int iTamanhoArea = (pby[iPos]<<8) + pby[iPos + 1];
             iPos += 2;
 
+            int iFimArea = iPos + iTamanhoArea;
             foreach (KSubRegistroInterfaceEthernet subRegistro in m_ListaSubRegistros)
             {
-                // Each search starts where the previous sub-register ended, so sub-registers are
-                // expected in the buffer in the same order as in the list.
-                iPos = subRegistro.Desmontar(ref pby, iPos, iTamanhoArea);
+                // Each search starts where the previous sub-register ended and stops at the end of
+                // the area, so sub-registers are expected in the buffer in the same order as in the
+                // list. When one is missing (or its length does not match) the position stays where it was.
+                int iPosSubRegistro = subRegistro.Desmontar(ref pby, iPos, iFimArea - iPos);
+                if (iPosSubRegistro > 0)
+                    iPos = iPosSubRegistro;
             }
             return iPos;
         }

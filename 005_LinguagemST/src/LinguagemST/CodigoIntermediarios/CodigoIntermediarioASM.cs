@@ -308,7 +308,7 @@ namespace LinguagemST.CodigoIntermediarios
             m_processador80251.InserirCMP(m_moduloAssembly.Reg1.ToString(), "#00");
             m_processador80251.InserirJNE(strLabelTabelaZero);
             m_moduloAssembly.ProgramarTamanhoReg2(result);
-            if (result.DataType.BaseType.Tipo == IecDataType.real)
+            if (result.DataType.BaseType.Tipo == IecDataType.REAL)
             {
                 m_processador80251.InserirMOV(m_moduloAssembly.Reg2.GetRegAlto(), "#" + getStringFloatHigh(1.0f));
                 m_processador80251.InserirMOV(m_moduloAssembly.Reg2.GetRegBaixo(), "#" + getStringFloatLow(1.0f));
@@ -994,9 +994,9 @@ namespace LinguagemST.CodigoIntermediarios
             string strLabelFalso = m_moduloAssembly.CriarLabel();
             string strLabelVerdadeiro = m_moduloAssembly.CriarLabel();
             // When the operands are swapped, the operator is first passed through
-            // NegarOperadorRelacional, so that the emitted test matches the new operand order.
+            // EspelharOperadorRelacional, so that the emitted test matches the new operand order.
             if (ordenarDrabevexs(ref oper1, ref oper2))
-                operacao = operacao.NegarOperadorRelacional();
+                operacao = operacao.EspelharOperadorRelacional();
             m_processador80251.InserirComentarioInstrucaoBin(operacao.Tipo.ToString(), result, oper1, oper2);
 
             m_moduloAssembly.CarregarEmReg1(oper1);
@@ -1014,7 +1014,7 @@ namespace LinguagemST.CodigoIntermediarios
         {
             string strLabelFalso = m_moduloAssembly.CriarLabel();
             if (ordenarDrabevexs(ref oper1, ref oper2))
-                operacao = operacao.NegarOperadorRelacional();
+                operacao = operacao.EspelharOperadorRelacional();
             m_processador80251.InserirComentarioInstrucaoBin(operacao.Tipo.ToString(), oper1, oper2);
 
             m_moduloAssembly.CarregarEmReg1(oper1);
@@ -1216,7 +1216,7 @@ namespace LinguagemST.CodigoIntermediarios
             string strLabelSair = m_moduloAssembly.CriarLabel();
 
             m_processador80251.InserirCMP("R3", "#00");
-            m_processador80251.InserirJNE(strLabelSair);
+            m_processador80251.InserirJE(strLabelSair);
             m_processador80251.InserirMOV(Registradores251.WR26.ToString(), "ENDER_MOD_CHAMADO + 2");
             m_processador80251.InserirADD(Registradores251.WR26.ToString(), "#( " + strLabel + " - PTR_DIR + 16)");
             m_processador80251.InserirLJMP("@WR26");
@@ -1448,7 +1448,7 @@ namespace LinguagemST.CodigoIntermediarios
         /// </summary>
         private bool verificarOperacaoFloat(Simbolo simbolo)
         {
-            if (simbolo.DataType.BaseType.Tipo == IecDataType.real)
+            if (simbolo.DataType.BaseType.Tipo == IecDataType.REAL)
                 return true;
             return false;
         }
@@ -1544,28 +1544,28 @@ namespace LinguagemST.CodigoIntermediarios
             // word, and DWORD and DINT widen; unsupported targets throw.
             switch (result.DataType.BaseType.Tipo)
             {
-                case IecDataType.@bool:
+                case IecDataType.BOOL:
                     converterDrabevexParaBool(result, oper);
                     break;
-                case IecDataType.bit:
+                case IecDataType.BYTE:
                     converterDrabevexParaByte(result, oper);
                     break;
-                case IecDataType.word:
+                case IecDataType.WORD:
                     converterDrabevexParaWord(result, oper);
                     break;
-                case IecDataType.dword:
+                case IecDataType.DWORD:
                     converterDrabevexParaDword(result, oper);
                     break;
-                case IecDataType.usint:
+                case IecDataType.USINT:
                     converterDrabevexParaUsint(result, oper);
                     break;
-                case IecDataType.iint:
+                case IecDataType.INT:
                     converterDrabevexParaInt(result, oper);
                     break;
-                case IecDataType.dint:
+                case IecDataType.DINT:
                     converterDrabevexParaDint(result, oper);
                     break;
-                case IecDataType.real:
+                case IecDataType.REAL:
                     converterDrabevexParaReal(result, oper);
                     break;
                 default:
@@ -1580,28 +1580,28 @@ namespace LinguagemST.CodigoIntermediarios
         {
             switch (result.DataType.BaseType.Tipo)
             {
-                case IecDataType.@bool:
+                case IecDataType.BOOL:
                     converterVariavelParaBool(result, oper);
                     break;
-                case IecDataType.bit:
+                case IecDataType.BYTE:
                     converterDrabevexParaByte(result, oper);
                     break;
-                case IecDataType.word:
+                case IecDataType.WORD:
                     converterDrabevexParaWord(result, oper);
                     break;
-                case IecDataType.dword:
+                case IecDataType.DWORD:
                     converterDrabevexParaDword(result, oper);
                     break;
-                case IecDataType.usint:
+                case IecDataType.USINT:
                     converterDrabevexParaUsint(result, oper);
                     break;
-                case IecDataType.iint:
+                case IecDataType.INT:
                     converterDrabevexParaInt(result, oper);
                     break;
-                case IecDataType.dint:
+                case IecDataType.DINT:
                     converterDrabevexParaDint(result, oper);
                     break;
-                case IecDataType.real:
+                case IecDataType.REAL:
                     converterDrabevexParaReal(result, oper);
                     break;
                 default:
@@ -1616,28 +1616,28 @@ namespace LinguagemST.CodigoIntermediarios
         {
             switch (result.DataType.BaseType.Tipo)
             {
-                case IecDataType.@bool:
+                case IecDataType.BOOL:
                     converterConstanteParaBool(result, oper);
                     break;
-                case IecDataType.bit:
+                case IecDataType.BYTE:
                     converterConstanteParaByte(result, oper);
                     break;
-                case IecDataType.word:
+                case IecDataType.WORD:
                     converterConstanteParaWord(result, oper);
                     break;
-                case IecDataType.dword:
+                case IecDataType.DWORD:
                     converterConstanteParaDword(result, oper);
                     break;
-                case IecDataType.usint:
+                case IecDataType.USINT:
                     converterConstanteParaUsint(result, oper);
                     break;
-                case IecDataType.iint:
+                case IecDataType.INT:
                     converterConstanteParaInt(result, oper);
                     break;
-                case IecDataType.dint:
+                case IecDataType.DINT:
                     converterConstanteParaDint(result, oper);
                     break;
-                case IecDataType.real:
+                case IecDataType.REAL:
                     converterConstanteParaReal(result, oper);
                     break;
                 default:
@@ -1969,15 +1969,15 @@ namespace LinguagemST.CodigoIntermediarios
                     throw new System.ArgumentException();
                 switch (oper.GetTipo())
                 {
-                    case KDrabevex.TipoDrabevex.Mem:
+                    case KDrabevex.TipoDrabevex.AL_MEM:
                         m_moduloAssembly.ConsistDeclarTableMEM(oper.GetPosicaoTabela(), (int)oper.GetEndereco(), IMPRIMIR_DIAG);
                         m_moduloAssembly.PreencheTabelaEnderecos(oper);
                         break;
-                    case KDrabevex.TipoDrabevex.Int:
+                    case KDrabevex.TipoDrabevex.AL_INT:
                         m_moduloAssembly.ConsistDeclarTableINT(oper.GetPosicaoTabela(), (int)oper.GetEndereco(), IMPRIMIR_DIAG);
                         m_moduloAssembly.PreencheTabelaEnderecos(oper);
                         break;
-                    case KDrabevex.TipoDrabevex.Real:
+                    case KDrabevex.TipoDrabevex.AL_REAL:
                         m_moduloAssembly.ConsistDeclarTableREAL(oper.GetPosicaoTabela(), (int)oper.GetEndereco(), IMPRIMIR_DIAG);
                         m_moduloAssembly.PreencheTabelaEnderecos(oper);
                         break;
@@ -1986,19 +1986,19 @@ namespace LinguagemST.CodigoIntermediarios
             else
                 switch (oper.GetTipo())
                 {
-                    case KDrabevex.TipoDrabevex.Mem:
+                    case KDrabevex.TipoDrabevex.AL_MEM:
                         m_moduloAssembly.ConsistDeclarSimpleMEM((int)oper.GetEndereco(), IMPRIMIR_DIAG);
                         break;
-                    case KDrabevex.TipoDrabevex.Int:
+                    case KDrabevex.TipoDrabevex.AL_INT:
                         m_moduloAssembly.ConsistDeclarSimpleINT((int)oper.GetEndereco(), IMPRIMIR_DIAG);
                         break;
-                    case KDrabevex.TipoDrabevex.Real:
+                    case KDrabevex.TipoDrabevex.AL_REAL:
                         m_moduloAssembly.ConsistDeclarSimpleREAL((int)oper.GetEndereco(), IMPRIMIR_DIAG);
                         break;
-                    case KDrabevex.TipoDrabevex.AUX:
+                    case KDrabevex.TipoDrabevex.AL_AUX:
                         m_moduloAssembly.ConsistDeclarSimpleAUX((int)oper.GetEndereco(), IMPRIMIR_DIAG);
                         break;
-                    case KDrabevex.TipoDrabevex.Oct:
+                    case KDrabevex.TipoDrabevex.AL_OCT:
                         m_moduloAssembly.ConsistDeclarSimpleOCT((int)oper.GetEndereco(), IMPRIMIR_DIAG);
                         break;
                     default:
@@ -2122,7 +2122,7 @@ namespace LinguagemST.CodigoIntermediarios
             // Keeps the caller's destination, because result may be replaced by a scratch slot
             // during the REAL or DINT preparation.
             Simbolo originalResult = result;
-            if (oper1.DataType.BaseType.Tipo == IecDataType.real) //ja verifica se eh real
+            if (oper1.DataType.BaseType.Tipo == IecDataType.REAL) //ja verifica se eh real
             {
                 verificarTrocarVariavelParaDrabevexReal(ref result, ref oper1, ref oper2, ref retornoTemporario, operacao);
                 switch (operacao.Tipo)
@@ -2162,7 +2162,7 @@ namespace LinguagemST.CodigoIntermediarios
                         throw new System.ArgumentException();
                 }
             }
-            else if (oper1.DataType.BaseType.Tipo == IecDataType.dint) //ja verifica se eh dint
+            else if (oper1.DataType.BaseType.Tipo == IecDataType.DINT) //ja verifica se eh dint
             {
                 verificarTrocarVariavelParaDrabevexDint(ref result, ref oper1, ref oper2, ref retornoTemporario, operacao);
 
@@ -2293,9 +2293,9 @@ namespace LinguagemST.CodigoIntermediarios
             // REAL and DINT ordering tests go through the library, with operands moved into slots
             // 1 and 2. JEQ and JNE for every type, and all tests on other types, use the inline
             // relational branch.
-            if (oper1.DataType.BaseType.Tipo == IecDataType.real || oper1.DataType.BaseType.Tipo == IecDataType.dint)
+            if (oper1.DataType.BaseType.Tipo == IecDataType.REAL || oper1.DataType.BaseType.Tipo == IecDataType.DINT)
             {
-                if (oper1.DataType.BaseType.Tipo == IecDataType.dint && operacao.Tipo != TipoDeOperacao.JEQ && operacao.Tipo != TipoDeOperacao.JNE)
+                if (oper1.DataType.BaseType.Tipo == IecDataType.DINT && operacao.Tipo != TipoDeOperacao.JMP_EQ && operacao.Tipo != TipoDeOperacao.JMP_NE)
                 {
                     if (!oper1.EhDrabevex)
                     {
@@ -2310,7 +2310,7 @@ namespace LinguagemST.CodigoIntermediarios
                     }
                 }
 
-                if (oper1.DataType.BaseType.Tipo == IecDataType.real && operacao.Tipo != TipoDeOperacao.JEQ && operacao.Tipo != TipoDeOperacao.JNE)
+                if (oper1.DataType.BaseType.Tipo == IecDataType.REAL && operacao.Tipo != TipoDeOperacao.JMP_EQ && operacao.Tipo != TipoDeOperacao.JMP_NE)
                 {
                     if (!oper1.EhDrabevex)
                     {
@@ -2326,20 +2326,20 @@ namespace LinguagemST.CodigoIntermediarios
                 
                 switch (operacao.Tipo)
                 {
-                    case TipoDeOperacao.JLE:
+                    case TipoDeOperacao.JMP_LE:
                         gravarOperacaoExecutivoLE(label.Nome, oper1, oper2);
                         break;
-                    case TipoDeOperacao.JGE:
+                    case TipoDeOperacao.JMP_GE:
                         gravarOperacaoExecutivoGE(label.Nome, oper1, oper2);
                         break;
-                    case TipoDeOperacao.JLT:
+                    case TipoDeOperacao.JMP_LT:
                         gravarOperacaoExecutivoLT(label.Nome, oper1, oper2);
                         break;
-                    case TipoDeOperacao.JGT:
+                    case TipoDeOperacao.JMP_GT:
                         gravarOperacaoExecutivoGT(label.Nome, oper1, oper2);
                         break;
-                    case TipoDeOperacao.JEQ:
-                    case TipoDeOperacao.JNE:
+                    case TipoDeOperacao.JMP_EQ:
+                    case TipoDeOperacao.JMP_NE:
                         gravarOperacaoRelacional(operacao, label.Nome, oper1, oper2);
                         break;
                     default:
@@ -2349,12 +2349,12 @@ namespace LinguagemST.CodigoIntermediarios
             else
                 switch (operacao.Tipo)
                 {
-                    case TipoDeOperacao.JEQ:
-                    case TipoDeOperacao.JNE:
-                    case TipoDeOperacao.JLE:
-                    case TipoDeOperacao.JLT:
-                    case TipoDeOperacao.JGE:
-                    case TipoDeOperacao.JGT:
+                    case TipoDeOperacao.JMP_EQ:
+                    case TipoDeOperacao.JMP_NE:
+                    case TipoDeOperacao.JMP_LE:
+                    case TipoDeOperacao.JMP_LT:
+                    case TipoDeOperacao.JMP_GE:
+                    case TipoDeOperacao.JMP_GT:
                         gravarOperacaoRelacional(operacao, label.Nome, oper1, oper2);
                         break;
                     default:
@@ -2472,16 +2472,16 @@ namespace LinguagemST.CodigoIntermediarios
 
         public override void GravarMemSet(int iEndInicial, int iQtdBytes, Byte byValor)
         {
-            m_processador80251.InserirComentario(String.Format("MEMSET -> Inicial:{0},  Num. bytes:{1}, Padrão:{2}",iEndInicial,iQtdBytes+1,byValor));
+            m_processador80251.InserirComentario(String.Format("MEMSET -> Inicial:{0},  Num. bytes:{1}, Padrão:{2}",iEndInicial,iQtdBytes,byValor));
             //Memorizando Endereco Inicial e Numero de Bytes
             m_processador80251.InserirMOV(Registrador.WR10.ToString(), "#" + iEndInicial.ToString());
             // WR10 is the write pointer, WR8 the counter and R0 the fill byte, all loaded before
             // the loop starts.
-            m_processador80251.InserirMOV(Registrador.WR8.ToString(), "#" + iQtdBytes.ToString());
+            m_processador80251.InserirMOV(Registrador.WR8.ToString(), "#" + (iQtdBytes - 1).ToString());
             m_processador80251.InserirMOV("R0", "#" + byValor.ToString());
             // The loop stores a byte, advances the pointer and subtracts 1, repeating until the
-            // subtraction borrows. So it writes iQtdBytes + 1 bytes: iQtdBytes = 3 fills 4 bytes,
-            // and 0 still fills one.
+            // subtraction borrows. So it writes one byte more than the counter: the counter starts
+            // at iQtdBytes - 1, and iQtdBytes = 3 fills 3 bytes.
             string strLabelLoop = m_moduloAssembly.CriarLabel();
             m_processador80251.InserirLabel(strLabelLoop, m_moduloAssembly);
             m_processador80251.InserirMOV("@" + Registrador.WR10.ToString(), "R0");

@@ -145,15 +145,15 @@ namespace LinguagemST.CodigoIntermediarios
       switch (simbolo.Drabevex.GetTipo()) {
 
 
-        case Drabevex.KDrabevex.TipoDrabevex.M:
-        case Drabevex.KDrabevex.TipoDrabevex.I:
-        case Drabevex.KDrabevex.TipoDrabevex.F:
+        case Drabevex.KDrabevex.TipoDrabevex.AL_MEM:
+        case Drabevex.KDrabevex.TipoDrabevex.AL_INT:
+        case Drabevex.KDrabevex.TipoDrabevex.AL_REAL:
           reg = REG_OPER;
           break;
 
 
-        case Drabevex.KDrabevex.TipoDrabevex.SD:
-        case Drabevex.KDrabevex.TipoDrabevex.AX:
+        case Drabevex.KDrabevex.TipoDrabevex.AL_OCT:
+        case Drabevex.KDrabevex.TipoDrabevex.AL_AUX:
           reg = REG_OFFSET_OPER;
           break;
         default:
@@ -231,7 +231,7 @@ namespace LinguagemST.CodigoIntermediarios
         // and 1 minus that maps bits 0–7 to byte offset 1 and bits 8–15 to offset 0. For example,
         // bit 10 reads offset 0 and then uses bit 10 % 8 = 2.
         byte bEnderecoSubdiv = simbolo.Drabevex.GetEnderecoSubdivisao();
-        if (simbolo.Drabevex.GetTipo() == Drabevex.KDrabevex.TipoDrabevex.M) {
+        if (simbolo.Drabevex.GetTipo() == Drabevex.KDrabevex.TipoDrabevex.AL_MEM) {
           if (regDestino.ToString() == "R11") {
             m_processador80251.InserirMOV("R11", criarPointer(reg, simbolo, (1 - (bEnderecoSubdiv / 8))));
           }
@@ -359,7 +359,7 @@ namespace LinguagemST.CodigoIntermediarios
       setBaseDrabevex(drabevex);
       if (simbolo.DataType.BaseType.EhBOOL) {
         byte bEnderecoSubdiv = simbolo.Drabevex.GetEnderecoSubdivisao();
-        if (simbolo.Drabevex.GetTipo() == Drabevex.KDrabevex.TipoDrabevex.M) {
+        if (simbolo.Drabevex.GetTipo() == Drabevex.KDrabevex.TipoDrabevex.AL_MEM) {
           // Uses the same byte-offset rule as the load: bits 0–7 live at displacement +1 and bits
           // 8–15 at +0 of the %M word.
           m_processador80251.InserirMOV("R11", criarPointer(regBaseDrabevex, simbolo, (1 - (bEnderecoSubdiv / 8))));
@@ -820,11 +820,15 @@ namespace LinguagemST.CodigoIntermediarios
     /// words and then another on the low words.
     /// </summary>
     public void InserirOperacaoRelacional(TipoDeOperacao tipoDeOperacao, String strLabelSalto, Simbolo oper) {
+      // For NE on four bytes, different high words already make the relation hold, so that test
+      // skips the low words instead of leaving for strLabelSalto.
+      String strLabelVerdadeiro = (oper.DataType.BaseType.Eh4Bytes &&
+        (tipoDeOperacao == TipoDeOperacao.NE || tipoDeOperacao == TipoDeOperacao.JMP_NE)) ? CriarLabel() : null;
       if (oper.EhDrabevex) {
         CarregarEmReg2(oper);
         if (oper.DataType.BaseType.Eh4Bytes) {
           m_processador80251.InserirCMP(m_reg1.GetRegAlto(), m_reg2.GetRegAlto());
-          inserirSaltoRelacional(oper, tipoDeOperacao, strLabelSalto);
+          inserirSaltoParteAlta(oper, tipoDeOperacao, strLabelSalto, strLabelVerdadeiro);
           m_processador80251.InserirCMP(m_reg1.GetRegBaixo(), m_reg2.GetRegBaixo());
           inserirSaltoRelacional(oper, tipoDeOperacao, strLabelSalto);
         }
@@ -841,7 +845,7 @@ namespace LinguagemST.CodigoIntermediarios
       else if (oper.EhVariavel) {
         if (oper.DataType.BaseType.Eh4Bytes) {
           m_processador80251.InserirCMP(m_reg1.GetRegAlto(), oper.EnderecoFormatado);
-          inserirSaltoRelacional(oper, tipoDeOperacao, strLabelSalto);
+          inserirSaltoParteAlta(oper, tipoDeOperacao, strLabelSalto, strLabelVerdadeiro);
           // The low word of a 4-byte variable sits two bytes on, which GetEnderecoFormatado
           // computes across a 64K boundary.
           m_processador80251.InserirCMP(m_reg1.GetRegBaixo(), GetEnderecoFormatado(oper, 2));
@@ -860,7 +864,7 @@ namespace LinguagemST.CodigoIntermediarios
       else if (oper.EhConstante) {
         if (oper.DataType.BaseType.Eh4Bytes) {
           m_processador80251.InserirCMP(m_reg1.GetRegAlto(), CodigoIntermediarioASM.GetHexa16HighValue(oper));
-          inserirSaltoRelacional(oper, tipoDeOperacao, strLabelSalto);
+          inserirSaltoParteAlta(oper, tipoDeOperacao, strLabelSalto, strLabelVerdadeiro);
           m_processador80251.InserirCMP(m_reg1.GetRegBaixo(), CodigoIntermediarioASM.GetHexa16LowValue(oper));
           inserirSaltoRelacional(oper, tipoDeOperacao, strLabelSalto);
         }
@@ -874,38 +878,48 @@ namespace LinguagemST.CodigoIntermediarios
         else throw new ArgumentNullException();
       }
       else throw new ArgumentNullException();
+      if (strLabelVerdadeiro != null)
+        m_processador80251.InserirLabel(strLabelVerdadeiro, this);
+    }
+
+    private void inserirSaltoParteAlta(Simbolo oper, TipoDeOperacao tipoDeOperacao, String strLabelSalto, String strLabelVerdadeiro) {
+      if (strLabelVerdadeiro == null)
+        inserirSaltoRelacional(oper, tipoDeOperacao, strLabelSalto);
+      else
+        m_processador80251.InserirJNE(strLabelVerdadeiro);
     }
 
     /// <summary>
-    /// Chooses the jump mnemonic from the operand type and relation. Unsigned integers use
-    /// carry-based JC/JNC for LT/GE and JLE/JG, and signed integers use the JS* forms. BOOL and
+    /// Chooses the jump mnemonic from the operand type and relation; the jump is taken when the
+    /// relation fails, so EQ jumps on JNE and LT on JNC. Unsigned integers use carry-based JC/JNC
+    /// for GE/LT and JLE/JG for GT/LE, and signed integers use the JS* forms. BOOL and
     /// REAL accept only NE and EQ. Any other combination throws ArgumentNullException.
     /// </summary>
     private void inserirSaltoRelacional(Simbolo oper, TipoDeOperacao tipoDeOperacao, string strLabelSalto) {
       if (oper.DataType.BaseType.EhInteiroNaoSinalizado) {
         switch (tipoDeOperacao) {
-          case TipoDeOperacao.TD_NE:
-          case TipoDeOperacao.PD_NE:
+          case TipoDeOperacao.EQ:
+          case TipoDeOperacao.JMP_EQ:
             m_processador80251.InserirJNE(strLabelSalto);
             break;
-          case TipoDeOperacao.TD_EQ:
-          case TipoDeOperacao.PD_EQ:
+          case TipoDeOperacao.NE:
+          case TipoDeOperacao.JMP_NE:
             m_processador80251.InserirJE(strLabelSalto);
             break;
-          case TipoDeOperacao.TD_LE:
-          case TipoDeOperacao.PD_LE:
+          case TipoDeOperacao.GT:
+          case TipoDeOperacao.JMP_GT:
             m_processador80251.InserirJLE(strLabelSalto);
             break;
-          case TipoDeOperacao.TD_GE:
-          case TipoDeOperacao.PD_GE:
+          case TipoDeOperacao.LT:
+          case TipoDeOperacao.JMP_LT:
             m_processador80251.InserirJNC(strLabelSalto);
             break;
-          case TipoDeOperacao.TD_LT:
-          case TipoDeOperacao.PD_LT:
+          case TipoDeOperacao.GE:
+          case TipoDeOperacao.JMP_GE:
             m_processador80251.InserirJC(strLabelSalto);
             break;
-          case TipoDeOperacao.TD_GT:
-          case TipoDeOperacao.PD_GT:
+          case TipoDeOperacao.LE:
+          case TipoDeOperacao.JMP_LE:
             m_processador80251.InserirJG(strLabelSalto);
             break;
           default:
@@ -914,28 +928,28 @@ namespace LinguagemST.CodigoIntermediarios
       }
       else if (oper.DataType.BaseType.EhInteiroSinalizado) {
         switch (tipoDeOperacao) {
-          case TipoDeOperacao.TD_NE:
-          case TipoDeOperacao.PD_NE:
+          case TipoDeOperacao.EQ:
+          case TipoDeOperacao.JMP_EQ:
             m_processador80251.InserirJNE(strLabelSalto);
             break;
-          case TipoDeOperacao.TD_EQ:
-          case TipoDeOperacao.PD_EQ:
+          case TipoDeOperacao.NE:
+          case TipoDeOperacao.JMP_NE:
             m_processador80251.InserirJE(strLabelSalto);
             break;
-          case TipoDeOperacao.TD_LE:
-          case TipoDeOperacao.PD_LE:
+          case TipoDeOperacao.GT:
+          case TipoDeOperacao.JMP_GT:
             m_processador80251.InserirJSLE(strLabelSalto);
             break;
-          case TipoDeOperacao.TD_GE:
-          case TipoDeOperacao.PD_GE:
+          case TipoDeOperacao.LT:
+          case TipoDeOperacao.JMP_LT:
             m_processador80251.InserirJSGE(strLabelSalto);
             break;
-          case TipoDeOperacao.TD_LT:
-          case TipoDeOperacao.PD_LT:
+          case TipoDeOperacao.GE:
+          case TipoDeOperacao.JMP_GE:
             m_processador80251.InserirJSL(strLabelSalto);
             break;
-          case TipoDeOperacao.TD_GT:
-          case TipoDeOperacao.PD_GT:
+          case TipoDeOperacao.LE:
+          case TipoDeOperacao.JMP_LE:
             m_processador80251.InserirJSG(strLabelSalto);
             break;
           default:
@@ -943,15 +957,16 @@ namespace LinguagemST.CodigoIntermediarios
         }
       }
       else if (oper.DataType.BaseType.EhBOOL) {
-        // Both BOOL relations emit the same jump on a set ACC.0, that is, when the bits differ;
-        // GuardarResultadoComparacao gives EQ its meaning by swapping the values stored on each
-        // path.
+        // A BOOL is one byte and is compared with CMP, so EQ leaves on a difference and NE on
+        // equality, as for the integers.
         switch (tipoDeOperacao) {
-          case TipoDeOperacao.TD_NE:
-          case TipoDeOperacao.TD_EQ:
-          case TipoDeOperacao.PD_NE:
-          case TipoDeOperacao.PD_EQ:
-            m_processador80251.InserirJB("ACC.0", strLabelSalto);
+          case TipoDeOperacao.EQ:
+          case TipoDeOperacao.JMP_EQ:
+            m_processador80251.InserirJNE(strLabelSalto);
+            break;
+          case TipoDeOperacao.NE:
+          case TipoDeOperacao.JMP_NE:
+            m_processador80251.InserirJE(strLabelSalto);
             break;
           default:
             throw new ArgumentNullException();
@@ -959,13 +974,13 @@ namespace LinguagemST.CodigoIntermediarios
       }
       else if (oper.DataType.BaseType.EhREAL) {
         switch (tipoDeOperacao) {
-          case TipoDeOperacao.TD_NE:
-          case TipoDeOperacao.PD_NE:
+          case TipoDeOperacao.EQ:
+          case TipoDeOperacao.JMP_EQ:
             m_processador80251.InserirJNE(strLabelSalto);
             break;
-          case TipoDeOperacao.TD_EQ:
-          case TipoDeOperacao.PD_EQ:
-            m_processador80251.InserirJNE(strLabelSalto);
+          case TipoDeOperacao.NE:
+          case TipoDeOperacao.JMP_NE:
+            m_processador80251.InserirJE(strLabelSalto);
             break;
           default:
             throw new ArgumentNullException();
@@ -989,22 +1004,16 @@ namespace LinguagemST.CodigoIntermediarios
 
     /// <summary>
     /// Emits the two result paths of a comparison. The fall-through path (jump not taken) stores
-    /// strTrue and jumps to the end; the strLabelFalso path stores strFalse. For TD_EQ the values
-    /// are swapped, so an equality jump leads to the path that stores 1.
+    /// strTrue and jumps to the end; the strLabelFalso path stores strFalse.
     /// </summary>
     public void GuardarResultadoComparacao(Simbolo result, String strLabelFalso, String strLabelFimComparacao, TipoDeOperacao tipoOperacao) {
       String strTrue = "#01";
       String strFalse = "#00";
-      if (tipoOperacao == TipoDeOperacao.TD_EQ) {
-        strTrue = "#00";
-        strFalse = "#01";
-      }
       // For an operand result, a BOOL is placed in C and anything else in Reg1; both paths meet at
       // the end label before a single SalvarDoReg1, which copies C or Reg1 into the operand.
       if (result.EhDrabevex) {
         if (result.DataType.BaseType.EhBOOL) {
-          if (tipoOperacao == TipoDeOperacao.TD_EQ) m_processador80251.InserirCLR("C");
-          else m_processador80251.InserirSETB("C");
+          m_processador80251.InserirSETB("C");
         } else
           m_processador80251.InserirMOV(m_reg1.ToString(), strTrue);
         m_processador80251.InserirSJMP(strLabelFimComparacao);
@@ -1017,8 +1026,7 @@ namespace LinguagemST.CodigoIntermediarios
       m_processador80251.InserirLabel(strLabelFalso, this);
       if (result.EhDrabevex) {
         if (result.DataType.BaseType.EhBOOL) {
-          if (tipoOperacao == TipoDeOperacao.TD_EQ) m_processador80251.InserirSETB("C");
-          else m_processador80251.InserirCLR("C");
+          m_processador80251.InserirCLR("C");
         }
         else m_processador80251.InserirMOV(m_reg1.ToString(), strFalse);
         m_processador80251.InserirLabel(strLabelFimComparacao, this);
@@ -1079,15 +1087,15 @@ namespace LinguagemST.CodigoIntermediarios
     private byte getTipoDrabevex(Simbolo simbolo) {
       if (simbolo.EhDrabevex) {
         switch (simbolo.Drabevex.GetTipo()) {
-          case Drabevex.KDrabevex.TipoDrabevex.M:
+          case Drabevex.KDrabevex.TipoDrabevex.AL_MEM:
             return bTIPO_DRABEVEX_M;
-          case Drabevex.KDrabevex.TipoDrabevex.I:
+          case Drabevex.KDrabevex.TipoDrabevex.AL_INT:
             return bTIPO_DRABEVEX_I;
-          case Drabevex.KDrabevex.TipoDrabevex.F:
+          case Drabevex.KDrabevex.TipoDrabevex.AL_REAL:
             return bTIPO_DRABEVEX_R;
-          case Drabevex.KDrabevex.TipoDrabevex.SD:
+          case Drabevex.KDrabevex.TipoDrabevex.AL_OCT:
             return bTIPO_DRABEVEX_E_S;
-          case Drabevex.KDrabevex.TipoDrabevex.AX:
+          case Drabevex.KDrabevex.TipoDrabevex.AL_AUX:
             return bTIPO_DRABEVEX_A;
           default:
             throw new ArgumentNullException();
@@ -1479,7 +1487,7 @@ namespace LinguagemST.CodigoIntermediarios
     /// ENDERECO_RETORNO; otherwise it zeroes displacements 0–8 through WR10.
     /// </summary>
     public String InicializarDrabevexsDiag(Simbolo operDiag) {
-      if (operDiag.Drabevex.GetTipo() == Drabevex.KDrabevex.TipoDrabevex.M) {
+      if (operDiag.Drabevex.GetTipo() == Drabevex.KDrabevex.TipoDrabevex.AL_MEM) {
         // The +4 reaches the fifth word of the diagnostic block, and the ×2 converts %M words to
         // bytes.
         int iOffsetOperDiag = (int) ((operDiag.Drabevex.GetEndereco() + 0x04) * 2);
@@ -1781,15 +1789,15 @@ namespace LinguagemST.CodigoIntermediarios
     /// </summary>
     private int getNumBytes(Simbolo simbolo) {
       switch (simbolo.Drabevex.GetTipo()) {
-        case Drabevex.KDrabevex.TipoDrabevex.M:
+        case Drabevex.KDrabevex.TipoDrabevex.AL_MEM:
           return 2;
-        case Drabevex.KDrabevex.TipoDrabevex.I:
+        case Drabevex.KDrabevex.TipoDrabevex.AL_INT:
           return 4;
-        case Drabevex.KDrabevex.TipoDrabevex.F:
+        case Drabevex.KDrabevex.TipoDrabevex.AL_REAL:
           return 4;
-        case Drabevex.KDrabevex.TipoDrabevex.AX:
+        case Drabevex.KDrabevex.TipoDrabevex.AL_AUX:
           return 1;
-        case Drabevex.KDrabevex.TipoDrabevex.SD:
+        case Drabevex.KDrabevex.TipoDrabevex.AL_OCT:
           return 1;
         default:
           throw new ArgumentException();
@@ -1807,19 +1815,19 @@ namespace LinguagemST.CodigoIntermediarios
       }
       else {
         switch (drabevex.GetTipo()) {
-          case Drabevex.KDrabevex.TipoDrabevex.M:
+          case Drabevex.KDrabevex.TipoDrabevex.AL_MEM:
             strOperand = OFFSET_OPER_M;
             break;
-          case Drabevex.KDrabevex.TipoDrabevex.I:
+          case Drabevex.KDrabevex.TipoDrabevex.AL_INT:
             strOperand = OFFSET_OPER_I;
             break;
-          case Drabevex.KDrabevex.TipoDrabevex.F:
+          case Drabevex.KDrabevex.TipoDrabevex.AL_REAL:
             strOperand = OFFSET_OPER_R;
             break;
-          case Drabevex.KDrabevex.TipoDrabevex.AX:
+          case Drabevex.KDrabevex.TipoDrabevex.AL_AUX:
             strOperand = "#" + OFFSET_OPER_A;
             break;
-          case Drabevex.KDrabevex.TipoDrabevex.SD:
+          case Drabevex.KDrabevex.TipoDrabevex.AL_OCT:
             strOperand = "#" + OFFSET_OPER_E_S;
             break;
           default:
@@ -1831,13 +1839,13 @@ namespace LinguagemST.CodigoIntermediarios
 
     private int getIndiceTabela(Drabevex.KDrabevex drabevex) {
       if (m_iIndiceTabela != m_tabelaEnderecos.GetIndiceEnderecoTabela(drabevex)) {
-        if (drabevex.GetTipo() == Drabevex.KDrabevex.TipoDrabevex.M) {
+        if (drabevex.GetTipo() == Drabevex.KDrabevex.TipoDrabevex.AL_MEM) {
           return 2 * m_tabelaEnderecos.GetIndiceEnderecoTabela(drabevex);
         }
-        if (drabevex.GetTipo() == Drabevex.KDrabevex.TipoDrabevex.I) {
+        if (drabevex.GetTipo() == Drabevex.KDrabevex.TipoDrabevex.AL_INT) {
           return 4 * m_tabelaEnderecos.GetIndiceEnderecoTabela(drabevex);
         }
-        if (drabevex.GetTipo() == Drabevex.KDrabevex.TipoDrabevex.F) {
+        if (drabevex.GetTipo() == Drabevex.KDrabevex.TipoDrabevex.AL_REAL) {
           return 4 * m_tabelaEnderecos.GetIndiceEnderecoTabela(drabevex);
         }
         throw new ArgumentNullException();
@@ -1901,13 +1909,13 @@ namespace LinguagemST.CodigoIntermediarios
       private String getInfoFromOperand(Drabevex.KDrabevex drabevex) {
         String strDrabevex;
         switch (drabevex.GetTipo()) {
-          case Drabevex.KDrabevex.TipoDrabevex.M:
+          case Drabevex.KDrabevex.TipoDrabevex.AL_MEM:
             strDrabevex = "TM" + 0;
             break;
-          case Drabevex.KDrabevex.TipoDrabevex.I:
+          case Drabevex.KDrabevex.TipoDrabevex.AL_INT:
             strDrabevex = "TI" + 0;
             break;
-          case Drabevex.KDrabevex.TipoDrabevex.F:
+          case Drabevex.KDrabevex.TipoDrabevex.AL_REAL:
             strDrabevex = "TF" + 0;
             break;
           default:

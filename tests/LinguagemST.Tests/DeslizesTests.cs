@@ -1,0 +1,93 @@
+using System.Text.RegularExpressions;
+using System.Xml;
+using LinguagemST.Erros;
+using NUnit.Framework;
+
+namespace LinguagemST.Tests
+{
+	// Deslizes corrigidos: cada teste falha sem a correção
+	[TestFixture]
+	public class DeslizesTests
+	{
+		[Test]
+		public void CaseSemCasoAtendidoExecutaElseENaoOPrimeiroCaso()
+		{
+			XmlElement raiz = Fontes.Xml(new CompiladorST(), Fontes.Modulo).GetXML().DocumentElement;
+			XmlNode ultimoTeste = raiz.SelectSingleNode("JMP_EQ[@oper2='3']");
+			XmlElement depois = (XmlElement)ultimoTeste.NextSibling;
+			Assert.AreEqual("MOV", depois.Name);
+			Assert.AreEqual("7", depois.GetAttribute("oper1"));		// ELSE
+			Assert.AreEqual("JMP", depois.NextSibling.Name);
+
+			string strAsm = Fontes.Asm(Fontes.Programa("\tx : INT;", "\tCASE x OF 4: x := 1; END_CASE;"));
+			// sem ELSE, o teste que falha segue para o salto ao fim do CASE
+			StringAssert.IsMatch(@"(?s)JNE     (\S+)\s.*?\1:\s+;; JMP\t", strAsm);
+		}
+
+		[Test]
+		public void OperandosTrocadosEspelhamARelacao()
+		{
+			// v < m com m em %M é testado como m > v; v = m continua igualdade
+			string strAsm = Fontes.Asm(Fontes.Programa("\tm AT %M0020 : INT;\n\tv : INT;\n\tx : INT;",
+				"\tIF v < m THEN x := 1; END_IF;\n\tIF v = m THEN x := 2; END_IF;"));
+			StringAssert.Contains("JSG", Fontes.Trecho(strAsm, @"JMP_LE\t+PROGRAM:m"));
+			StringAssert.Contains("JE ", Fontes.Trecho(strAsm, @"JMP_NE\t+PROGRAM:m"));
+		}
+
+		[Test]
+		public void ComparacoesSaltamParaOLadoCerto()
+		{
+			string strAsm = Fontes.Asm(Fontes.Programa("\tx : INT;\n\ty : INT;\n\tb : BOOL;\n\td : DINT;\n\tr : REAL;\n\ts : REAL;",
+				"\tb := x <> y;\n\tIF r = s THEN x := 1; END_IF;\n\tIF d < 5 THEN x := 2; END_IF;\n\tCASE x OF 1..5: x := 3; END_CASE;"));
+			// x <> y: diferentes seguem adiante e guardam 1
+			StringAssert.IsMatch(@"JE\s+\S+\s+MOV     R0,#01", Fontes.Trecho(strAsm, "NE"));
+			// r = s (REAL, 4 bytes): parte alta diferente já sai para o ELSE, baixa igual fica
+			StringAssert.IsMatch(@"JNE\s+(\S+)\s+CMP\s+WR10,\S+\s+JE\s+\S+\s+\1:", Fontes.Trecho(strAsm, "JMP_NE"));
+			// d < 5 (DINT, biblioteca): R3 diferente de zero (d >= 5) salta para o fim
+			StringAssert.IsMatch(@"CMP     R3,#00\s+JE ", strAsm);
+			// BOOL comparado com TRUE na faixa do CASE
+			StringAssert.IsMatch(@"CMP     R11,#001H\s+JNE", Fontes.Trecho(strAsm, "JMP_EQ"));
+		}
+
+		[Test]
+		public void ConstantesNegativasEmDoisComplementos()
+		{
+			string strAsm = Fontes.Asm(Fontes.Programa("\tx : INT;\n\td : DINT;", "\tx := -5;\n\td := -2;"));
+			StringAssert.Contains("MOV     WR10,#0FFFBH", strAsm);
+			StringAssert.IsMatch(@"MOV     WR8,#0FFFFH\s+MOV     WR10,#0FFFEH", strAsm);
+		}
+
+		[Test]
+		public void MemsetEscreveOsBytesDeclarados()
+		{
+			string strFonte = Fontes.Programa("\tx : INT;\n\td : DINT;", "\tx := 1;");
+			XmlElement memset = (XmlElement)Fontes.Xml(new CompiladorST(), strFonte).GetXML().DocumentElement.FirstChild;
+			Assert.AreEqual("6", memset.GetAttribute("last"));
+			string strAsm = Fontes.Asm(strFonte);
+			StringAssert.Contains("Num. bytes:6,", strAsm);
+			StringAssert.Contains("MOV     WR8,#5", strAsm);	// o laço grava contador + 1 bytes
+		}
+
+		[Test]
+		public void ComandoSemPontoEVirgulaEhErro()
+		{
+			CompiladorST compilador = new CompiladorST();
+			Fontes.Xml(compilador, Fontes.Programa("\tx : INT;", "\tx := 1;\n\tx := 2"));
+			Assert.AreEqual(CodigoDeErro.EraEsperadoToken, compilador.GetErros()[0].Codigo);
+		}
+
+		[Test]
+		public void ExcessoDeParametrosDeSaidaTemMensagemPropria()
+		{
+			string strSaidas = "";
+			for (int i = 0; i < 11; i++)
+				strSaidas += "\ts" + i + " : INT;\n";
+			CompiladorST compilador = new CompiladorST();
+			compilador.Compilar("MOD", "PROGRAM F\nVAR_OUTPUT\n" + strSaidas + "END_VAR\n\t;\nEND_PROGRAM\n",
+				LinguagemST.Util.TipoCpu.AL2004, true, new LinguagemST.CodigoIntermediarios.CodigoIntermediarioNulo(true));
+			Erro erro = compilador.GetErros()[0];
+			Assert.AreEqual(CodigoDeErro.NumeroParametrosSaidaInvalido, erro.Codigo);
+			Assert.AreEqual(CStringTable.GetInstance().GetString("IDS_NUMERO_PARAMETROS_SAI_INVALIDO"), erro.Descricao);
+		}
+	}
+}
