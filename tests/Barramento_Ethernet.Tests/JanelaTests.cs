@@ -79,8 +79,12 @@ namespace Barramento_Ethernet.Tests
 					C<RadioButton>(f, "m_radLeituraHoldingRegister").Checked = true;
 					C<CFaixaDrabevexUpDown>(f, "m_fopOperCP").strDrabevexInicial = "%M0010";
 					C<NumericUpDown>(f, "m_nudQuantidade").Value = 4;
+					C<NumericUpDown>(f, "m_nudEnderecoModBus").Value = 65534;
+					Clicar(f, "m_btnOK");
+					C<NumericUpDown>(f, "m_nudEnderecoModBus").Value = 1;
 					Clicar(f, "m_btnOK");
 				}),
+				"MessageBoxForm", FecharMensagem,
 				"frmModBusCliente", (System.Action<Form>)(f =>
 				{
 					Assert.AreEqual("10.0.0.9", Grade(f)[1, 0].Value);
@@ -103,7 +107,7 @@ namespace Barramento_Ethernet.Tests
 				"frmEthernet3414", (System.Action<Form>)(f => Clicar(f, "m_btnOk")),
 				"frmPrincipal", (System.Action<Form>)(f => Clicar(f, "m_btnOk")));
 
-			Assert.AreEqual(new[] { "Endereço IP inválido." }, Mensagens.ToArray());
+			Assert.AreEqual(new[] { "Endereço IP inválido.", "A faixa de endereços MODBUS ultrapassa o endereço 65535." }, Mensagens.ToArray());
 			Assert.AreEqual("1", File.ReadAllText(Log).Trim());
 			Assert.AreEqual("10.0.0.5", File.ReadAllLines(Arq("Comunicacao.txt"))[0]);
 			KRegInterfaceEthernet reg = LerRegistro(Arq("Registro.reg"));
@@ -117,6 +121,44 @@ namespace Barramento_Ethernet.Tests
 			KRelacaoModBusServidor srv = Sub<KSubRegModBusServidor>(reg, 4, SR.sreModBusServidor).GetRelacao(1);
 			Assert.AreEqual(KRelacaoModBusEscravo.TipoFuncaoModBusSlave.tfmbWordSaida, srv.GetFuncao());
 			Assert.AreEqual("%M0020 a %M0022", srv.GetFaixaOper().ToString());
+		}
+
+		/// <summary>An undeclared operand stops OK: reported, nothing saved; closing then logs 0 (no stale 1).</summary>
+		[Test]
+		public void OkComDrabevexNaoDeclaradoNaoSalva()
+		{
+			KRegInterfaceEthernet reg = LerRegistro(Arq("Registro.reg"));
+			KConfigInterfaceEthernet cfg = reg.GetInterfaceEthernet(4);
+			KSubRegModBusServidor srv = (KSubRegModBusServidor)cfg.GetSubRegistro(SR.sreModBusServidor);
+			KRelacaoModBusServidor rel = new KRelacaoModBusServidor();
+			rel.SetFuncao(KRelacaoModBusEscravo.TipoFuncaoModBusSlave.tfmbWordSaida);
+			rel.SetEnderecoModBus(1);
+			Assert.IsTrue(rel.SetDrabevexInicial("%M1000"));
+			srv.InserirRelacao(rel);
+			cfg.SetSubRegistro(srv);
+			reg.SetInterfaceEthernet(cfg);
+			SalvarRegistro(reg, Arq("Registro.reg"));
+			byte[] antes = File.ReadAllBytes(Arq("Registro.reg"));
+			File.WriteAllText(Log, "1");
+
+			Rodar(Args,
+				"frmPrincipal", (System.Action<Form>)(f => Clicar(f, "m_btnOk")),
+				"MessageBoxForm", FecharMensagem,
+				"frmPrincipal", (System.Action<Form>)(f => f.Close()));
+
+			StringAssert.Contains("O operando %M1000 não está declarado.", Mensagens.Single());
+			Assert.AreEqual(antes, File.ReadAllBytes(Arq("Registro.reg")));
+			Assert.AreEqual("192.168.0.10", File.ReadAllLines(Arq("Comunicacao.txt"))[0]);
+			Assert.AreEqual("0", File.ReadAllText(Log).Trim());
+		}
+
+		[Test]
+		public void CancelarGravaZero()
+		{
+			byte[] antes = File.ReadAllBytes(Arq("Registro.reg"));
+			Rodar(Args, "frmPrincipal", (System.Action<Form>)(f => Clicar(f, "m_btnCancelar")));
+			Assert.AreEqual("0", File.ReadAllText(Log).Trim());
+			Assert.AreEqual(antes, File.ReadAllBytes(Arq("Registro.reg")));
 		}
 	}
 }

@@ -47,6 +47,11 @@ namespace Barramento_Ethernet.Tests
 
 		public static void Rodar(string[] args, params object[] passos)
 		{
+			Rodar(() => typeof(CMain).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args }), passos);
+		}
+
+		public static void Rodar(Action inicio, params object[] passos)
+		{
 			Queue<KeyValuePair<string, Action<Form>>> fila = new Queue<KeyValuePair<string, Action<Form>>>();
 			for (int i = 0; i < passos.Length; i += 2)
 				fila.Enqueue(new KeyValuePair<string, Action<Form>>((string)passos[i], (Action<Form>)passos[i + 1]));
@@ -61,7 +66,7 @@ namespace Barramento_Ethernet.Tests
 			Agendar(fila);
 			try
 			{
-				typeof(CMain).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args });
+				inicio();
 			}
 			finally
 			{

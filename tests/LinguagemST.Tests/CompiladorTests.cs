@@ -44,7 +44,7 @@ namespace LinguagemST.Tests
 		}
 
 		[TestCase("\tx := y;", 1202, 6, 10)]			// variável não declarada
-		[TestCase("\tx := 1;\n\tx := 2", 1100, 8, 1)]	// falta ';' antes de END_PROGRAM
+		[TestCase("\tx := 1;\n\tx := 2", 1100, 8, 1)]	// falta ';' antes de END_PROGRAM (antes era descartado)
 		[TestCase("\tx := b;", 1212, 6, 10)]			// tipos incompatíveis
 		[TestCase("\tb := b + 1;", 1213, 6, 10)]		// operando do tipo errado
 		[TestCase("\tEXIT;", 1220, 6, 5)]				// EXIT fora de um laço

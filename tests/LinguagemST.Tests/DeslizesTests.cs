@@ -69,14 +69,6 @@ namespace LinguagemST.Tests
 		}
 
 		[Test]
-		public void ComandoSemPontoEVirgulaEhErro()
-		{
-			CompiladorST compilador = new CompiladorST();
-			Fontes.Xml(compilador, Fontes.Programa("\tx : INT;", "\tx := 1;\n\tx := 2"));
-			Assert.AreEqual(CodigoDeErro.EraEsperadoToken, compilador.GetErros()[0].Codigo);
-		}
-
-		[Test]
 		public void ExcessoDeParametrosDeSaidaTemMensagemPropria()
 		{
 			string strSaidas = "";

@@ -7,7 +7,9 @@ using NUnit.Framework;
 using PelvaBex;
 using PelvaBex.Comunicacao;
 using PelvaBex.InterfaceSirius;
+using PelvaBex.Compilador_Ladder;
 using PelvaBex.ModuloSW;
+using PelvaBex.Registro.ModuloC;
 using PelvaBex.Verificador;
 
 namespace PelvaBex.Tests
@@ -341,6 +343,68 @@ namespace PelvaBex.Tests
 			// an unreachable CP: no status, no send
 			Assert.IsFalse(verificador.IsPodeEnviarModulo(mod, new KComunicacaoCP(ethernet("10.0.0.999")), out erros));
 			Assert.AreEqual(0, erros.GetQtdOcorrencias());
+		}
+
+		static int ocorrencias(KListaDeOcorrVerificacao erros, string strDescricao)
+		{
+			int n = 0;
+			for (int i = 0; i < erros.GetQtdOcorrencias(); i++)
+				if (erros.GetOcorrencia(i).GetDescricao() == strDescricao)
+					n++;
+			return n;
+		}
+
+		[Test]
+		public void EnvioApontaInstrucaoQueACpuNaoExecuta()
+		{
+			KModuloLadder lad = (KModuloLadder)new KModuloFactory().Criar(KModulo.TipoModulo.Execucao, KModulo.TipoLinguagem.Ladder);
+			lad.SetNome("E-LAD.001");
+			lad.SetNumeroModulo(1);
+			lad.SetTipoCpu(KTipoCpu.CpuId.AL2004);
+			KLogica logica = new KLogica();
+			logica.SetInstrucao(0, 0, KInstrucaoFactory.CriarCInstrucao(KInstrucao.IdInstrucao.LAH));
+			lad.AddLogica(logica);
+			KListaDeOcorrVerificacao erros;
+			// the ladder check reads the CPU of the solution's first project
+			KProjeto prj = new KProjeto();
+			prj.SetNome("LinkTests");
+			Projeto_Kernel.KSolution.GetInstance().Add(prj);
+			try
+			{
+				Assert.IsFalse(new KVerificadorEnvioModulo().IsPodeEnviarModulo(lad, new KComunicacaoCP(serial(9)), out erros));
+			}
+			finally
+			{
+				Projeto_Kernel.KSolution.GetInstance().Remove("LinkTests");
+			}
+			for (int i = 0; i < erros.GetQtdOcorrencias(); i++) Console.WriteLine("OC " + erros.GetOcorrencia(i).GetDescricao());
+			string strEsperada = String.Format(KStringTable.GetInstance().GetString("IDS_ERRO_ENVIO_MOD_INSTRUCAO_INVALIDA_VERSOACPU"),
+				KInstrucao.IdInstrucao.LAH, KTipoCpu.GetNomeCpu(KTipoCpu.CpuId.AL2004), "2.1");
+			Assert.AreEqual(1, ocorrencias(erros, strEsperada));
+		}
+
+		static KModuloConfiguracao moduloC(byte byPosicoesTabela1)
+		{
+			KModuloConfiguracao c = (KModuloConfiguracao)modulo("C-CFG.000", KTipoCpu.CpuId.AL2004);
+			KRegistroDrabevexs reg = null;
+			Assert.IsTrue(c.GetDeclaracaoDrabevexs(ref reg));
+			Assert.IsTrue(reg.SetQuantidadeTabelas(KDrabevex.TipoDrabevex.AL_MEM, 2));
+			Assert.IsTrue(reg.SetQuantidadePosicoes(new KDrabevex("%TM0000"), 10));
+			Assert.IsTrue(reg.SetQuantidadePosicoes(new KDrabevex("%TM0001"), byPosicoesTabela1));
+			return c;
+		}
+
+		[Test]
+		public void EnvioComparaCadaTabelaComADoModuloCDoCP()
+		{
+			KComunicacaoCP cp = new KComunicacaoCP(serial(10));
+			Assert.AreEqual(ErrCom.COM_OK, cp.EnviarModuloCP(moduloC(30)));
+			Assert.AreEqual(ErrCom.COM_OK, cp.EnviarModuloCP(modulo("E-PRINC.001", KTipoCpu.CpuId.AL2004)));
+			Assert.AreEqual(ErrCom.COM_OK, cp.ColocarCPEmExecucao());
+			KListaDeOcorrVerificacao erros;
+			Assert.IsFalse(new KVerificadorEnvioModulo().IsPodeEnviarModulo(moduloC(20), cp, out erros));
+			Assert.AreEqual(1, ocorrencias(erros, String.Format("A quantidade de tabelas {0} e suas posições estão diferentes do Projeto para a CPU.",
+				KDrabevex.GetNomeDrabevex(KDrabevex.TipoDrabevex.AL_MEM))));
 		}
 	}
 }

@@ -122,9 +122,9 @@ namespace PelvaBex.Tests
 			Assert.AreEqual(KCabecalhoModulo.TAMANHO_CABECALHO, KRegFtStatus.PosicaoInicialFooter(pby));
 			int iCrc = pby.Length - 24;
 			ulong dwCrc = (ulong)((pby[iCrc] << 24) + (pby[iCrc + 1] << 16) + (pby[iCrc + 2] << 8) + pby[iCrc + 3]);
-			// o CRC eh calculado antes de o tamanho ser escrito no cabecalho
+			// o CRC eh calculado antes de os tamanhos do modulo e do registro de status serem escritos
 			byte[] pbyCrc = (byte[])pby.Clone();
-			pbyCrc[12] = pbyCrc[13] = 0;
+			pbyCrc[12] = pbyCrc[13] = pbyCrc[pby.Length - 48] = pbyCrc[pby.Length - 47] = 0;
 			Assert.AreEqual(KRegFtStatus.GeraCrc(ref pbyCrc, (ushort)pby.Length, 0x84CE17F7), dwCrc, "CRC");
 
 			KModulo lido = new KModuloAssembly();

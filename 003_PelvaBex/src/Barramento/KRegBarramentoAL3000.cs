@@ -169,6 +169,9 @@ namespace PelvaBex.Barramento
 				// The list gets a clone, not the module built here.
 				m_lstModulosHw.Add(mod.Clone());
 			}
+
+			// Os drabevexs iniciais nao sao gravados nas relacoes: sao alocados de novo.
+			AlocarDrabevexs(true);
 		
 			return iPos;
 		}

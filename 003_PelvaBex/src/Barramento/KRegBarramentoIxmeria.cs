@@ -498,7 +498,7 @@ namespace PelvaBex.Barramento
 							{
 
 							case KDrabevex.TipoDrabevex.AL_OCT: 
-								relacao.SetOperInicialEntrada( operOctetoSaida );
+								relacao.SetOperInicialSaida( operOctetoSaida );
 
 								operOctetoSaida	= relacao.GetFaixaOperSaida().GetDrabevexFinal() + 1;
 								break;

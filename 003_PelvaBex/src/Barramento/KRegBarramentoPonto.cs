@@ -374,12 +374,12 @@ namespace PelvaBex.Barramento
                             KDrabevex.TipoDrabevex tipo = relacao.GetFaixaOperSaida().GetDrabevexInicial().GetTipo();
                             if (tipo == KDrabevex.TipoDrabevex.AL_OCT)
                             {
-                                relacao.SetOperInicialEntrada(operIniSaiDig);
+                                relacao.SetOperInicialSaida(operIniSaiDig);
                                 operIniSaiDig = relacao.GetFaixaOperSaida().GetDrabevexFinal() + 1;
                             }
                             else if (!isSomenteOcteto)
                             {
-                                relacao.SetOperInicialEntrada(operIniSaiAna);
+                                relacao.SetOperInicialSaida(operIniSaiAna);
                                 operIniSaiAna = relacao.GetFaixaOperSaida().GetDrabevexFinal() + 1;
                             }
                         }

@@ -827,7 +827,8 @@ namespace PelvaBex.Registro.ModuloC
         /// written as a count followed by that many size bytes, then 5 retentive block bytes (one
         /// skipped), then two 16-bit counts. The fixed part is 22 bytes, plus one byte per table.
         /// Declared octet and auxiliary sizes are not in the record and keep their current values.
-        /// Retentive ranges only get their sizes here; their start operands keep what they held.
+        /// The retentive memory, integer, decimal and real ranges are placed again at the end of
+        /// their declared ranges; the retentive octet and auxiliary ranges only get their sizes.
         /// </summary>
         protected override int DesmontaRegistro(ref byte[] pby, int iPos)
         {
@@ -878,13 +879,13 @@ namespace PelvaBex.Registro.ModuloC
             }
 
             // Retentivo
-            m_fopRetentivoMemoria.SetTamanho(pby[iPos++] * KRegistroDrabevexs.DIVISOR_MEMORIA);// Divisões de Memoria
+            recalcularOperRetentivo(ref m_fopRetentivoMemoria, m_fopMemoria, 1, pby[iPos++] * KRegistroDrabevexs.DIVISOR_MEMORIA);// Divisões de Memoria
             // Retentive integer, decimal and real counts are stored in 64-operand blocks, and
             // retentive memory in 128-operand blocks.
-            m_fopRetentivoInteiro.SetTamanho(pby[iPos++] * KRegistroDrabevexs.DIVISOR_BCD_INT_REAL);   // Divisões de Inteiro
-            m_fopRetentivoDecimal.SetTamanho(pby[iPos++] * KRegistroDrabevexs.DIVISOR_BCD_INT_REAL);   // Divisões de Decimal
+            recalcularOperRetentivo(ref m_fopRetentivoInteiro, m_fopInteiro, 1, pby[iPos++] * KRegistroDrabevexs.DIVISOR_BCD_INT_REAL);   // Divisões de Inteiro
+            recalcularOperRetentivo(ref m_fopRetentivoDecimal, m_fopDecimal, 1, pby[iPos++] * KRegistroDrabevexs.DIVISOR_BCD_INT_REAL);   // Divisões de Decimal
             iPos++;  // Divisões Ponto Flutuantes Tipo 1 (Extinto)
-            m_fopRetentivoReal.SetTamanho(pby[iPos++] * KRegistroDrabevexs.DIVISOR_BCD_INT_REAL);      // Divisões de Real
+            recalcularOperRetentivo(ref m_fopRetentivoReal, m_fopReal, 1, pby[iPos++] * KRegistroDrabevexs.DIVISOR_BCD_INT_REAL);      // Divisões de Real
             // A big-endian 16-bit count, high byte first. For example, bytes 1 and 44 give 1 × 256
             // + 44 = 300 retentive octets.
             m_fopRetentivoOcteto.SetTamanho((pby[iPos] << 8) + pby[iPos+1]); iPos += 2;                    // RetentivoOctetos, Inteiro 

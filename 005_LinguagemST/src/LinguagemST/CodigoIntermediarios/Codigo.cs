@@ -1,8 +1,8 @@
 /*
- * Fixed assembly texts that GerarFonteAsm wraps around the code of one module (a resource of
- * strings in the first version). Each text is plain 80251 source ending in CRLF. The executive
- * calls the module with the signals of its CHP or CHF instruction in R1 (bit 0 is INPUT1, bit 1
- * INPUT2, bit 2 INPUT3) and takes the output signals back in R1 the same way. The module flags
+ * Fixed assembly texts that GerarFonteAsm wraps around the code of one module. Each text is
+ * plain 80251 source ending in CRLF. The executive calls the module with the signals of its CHP
+ * or CHF instruction in R1 (bit 0 is INPUT1, bit 1 INPUT2, bit 2 INPUT3) and takes the output
+ * signals back in R1 the same way. The module flags
  * INPUT1 to OUTPUT3 are the first six bytes of the variable block (00:08000H to 00:08005H), where
  * CompiladorST places them. Jumps across the module use the computed form of the generated code:
  * the module's address at ENDER_MOD_CHAMADO + 2, plus the label's distance from PTR_DIR, plus the
