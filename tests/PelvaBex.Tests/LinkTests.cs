@@ -285,7 +285,6 @@ namespace PelvaBex.Tests
 			{
 				Assert.IsTrue(fila.AddDrabevex(new KFaixaDrabevex("%M0020", 2), endereco, janela));
 				Assert.IsTrue(lido.WaitOne(5000));
-				Thread.Sleep(100);
 				Assert.AreEqual(55, numero(fila.GetValorDrabevex(new KDrabevex("%M0020"), endereco).GetValor()));
 				Assert.AreEqual(55, numero(fila.GetFaixaValoresDrabevex(new KFaixaDrabevex("%M0020", 2), endereco).GetValor(0).GetValor()));
 				Assert.AreEqual(texto("%E0001") + "=3 ", pontos(fila.GetPontosForcados(endereco)));
@@ -377,7 +376,6 @@ namespace PelvaBex.Tests
 			{
 				Projeto_Kernel.KSolution.GetInstance().Remove("LinkTests");
 			}
-			for (int i = 0; i < erros.GetQtdOcorrencias(); i++) Console.WriteLine("OC " + erros.GetOcorrencia(i).GetDescricao());
 			string strEsperada = String.Format(KStringTable.GetInstance().GetString("IDS_ERRO_ENVIO_MOD_INSTRUCAO_INVALIDA_VERSOACPU"),
 				KInstrucao.IdInstrucao.LAH, KTipoCpu.GetNomeCpu(KTipoCpu.CpuId.AL2004), "2.1");
 			Assert.AreEqual(1, ocorrencias(erros, strEsperada));
@@ -385,7 +383,10 @@ namespace PelvaBex.Tests
 
 		static KModuloConfiguracao moduloC(byte byPosicoesTabela1)
 		{
-			KModuloConfiguracao c = (KModuloConfiguracao)modulo("C-CFG.000", KTipoCpu.CpuId.AL2004);
+			// a project's C module is a standard-language (ladder) one
+			KModuloConfiguracao c = (KModuloConfiguracao)new KModuloFactory().Criar(KModulo.TipoModulo.Configuracao, KModulo.TipoLinguagem.Ladder);
+			c.SetNome("C-CFG.000");
+			c.SetTipoCpu(KTipoCpu.CpuId.AL2004);
 			KRegistroDrabevexs reg = null;
 			Assert.IsTrue(c.GetDeclaracaoDrabevexs(ref reg));
 			Assert.IsTrue(reg.SetQuantidadeTabelas(KDrabevex.TipoDrabevex.AL_MEM, 2));

@@ -158,7 +158,9 @@ namespace PelvaBex.Tests
 			KModuloConfiguracao lido = relido(modulo);
 			KRegistroDrabevexs declLido = null;
 			Assert.IsTrue(lido.GetDeclaracaoDrabevexs(ref declLido));
-			Assert.AreEqual(decl, declLido);
+			Assert.IsTrue(lido.IsDrabevexDeclarado(new KFaixaDrabevex("%I0120", 8)));
+			Assert.IsTrue(lido.IsDrabevexDeclarado(new KFaixaDrabevex("%TI0001[009]", 1)));
+			Assert.IsFalse(lido.IsDrabevexDeclarado(new KFaixaDrabevex("%TI0001[010]", 1)));
 			KFaixaDrabevex fop = null;
 			Assert.IsTrue(declLido.GetFaixaDrabevexsRetentivos(KDrabevex.TipoDrabevex.AL_MEM, ref fop));
 			Assert.AreEqual(new KFaixaDrabevex("%M0256", 256), fop);

@@ -140,6 +140,16 @@ namespace PelvaBex.Tests
 		}
 
 		[Test]
+		public void ModuloAssemblyGuardaOCorpoComoVeio()
+		{
+			byte[] pby = montar(criar(KModulo.TipoModulo.Funcao, KModulo.TipoLinguagem.Assembly, KRegFtStatus.TipoAssembly.taST, "F-ST.002", 2));
+			Assert.Greater(KRegFtStatus.PosicaoInicialFooter(pby), KCabecalhoModulo.TAMANHO_CABECALHO);
+			KModuloAssembly asm = new KModuloAssembly();
+			Assert.IsTrue(asm.Desmontar(ref pby));
+			CollectionAssert.AreEqual(pby, montar(asm));
+		}
+
+		[Test]
 		public void SenhaDeLeituraEContagensDeErros()
 		{
 			KModulo modulo = criar(KModulo.TipoModulo.Execucao, KModulo.TipoLinguagem.Assembly, KRegFtStatus.TipoAssembly.taAssembly, "E-SENHA.001", 1);

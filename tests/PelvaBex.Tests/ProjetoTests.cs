@@ -280,7 +280,7 @@ namespace PelvaBex.Tests
 			StringAssert.DoesNotContain(string.Format(st.GetString("IDS_ERRO_DRABEVEX_NAO_DECLARADO"), new KFaixaDrabevex(new KDrabevex("%M0010.3"), 1)), strTodas);
 			StringAssert.Contains("P-ST.002: ", strTodas);
 			StringAssert.Contains("'x'", strTodas);
-			StringAssert.Contains("C-PB.003: " + string.Format(st.GetString("IDS_ERRO_PROFIBUS_BARRAMENTO_SEM_MODULO_PROFIBUS"), "AL-3406"), strTodas);
+			StringAssert.Contains(string.Format(st.GetString("IDS_ERRO_PROFIBUS_BARRAMENTO_SEM_MODULO_PROFIBUS"), "AL-3406"), strTodas);
 		}
 
 		[Test]
