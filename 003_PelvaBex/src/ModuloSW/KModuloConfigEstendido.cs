@@ -30,11 +30,7 @@ namespace PelvaBex.ModuloSW
 
         protected override int MontarEspecializado(ref byte[] pby, int iPos)
         {
-            foreach (KRegistro reg in m_listaRegistros)
-            {
-                iPos = reg.Monta(ref pby, iPos);
-            }
-            return iPos;
+            return KModuloConfiguracao.MontarRegistros(m_listaRegistros, ref pby, iPos);
         }
 
         /// <summary>
@@ -42,26 +38,7 @@ namespace PelvaBex.ModuloSW
         /// </summary>
         protected override int DesmontarEspecializado(ref byte[] pby, int iPos)
         {
-            ArrayList listaLidos = new ArrayList();
-            foreach (KRegistro reg in m_listaRegistros)
-            {
-                int iFim = reg.Desmonta(ref pby);
-                if (iFim == KRegistro.RESULT_DESM_REG_NAO_ENCONTRADO)
-                {
-                    continue;
-                }
-                if (iFim == KRegistro.RESULT_DESM_ERRO)
-                {
-                    return 0;
-                }
-                listaLidos.Add(reg);
-                if (iFim > iPos)
-                {
-                    iPos = iFim;
-                }
-            }
-            m_listaRegistros = listaLidos;
-            return iPos;
+            return KModuloConfiguracao.DesmontarRegistros(ref m_listaRegistros, ref pby, iPos);
         }
 
         #endregion Montar/Desmontar

@@ -40,7 +40,12 @@ namespace PelvaBex.ModuloSW
         /// </summary>
         protected override int MontarEspecializado(ref byte[] pby, int iPos)
         {
-            foreach (KRegistro reg in m_listaRegistros)
+            return MontarRegistros(m_listaRegistros, ref pby, iPos);
+        }
+
+        internal static int MontarRegistros(ArrayList listaRegistros, ref byte[] pby, int iPos)
+        {
+            foreach (KRegistro reg in listaRegistros)
             {
                 iPos = reg.Monta(ref pby, iPos);
             }
@@ -53,8 +58,13 @@ namespace PelvaBex.ModuloSW
         /// </summary>
         protected override int DesmontarEspecializado(ref byte[] pby, int iPos)
         {
+            return DesmontarRegistros(ref m_listaRegistros, ref pby, iPos);
+        }
+
+        internal static int DesmontarRegistros(ref ArrayList listaRegistros, ref byte[] pby, int iPos)
+        {
             ArrayList listaLidos = new ArrayList();
-            foreach (KRegistro reg in m_listaRegistros)
+            foreach (KRegistro reg in listaRegistros)
             {
                 int iFim = reg.Desmonta(ref pby);
                 if (iFim == KRegistro.RESULT_DESM_REG_NAO_ENCONTRADO)
@@ -71,7 +81,7 @@ namespace PelvaBex.ModuloSW
                     iPos = iFim;
                 }
             }
-            m_listaRegistros = listaLidos;
+            listaRegistros = listaLidos;
             return iPos;
         }
 
