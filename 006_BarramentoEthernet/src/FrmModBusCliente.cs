@@ -372,7 +372,7 @@ namespace Barramento_Ethernet
 				// precisa existir e estar livre; senao nada eh alterado.
 				int iNumPar = editRelacao.GetRelacao().GetNumero() + 1;
 				if (editRelacao.GetRelacao().GetFuncao() == KRelacaoModBusMestre.FuncaoModBus.fmbEscreveLeNWordSaida
-					&& false && funcaoSave != KRelacaoModBusMestre.FuncaoModBus.fmbEscreveLeNWordSaida
+					&& funcaoSave != KRelacaoModBusMestre.FuncaoModBus.fmbEscreveLeNWordSaida
 					&& (iNumPar >= KSubRegModBusCliente.NUMERO_MAXIMO_RELACAO || m_SubRegModBusCliente.GetRelacao(iNumPar) != null))
 				{
 					MessageBox.Show("A relação " + iNumPar + " precisa estar livre para o par de leitura/escrita.");

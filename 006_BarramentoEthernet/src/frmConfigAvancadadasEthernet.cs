@@ -486,7 +486,7 @@ namespace Barramento_Ethernet
             // 
             this.m_nudRetentativasTCP.Location = new System.Drawing.Point(232, 48);
             this.m_nudRetentativasTCP.Maximum = new decimal(new int[] {
-            99,
+            9,
             0,
             0,
             0});

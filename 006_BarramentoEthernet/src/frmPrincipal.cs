@@ -653,7 +653,7 @@ namespace Barramento_Ethernet
 			// The button's DialogResult OK is taken back, so a later close writes 0 to the log.
 			if (!verificarRegistros())
 			{
-				//this.DialogResult = DialogResult.None;
+				this.DialogResult = DialogResult.None;
 				return;
 			}
 

@@ -19,6 +19,9 @@ namespace Barramento_Ethernet.Tests
 		[SetUp]
 		public void Preparar() { CopiarExemplo(); }
 
+		[TearDown]
+		public void Fim() { Limpar(); }
+
 		/// <summary>Whatever retry count the advanced dialog lets through is stored.</summary>
 		[Test]
 		public void RetentativasAceitasSaoGravadas()

@@ -28,6 +28,9 @@ namespace Barramento_Ethernet.Tests
 			SalvarRegistro(reg, Arq("Registro.reg"));
 		}
 
+		[TearDown]
+		public void Fim() { Limpar(); }
+
 		[Test]
 		public void FundoSegueBarramento()
 		{

@@ -19,6 +19,9 @@ namespace Barramento_Ethernet.Tests
 		[SetUp]
 		public void Preparar() { CopiarExemplo(); }
 
+		[TearDown]
+		public void Fim() { Limpar(); }
+
 		static Button Slot(Form f, int i)
 		{
 			return C<GroupBox>(f, "m_grpBarramento0").Controls.OfType<Button>().First(b => (int)b.Tag == i);

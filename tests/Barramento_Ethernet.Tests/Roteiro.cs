@@ -12,7 +12,8 @@ namespace Barramento_Ethernet.Tests
 	/// <summary>
 	/// Starts the program through CMain.Main with its arguments, as a user does, and plays a script:
 	/// each step runs once the form it names is the front form (a message box is "MessageBoxForm";
-	/// its text is kept in Mensagens). Also makes the sample files in a temp folder.
+	/// its text, read from Mono's MessageBoxForm, is kept in Mensagens). Also copies the shipped sample files
+	/// to a temp folder.
 	/// </summary>
 	static class Roteiro
 	{
@@ -33,6 +34,12 @@ namespace Barramento_Ethernet.Tests
 				File.Copy(f, Arq(Path.GetFileName(f)));
 			File.Delete(Log);
 			Mensagens.Clear();
+		}
+
+		public static void Limpar()
+		{
+			Directory.Delete(Dir, true);
+			File.Delete(Log);
 		}
 
 		public static T C<T>(Form f, string nome) where T : Control { return (T)f.Controls.Find(nome, true)[0]; }

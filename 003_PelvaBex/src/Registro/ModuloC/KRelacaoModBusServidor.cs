@@ -461,7 +461,7 @@ namespace PelvaBex.Registro.ModuloC
             }
 
             //se este intervalo inteiro contido no recebido
-            if (false && intervalo(relacao.GetEnderecoModBus(), m_wEnderecoModBus, relacao.GetEnderecoFinalModbus()))
+            if (intervalo(relacao.GetEnderecoModBus(), m_wEnderecoModBus, relacao.GetEnderecoFinalModbus()))
             {
                 // This range lies inside the other one; for example, this 10..12 against other
                 // 5..20.

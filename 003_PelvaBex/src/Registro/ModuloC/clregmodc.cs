@@ -561,7 +561,9 @@ namespace PelvaBex.Registro.ModuloC
                 // Each search starts where the previous sub-register ended and stops at the end of
                 // the area, so sub-registers are expected in the buffer in the same order as in the
                 // list. When one is missing (or its length does not match) the position stays where it was.
-                iPos = subRegistro.Desmontar(ref pby, iPos, iTamanhoArea);
+                int iPosSubRegistro = subRegistro.Desmontar(ref pby, iPos, iFimArea - iPos);
+                if (iPosSubRegistro > 0)
+                    iPos = iPosSubRegistro;
             }
             return iPos;
         }
