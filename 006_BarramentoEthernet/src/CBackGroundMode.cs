@@ -247,7 +247,7 @@ namespace Barramento_Ethernet
 
         /// <summary>
         /// Adds a new interface of the type named for slot ipos, tagged with that slot number. It
-        /// returns null and adds nothing when the name maps to ethNaoConfigurada.
+        /// returns null and adds nothing when the name maps to ieIndefinido.
         /// </summary>
         private KConfigInterfaceEthernet criarcfgInterfaceEthernet(int ipos)
         {
@@ -265,7 +265,7 @@ namespace Barramento_Ethernet
         }
 
         /// <summary>
-        /// Returns the lowest slot holding an ethBasica or ethAlnetIIBasico interface, or -1 if
+        /// Returns the lowest slot holding an ieAL3405 or iePX3412 interface, or -1 if
         /// there is none.
         /// </summary>
         private int getIndexPrimeiroComunicao()

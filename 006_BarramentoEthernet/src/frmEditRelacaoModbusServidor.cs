@@ -438,7 +438,7 @@ namespace Barramento_Ethernet
 		}
 
 		/// <summary>
-		/// Returns the Tag of the first checked radio in the group, or COIL when none is checked.
+		/// Returns the Tag of the first checked radio in the group, or tfmbBitsSaida when none is checked.
 		/// </summary>
 		private KRelacaoModBusEscravo.TipoFuncaoModBusSlave converterControleFuncao()
 		{

@@ -75,7 +75,7 @@ namespace Drabevex
 
 		public override int GetHashCode()
 		{
-			return m_iTamanhoFaixaByte ^ base.GetHashCode();
+			return m_iTamanhoFaixaByte;
 		}
 
 		public override KFaixaDrabevex Clone()

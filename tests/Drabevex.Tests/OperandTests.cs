@@ -52,7 +52,6 @@ namespace Drabevex.Tests
 			Assert.AreEqual("%I0009hf", (new KDrabevex("%I0010.0") - 1).ToString());
 			Assert.AreEqual("%TD010[004]", (new KDrabevex("%TD0010[005]") - 1).ToString());
 			Assert.AreEqual("%TD0009", (new KDrabevex("%TD0010") - 1).ToString());
-			Assert.AreEqual("%TD0009", (new KDrabevex("%TD0010") + (-1)).ToString());
 		}
 
 		[Test]

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using Drabevex;
 using NUnit.Framework;
+using PelvaBex.ModuloSW;
 using PelvaBex.Projeto_Kernel;
 using PelvaBex.Tags;
 using PelvaBex.Util;
@@ -33,6 +34,15 @@ namespace PelvaBex.Tests
 			string path = Path.Combine(m_dir, nome);
 			File.WriteAllText(path, texto);
 			return path;
+		}
+
+		// Os bytes que Montar deixa, no tamanho do modulo (o conteudo do arquivo do modulo).
+		protected static byte[] montar(KModulo modulo)
+		{
+			byte[] pby = new byte[KModulo.TAMANHO_MAXIMO];
+			Assert.IsTrue(modulo.Montar(ref pby));
+			Array.Resize(ref pby, KCabecalhoModulo.GetTamanhoModulo(pby));
+			return pby;
 		}
 	}
 

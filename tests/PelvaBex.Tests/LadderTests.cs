@@ -17,23 +17,8 @@ using IdInstrucao = PelvaBex.Compilador_Ladder.KInstrucao.IdInstrucao;
 namespace PelvaBex.Tests
 {
 	[TestFixture]
-	public class LadderTests
+	public class LadderTests : PastaTemporaria
 	{
-		private string m_strDir;
-
-		[SetUp]
-		public void CriarDiretorio()
-		{
-			m_strDir = Path.Combine(Path.GetTempPath(), "ladder-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(m_strDir);
-		}
-
-		[TearDown]
-		public void ApagarDiretorio()
-		{
-			Directory.Delete(m_strDir, true);
-		}
-
 		private static KModuloLadder novoModulo(KModulo.TipoModulo tipo, string strNome, byte byNumero)
 		{
 			KModuloLadder modulo = (KModuloLadder) new KModuloFactory().Criar(tipo, KModulo.TipoLinguagem.Ladder);
@@ -80,18 +65,10 @@ namespace PelvaBex.Tests
 			return dados;
 		}
 
-		private static byte[] montar(KModulo modulo)
-		{
-			byte[] pby = new byte[KModulo.TAMANHO_MAXIMO];
-			Assert.IsTrue(modulo.Montar(ref pby));
-			Array.Resize(ref pby, KCabecalhoModulo.GetTamanhoModulo(pby));
-			return pby;
-		}
-
 		// The module file is made from Montar's bytes (Salvar is refused in demo mode).
 		private string gravar(KModulo modulo)
 		{
-			string strArq = Path.Combine(m_strDir, modulo.GetNome());
+			string strArq = Path.Combine(m_dir, modulo.GetNome());
 			File.WriteAllBytes(strArq, montar(modulo));
 			return strArq;
 		}

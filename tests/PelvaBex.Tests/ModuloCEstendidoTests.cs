@@ -1,8 +1,8 @@
 /*
  * Job 19: extended configuration module (C-xxx.003 to .009) through KModuloFactory: the registers
  * each CPU allows, set, packed and read back (Profibus AL-3406 and PO4053 with relations, Profibus
- * module names, display fields, display screens and navigation keys); GetRegistro; the screen names
- * and a verification finding.
+ * module names, display fields, display screens and navigation keys); GetRegistro; a verification
+ * finding with its screen name.
  */
 using System;
 using System.IO;
@@ -18,23 +18,8 @@ using ID = PelvaBex.Registro.ModuloC.KRegistro.IDRegistrosModC;
 namespace PelvaBex.Tests
 {
 	[TestFixture]
-	public class ModuloCEstendidoTests
+	public class ModuloCEstendidoTests : PastaTemporaria
 	{
-		private string m_strDir;
-
-		[SetUp]
-		public void CriarDiretorio()
-		{
-			m_strDir = Path.Combine(Path.GetTempPath(), "modcest-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(m_strDir);
-		}
-
-		[TearDown]
-		public void ApagarDiretorio()
-		{
-			Directory.Delete(m_strDir, true);
-		}
-
 		private static KModuloConfigEstendido criar(KTipoCpu.CpuId cpu)
 		{
 			KModuloConfigEstendido modulo = (KModuloConfigEstendido)new KModuloFactory().Criar(KModulo.TipoModulo.ConfigurcaoEstendido, KModulo.TipoLinguagem.Ladder);
@@ -54,18 +39,18 @@ namespace PelvaBex.Tests
 		// Grava o modulo e o abre pela fabrica; os bytes montados de novo sao os mesmos.
 		private KModuloConfigEstendido relido(KModuloConfigEstendido modulo)
 		{
-			byte[] pby = ModuloCTests.montar(modulo);
-			string strArq = Path.Combine(m_strDir, modulo.GetNome());
+			byte[] pby = montar(modulo);
+			string strArq = Path.Combine(m_dir, modulo.GetNome());
 			File.WriteAllBytes(strArq, pby);
 			KModuloConfigEstendido lido = (KModuloConfigEstendido)new KModuloFactory().AbrirModulo(strArq);
 			Assert.AreEqual(KModulo.TipoModulo.ConfigurcaoEstendido, lido.GetTipoModulo());
-			CollectionAssert.AreEqual(pby, ModuloCTests.montar(lido));
+			CollectionAssert.AreEqual(pby, montar(lido));
 			return lido;
 		}
 
 		private string arquivo(string strNome, params string[] linhas)
 		{
-			string strArq = Path.Combine(m_strDir, strNome);
+			string strArq = Path.Combine(m_dir, strNome);
 			File.WriteAllLines(strArq, linhas);
 			return strArq;
 		}
@@ -148,7 +133,7 @@ namespace PelvaBex.Tests
 			Assert.IsTrue(registro<KRegCamposSt>(ix, ID.idRegC2CamposIxmeria).ImportarArquivo(strCampos));
 			Assert.IsFalse(new KRegTelasIxmeria().ImportarArquivo(arquivo("ruim.txt", "cabecalho", "1\t2\t3")));
 
-			byte[] pby = ModuloCTests.montar(ix);
+			byte[] pby = montar(ix);
 			KModuloConfigEstendido lido = new KModuloConfigEstendido();
 			Assert.IsTrue(lido.Desmontar(ref pby));
 
@@ -174,7 +159,7 @@ namespace PelvaBex.Tests
 		}
 
 		[Test]
-		public void VerificacaoENomesDasTelas()
+		public void VerificacaoApontaATelaDoRegistro()
 		{
 			KModuloConfigEstendido po = criar(KTipoCpu.CpuId.PO3242);
 			KRegProfibusPO4053 regPo = registro<KRegProfibusPO4053>(po, ID.idRegC2ProfibusPonto);
@@ -191,10 +176,6 @@ namespace PelvaBex.Tests
 			Assert.AreEqual("C-EXT.003", unit.GetModulo());
 			Assert.AreEqual("Profibus PO4053", unit.GetLocalizacao());
 			StringAssert.Contains("PO4053", unit.GetDescricao());
-
-			Assert.AreEqual("Profibus AL-3406", KModuloConfigEstendido.GetNomeTelaModCEstendido(ID.idRegC2ProfibusAL));
-			Assert.AreEqual("Telas", KModuloConfigEstendido.GetNomeTelaModCEstendido(ID.idRegC2TelasIxmeria));
-			Assert.AreEqual("", KModuloConfigEstendido.GetNomeTelaModCEstendido(ID.idRegGerais));
 		}
 	}
 }

@@ -17,24 +17,15 @@ using ID = PelvaBex.Registro.ModuloC.KRegistro.IDRegistrosModC;
 namespace PelvaBex.Tests
 {
 	[TestFixture]
-	public class ModuloCTests
+	public class ModuloCTests : PastaTemporaria
 	{
-		internal static KModuloConfiguracao criar(KTipoCpu.CpuId cpu)
+		private static KModuloConfiguracao criar(KTipoCpu.CpuId cpu)
 		{
 			KModuloConfiguracao modulo = (KModuloConfiguracao)new KModuloFactory().Criar(KModulo.TipoModulo.Configuracao, KModulo.TipoLinguagem.Ladder);
 			Assert.IsTrue(modulo.SetNumeroModulo(0));
 			Assert.IsTrue(modulo.SetNome("C-CONF.000"));
 			Assert.IsTrue(modulo.SetTipoCpu(cpu));
 			return modulo;
-		}
-
-		internal static byte[] montar(KModulo modulo)
-		{
-			byte[] pby = new byte[KModulo.TAMANHO_MAXIMO];
-			Assert.IsTrue(modulo.Montar(ref pby));
-			byte[] pbyArq = new byte[KCabecalhoModulo.GetTamanhoModulo(pby)];
-			Array.Copy(pby, pbyArq, pbyArq.Length);
-			return pbyArq;
 		}
 
 		// Montar, Desmontar num modulo novo e Montar de novo: os mesmos bytes.
@@ -289,45 +280,36 @@ namespace PelvaBex.Tests
 		[Test]
 		public void BarramentoPontoLeEGravaArquivosGbl()
 		{
-			string strDir = Path.Combine(Path.GetTempPath(), "gbl-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(strDir);
-			try
-			{
-				string strGbl = Path.Combine(strDir, "Barra.gbl");
-				File.WriteAllLines(strGbl, new string[] { "[Desenho]", "NumErrosBarramento=0", "PO_Modulo0=PO3242",
-					"PO_Modulo2=PO1112", "PO_Modulo3=PO2112", "PO_Modulo4=PO1212" });
-				KModuloConfiguracao modulo = criar(KTipoCpu.CpuId.PO3242);
-				KRegBarramentoPonto barr = (KRegBarramentoPonto)barramento(modulo);
-				string strErro;
-				Assert.IsTrue(barr.LerArquivoGbl(strGbl, out strErro), strErro);
-				Assert.AreEqual(3, barr.GetQtdModulos());
-				Assert.AreEqual(new KDrabevex("%E0000"), inicioEntrada(barr, 0));
-				Assert.AreEqual(2, barr.GetModulo(0).GetRelacaoBarramento(0).GetFaixaOperEntrada().GetTamanho());
-				Assert.AreEqual(new KDrabevex("%S0050"), inicioSaida(barr, 1));
-				Assert.AreEqual(new KDrabevex("%E0000"), inicioEntrada(barr, 1));
-				Assert.AreEqual(new KDrabevex("%M0200"), inicioEntrada(barr, 2));
-				Assert.IsTrue(modulo.IsDrabevexDeclarado(new KFaixaDrabevex("%S0051", 1)));
-				relido(modulo);
+			string strGbl = Path.Combine(m_dir, "Barra.gbl");
+			File.WriteAllLines(strGbl, new string[] { "[Desenho]", "NumErrosBarramento=0", "PO_Modulo0=PO3242",
+				"PO_Modulo2=PO1112", "PO_Modulo3=PO2112", "PO_Modulo4=PO1212" });
+			KModuloConfiguracao modulo = criar(KTipoCpu.CpuId.PO3242);
+			KRegBarramentoPonto barr = (KRegBarramentoPonto)barramento(modulo);
+			string strErro;
+			Assert.IsTrue(barr.LerArquivoGbl(strGbl, out strErro), strErro);
+			Assert.AreEqual(3, barr.GetQtdModulos());
+			Assert.AreEqual(new KDrabevex("%E0000"), inicioEntrada(barr, 0));
+			Assert.AreEqual(2, barr.GetModulo(0).GetRelacaoBarramento(0).GetFaixaOperEntrada().GetTamanho());
+			Assert.AreEqual(new KDrabevex("%S0050"), inicioSaida(barr, 1));
+			Assert.AreEqual(new KDrabevex("%E0000"), inicioEntrada(barr, 1));
+			Assert.AreEqual(new KDrabevex("%M0200"), inicioEntrada(barr, 2));
+			Assert.IsTrue(modulo.IsDrabevexDeclarado(new KFaixaDrabevex("%S0051", 1)));
+			relido(modulo);
 
-				// grava os modulos num outro arquivo GBL do ProPonto e le de volta
-				string strGbl2 = Path.Combine(strDir, "Outro.gbl");
-				File.WriteAllLines(strGbl2, new string[] { "[Desenho]", "NumErrosBarramento=0", "PO_Modulo0=PO3242" });
-				Assert.IsTrue(barr.EscreveArquivoGbl(strGbl2, out strErro));
-				KRegBarramentoPonto barr2 = (KRegBarramentoPonto)barramento(criar(KTipoCpu.CpuId.PO3242));
-				Assert.IsTrue(barr2.LerArquivoGbl(strGbl2, out strErro), strErro);
-				Assert.AreEqual(3, barr2.GetQtdModulos());
-				for (int i = 0; i < 3; i++)
-					Assert.AreEqual(barr.GetModulo(i).GetNomeModulo(), barr2.GetModulo(i).GetNomeModulo());
+			// grava os modulos num outro arquivo GBL do ProPonto e le de volta
+			string strGbl2 = Path.Combine(m_dir, "Outro.gbl");
+			File.WriteAllLines(strGbl2, new string[] { "[Desenho]", "NumErrosBarramento=0", "PO_Modulo0=PO3242" });
+			Assert.IsTrue(barr.EscreveArquivoGbl(strGbl2, out strErro));
+			KRegBarramentoPonto barr2 = (KRegBarramentoPonto)barramento(criar(KTipoCpu.CpuId.PO3242));
+			Assert.IsTrue(barr2.LerArquivoGbl(strGbl2, out strErro), strErro);
+			Assert.AreEqual(3, barr2.GetQtdModulos());
+			for (int i = 0; i < 3; i++)
+				Assert.AreEqual(barr.GetModulo(i).GetNomeModulo(), barr2.GetModulo(i).GetNomeModulo());
 
-				// outra CPU no arquivo e arquivo inexistente
-				Assert.IsFalse(((KRegBarramentoPonto)barramento(criar(KTipoCpu.CpuId.PO3342))).LerArquivoGbl(strGbl, out strErro));
-				Assert.IsFalse(barr2.LerArquivoGbl(Path.Combine(strDir, "Nada.gbl"), out strErro));
-				Assert.AreEqual(3, barr2.GetQtdModulos());
-			}
-			finally
-			{
-				Directory.Delete(strDir, true);
-			}
+			// outra CPU no arquivo e arquivo inexistente
+			Assert.IsFalse(((KRegBarramentoPonto)barramento(criar(KTipoCpu.CpuId.PO3342))).LerArquivoGbl(strGbl, out strErro));
+			Assert.IsFalse(barr2.LerArquivoGbl(Path.Combine(m_dir, "Nada.gbl"), out strErro));
+			Assert.AreEqual(3, barr2.GetQtdModulos());
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace PelvaBex.Tests
 {
 	// Job 16: ST module (source, settings, compile, errors, cross-reference)
 	[TestFixture]
-	public class ModuloSTTests
+	public class ModuloSTTests : PastaTemporaria
 	{
 		const string FONTE = "PROGRAM P\nVAR\n  a AT %M0010 : INT;\n  b AT %M0011 : INT;\n  i : INT;\nEND_VAR\n" +
 			"FOR i := 1 TO 10 DO\n  a := b + i;\nEND_FOR;\nEND_PROGRAM\n";
@@ -22,13 +22,6 @@ namespace PelvaBex.Tests
 			Assert.IsTrue(st.Criar("P-TESTE.010", KTipoCpu.CpuId.AL2004));
 			Assert.IsTrue(st.SetCodigoFonteST(strFonte));
 			return st;
-		}
-
-		static byte[] montar(KModuloST st)
-		{
-			byte[] pby = new byte[KModulo.TAMANHO_MAXIMO];
-			Assert.IsTrue(st.Montar(ref pby));
-			return pby;
 		}
 
 		// Bytes do código: entre o cabeçalho e o início do footer.

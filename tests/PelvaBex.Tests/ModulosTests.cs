@@ -13,23 +13,8 @@ using PelvaBex.ModuloSW;
 namespace PelvaBex.Tests
 {
 	[TestFixture]
-	public class ModulosTests
+	public class ModulosTests : PastaTemporaria
 	{
-		private string m_strDir;
-
-		[SetUp]
-		public void CriarDiretorio()
-		{
-			m_strDir = Path.Combine(Path.GetTempPath(), "modulos-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(m_strDir);
-		}
-
-		[TearDown]
-		public void ApagarDiretorio()
-		{
-			Directory.Delete(m_strDir, true);
-		}
-
 		private static KModulo criar(KModulo.TipoModulo tipo, KModulo.TipoLinguagem ling, KRegFtStatus.TipoAssembly ta, string strNome, byte byNumero)
 		{
 			KModulo modulo = new KModuloFactory().Criar(tipo, ling, ta);
@@ -39,18 +24,9 @@ namespace PelvaBex.Tests
 			return modulo;
 		}
 
-		private static byte[] montar(KModulo modulo)
-		{
-			byte[] pby = new byte[KModulo.TAMANHO_MAXIMO];
-			Assert.IsTrue(modulo.Montar(ref pby));
-			byte[] pbyArq = new byte[KCabecalhoModulo.GetTamanhoModulo(pby)];
-			Array.Copy(pby, pbyArq, pbyArq.Length);
-			return pbyArq;
-		}
-
 		private string gravar(string strNome, byte[] pby)
 		{
-			string strArq = Path.Combine(m_strDir, strNome);
+			string strArq = Path.Combine(m_dir, strNome);
 			File.WriteAllBytes(strArq, pby);
 			return strArq;
 		}
@@ -186,9 +162,9 @@ namespace PelvaBex.Tests
 
 			Assert.IsTrue(KLicencaSoftware.IsModoDemo());
 			KModulo modulo = criar(KModulo.TipoModulo.Execucao, KModulo.TipoLinguagem.Assembly, KRegFtStatus.TipoAssembly.taAssembly, "E-DEMO.001", 1);
-			ex = Assert.Throws<MToolException>(() => modulo.Salvar(m_strDir));
+			ex = Assert.Throws<MToolException>(() => modulo.Salvar(m_dir));
 			Assert.AreEqual(KStringTable.GetInstance().GetString("IDS_MODO_DEMO_NAO_SALVA"), ex.Message);
-			Assert.IsFalse(File.Exists(Path.Combine(m_strDir, "E-DEMO.001")));
+			Assert.IsFalse(File.Exists(Path.Combine(m_dir, "E-DEMO.001")));
 		}
 
 		[Test]

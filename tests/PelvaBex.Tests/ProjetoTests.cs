@@ -86,10 +86,7 @@ namespace PelvaBex.Tests
 
 		private static void gravar(string strDir, KModulo modulo)
 		{
-			byte[] pby = new byte[KModulo.TAMANHO_MAXIMO];
-			Assert.IsTrue(modulo.Montar(ref pby));
-			Array.Resize(ref pby, KCabecalhoModulo.GetTamanhoModulo(pby));
-			File.WriteAllBytes(Path.Combine(strDir, modulo.GetNome()), pby);
+			File.WriteAllBytes(Path.Combine(strDir, modulo.GetNome()), montar(modulo));
 		}
 
 		// Project folder made by hand (Salvar is refused in demo mode); returns the project file.

@@ -86,7 +86,7 @@ namespace Skin.Tests
 
 		// Slips mended: operator parsing, bytes shared by Clone, fields over several bytes.
 		[Test]
-		public void InterpretaOperadorSemEspacos()
+		public void InterpretaOperadores()
 		{
 			CSkinTela tela = Carregar();
 			CInterpretador interp = new CInterpretador(tela);
@@ -94,13 +94,6 @@ namespace Skin.Tests
 			Assert.AreEqual(0, interp.ExecutaLinha());
 			tela.GetBytesConfiguracao()[0] = 1;
 			Assert.AreEqual(1, interp.ExecutaLinha());
-		}
-
-		[Test]
-		public void InterpretaDiferente()
-		{
-			CSkinTela tela = Carregar();
-			CInterpretador interp = new CInterpretador(tela);
 			interp.LeLinha("Linha00 <> 2");
 			Assert.AreEqual(1, interp.ExecutaLinha());
 			tela.GetBytesConfiguracao()[0] = 2;

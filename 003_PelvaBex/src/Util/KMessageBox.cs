@@ -1,6 +1,7 @@
 /*
  * Question box of the kernel: shows a text with the chosen buttons and icon in a WinForms message
- * box and gives back the button the user pressed.
+ * box and gives back the button the user pressed. The kernel only asks Yes/No questions, so only
+ * those buttons, the question icon and their answers are here.
  */
 using System;
 using System.Windows.Forms;
@@ -12,26 +13,18 @@ namespace CommonST
 		[Flags]
 		public enum Button
 		{
-			OK		= 1,
-			Cancel	= 2,
-			Yes		= 4,
-			No		= 8
+			Yes		= 1,
+			No		= 2
 		};
 
 		public enum Icon
 		{
-			None,
-			Information,
-			Warning,
-			Error,
 			Question
 		};
 
 		public enum Result
 		{
 			None,
-			OK,
-			Cancel,
 			Yes,
 			No
 		};
@@ -51,41 +44,7 @@ namespace CommonST
 
 		public Result Show(string strTexto, Button botoes, Icon icone)
 		{
-			MessageBoxButtons mbBotoes;
-			if((botoes & (Button.Yes | Button.No)) == (Button.Yes | Button.No)){
-				mbBotoes = ((botoes & Button.Cancel) != 0) ? MessageBoxButtons.YesNoCancel : MessageBoxButtons.YesNo;
-			}
-			else if((botoes & Button.Cancel) != 0){
-				mbBotoes = MessageBoxButtons.OKCancel;
-			}
-			else{
-				mbBotoes = MessageBoxButtons.OK;
-			}
-
-			MessageBoxIcon mbIcone;
-			switch(icone){
-				case Icon.Information:
-					mbIcone = MessageBoxIcon.Information;
-					break;
-				case Icon.Warning:
-					mbIcone = MessageBoxIcon.Warning;
-					break;
-				case Icon.Error:
-					mbIcone = MessageBoxIcon.Error;
-					break;
-				case Icon.Question:
-					mbIcone = MessageBoxIcon.Question;
-					break;
-				default:
-					mbIcone = MessageBoxIcon.None;
-					break;
-			}
-
-			switch(MessageBox.Show(strTexto, Application.ProductName, mbBotoes, mbIcone)){
-				case DialogResult.OK:
-					return Result.OK;
-				case DialogResult.Cancel:
-					return Result.Cancel;
+			switch(MessageBox.Show(strTexto, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question)){
 				case DialogResult.Yes:
 					return Result.Yes;
 				case DialogResult.No:

@@ -32,10 +32,5 @@ namespace MTUtil
 		{
 			return (v2 < v1);
 		}
-
-		public override string ToString()
-		{
-			return m_iMaior.ToString() + "." + m_iMenor.ToString();
-		}
 	}
 }
