@@ -1,6 +1,9 @@
 using System.Text.RegularExpressions;
 using System.Xml;
+using LinguagemST.CodigoIntermediarios;
 using LinguagemST.Erros;
+using LinguagemST.Simbolos;
+using LinguagemST.Util;
 using NUnit.Framework;
 
 namespace LinguagemST.Tests
@@ -14,7 +17,8 @@ namespace LinguagemST.Tests
 		{
 			XmlElement raiz = Fontes.Xml(new CompiladorST(), Fontes.Modulo).GetXML().DocumentElement;
 			XmlNode ultimoTeste = raiz.SelectSingleNode("JMP_EQ[@oper2='3']");
-			XmlElement depois = (XmlElement)ultimoTeste.NextSibling;
+			Assert.AreEqual("LINE", ultimoTeste.NextSibling.Name);
+			XmlElement depois = (XmlElement)ultimoTeste.NextSibling.NextSibling;
 			Assert.AreEqual("MOV", depois.Name);
 			Assert.AreEqual("7", depois.GetAttribute("oper1"));		// ELSE
 			Assert.AreEqual("JMP", depois.NextSibling.Name);
@@ -55,6 +59,46 @@ namespace LinguagemST.Tests
 			string strAsm = Fontes.Asm(Fontes.Programa("\tx : INT;\n\td : DINT;", "\tx := -5;\n\td := -2;"));
 			StringAssert.Contains("MOV     WR10,#0FFFBH", strAsm);
 			StringAssert.IsMatch(@"MOV     WR8,#0FFFFH\s+MOV     WR10,#0FFFEH", strAsm);
+		}
+
+		[Test]
+		public void ComparacaoComConstanteDeDoisBytesUsaAPalavraInteira()
+		{
+			string strAsm = Fontes.Asm(Fontes.Programa("\tentrada : INT;\n\tsaida : INT;",
+				"\tIF entrada < -300 THEN saida := 1; END_IF;\n\tIF saida <> 1000 THEN saida := 2; END_IF;"));
+			StringAssert.Contains("CMP     WR10,#0FED4H", strAsm);
+			StringAssert.Contains("CMP     WR10,#003E8H", strAsm);
+		}
+
+		[Test]
+		public void ValidacaoRecusaTiposQueNaoConcordam()
+		{
+			string strFonte = Fontes.Programa("\tx : INT;\n\ty : INT;\n\tb : BOOL;\n\td : DINT;\n\tr : REAL;",
+				"\tb := x <> y;\n\tb := TRUE;\n\td := d + x;\n\tr := r * 1.5;\n\tIF 1000 <> x THEN x := -300; END_IF;\n\tIF r > 1.5 AND d < 70000 THEN b := NOT b; END_IF;");
+			CompiladorST compilador = new CompiladorST();
+			string strDireto = Fontes.Xml(compilador, strFonte).GetXML().OuterXml;
+			Assert.AreEqual(0, compilador.GetErros().Length);
+			CodigoIntermediarioXML validado = new CodigoIntermediarioXML(false);
+			compilador.Compilar("MOD", strFonte, TipoCpu.AL2004, false, new CodigoIntermediarioValidacao(validado, false));
+			Assert.AreEqual(strDireto, validado.GetXML().OuterXml);
+
+			Simbolo[] simbolos = compilador.GetSimbolos();
+			Simbolo x = System.Array.Find(simbolos, s => s.Nome == "x"), b = System.Array.Find(simbolos, s => s.Nome == "b");
+			Assert.Throws<System.ArgumentException>(() => new CodigoIntermediarioValidacao(new CodigoIntermediarioNulo(false), false).GravarMov(x, b));
+		}
+
+		[Test]
+		public void XmlDoModuloFuncaoTemParametrosELinhas()
+		{
+			CodigoIntermediarioXML xml = new CodigoIntermediarioXML(true);
+			new CompiladorST().Compilar("MOD", "PROGRAM F\nVAR_INPUT\n\ta : INT;\nEND_VAR\nVAR_IN_OUT\n\tio : INT;\nEND_VAR\n" +
+				"VAR_OUTPUT\n\ts : INT;\nEND_VAR\n\ts := a + 1;\n\tio := io + a;\nEND_PROGRAM\n", TipoCpu.AL2004, true, xml);
+			string strElementos = "";
+			foreach (XmlElement e in xml.GetXML().DocumentElement.ChildNodes)
+				if (e.HasAttribute("number"))
+					strElementos += e.Name + " " + e.GetAttribute("number") + " " + e.GetAttribute("result") + e.GetAttribute("oper1") + "; ";
+			Assert.AreEqual("LOAD_PARAM_IN 0 a; LOAD_PARAM_IN_OUT 1 io; CHECK_PARAM_OUT 0 s; LINE 11 ; LINE 12 ; " +
+				"UNLOAD_PARAM_IN_OUT 1 io; UNLOAD_PARAM_OUT 0 s; ", strElementos);
 		}
 
 		[Test]

@@ -76,8 +76,14 @@ namespace LinguagemST.CodigoIntermediarios
             validarOper(oper);
             validarMesmoTipo(par, oper);
         }
+        /// <summary>
+        /// The two types agree when one is compatible with the other, the rule the compiler checks
+        /// its operands by; a constant may stand on either side of a comparison.
+        /// </summary>
         private void validarMesmoTipo(Simbolo sim1, Simbolo sim2)
         {
+            if (!sim1.DataType.EhCompativel(sim2.DataType) && !sim2.DataType.EhCompativel(sim1.DataType))
+                throw new ArgumentException();
         }
         /// <summary>
         /// Shared by array reads and writes: sim is the result for GravarGetIndex and the stored

@@ -1,7 +1,8 @@
 /*
  * Records intermediate instructions as an XML document held in memory. The constructor creates one
- * root element named CodigoIntermediario. Every Gravar call that writes output adds exactly one
- * child element through criarCodigoIntermediario, so children appear in the order of the calls.
+ * root element named CodigoIntermediario. Every Gravar call that writes output adds one child
+ * element through criarCodigoIntermediario (the parameter calls one per parameter), so children
+ * appear in the order of the calls.
  * Each element is named after the command or operation, and its attributes hold symbols' full
  * names or numbers as decimal text. The result is read through Ast or GetXML or written with
  * SalvarXML, while FinalizarComErro empties the root.
@@ -255,6 +256,8 @@ namespace LinguagemST.CodigoIntermediarios
 
         public override void GravarLine(int iLinha)
         {
+            XmlElement temp = criarCodigoIntermediario(CMD_LINE);
+            temp.SetAttribute(ATRIB_NUMBER, iLinha.ToString());
         }
 
         public override void GravarEndProgram()
@@ -282,23 +285,37 @@ namespace LinguagemST.CodigoIntermediarios
             temp.SetAttribute(strAtributo, param.Nome);
         }
 
+        /// <summary>
+        /// One element per parameter, numbered by its place among the descriptors: the inputs from
+        /// 0 and the in-out parameters after the iNumero inputs; the outputs are numbered from 0.
+        /// </summary>
         public override void GravarLoadParamIn(int iNumero, Simbolo[] parametros)
         {
+            for (int i = 0; i < parametros.Length; i++)
+                GravarParametro(CMD_LOAD_PARAM_IN, ATRIB_RESULT, i, parametros[i]);
         }
 
         public override void GravarLoadParamInOut(int iNumero, Simbolo[] parametros)
         {
+            for (int i = 0; i < parametros.Length; i++)
+                GravarParametro(CMD_LOAD_PARAM_IN_OUT, ATRIB_RESULT, iNumero + i, parametros[i]);
         }
 
         public override void GravarUnloadParamInOut(int iNumero, Simbolo[] parametros)
         {
+            for (int i = 0; i < parametros.Length; i++)
+                GravarParametro(CMD_UNLOAD_PARAM_IN_OUT, ATRIB_OPER1, iNumero + i, parametros[i]);
         }
 
         public override void GravarUnloadParamOut(Simbolo[] parametros)
         {
+            for (int i = 0; i < parametros.Length; i++)
+                GravarParametro(CMD_UNLOAD_PARAM_OUT, ATRIB_OPER1, i, parametros[i]);
         }
         public override void GravarCheckParamOut(Simbolo[] parametros)
         {
+            for (int i = 0; i < parametros.Length; i++)
+                GravarParametro(CMD_CHECK_PARAM_OUT, ATRIB_OPER1, i, parametros[i]);
         }
         /// <summary>
         /// RemoveAll drops every instruction element and any attribute of the root, but the root

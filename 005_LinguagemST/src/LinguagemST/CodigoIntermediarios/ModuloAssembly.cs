@@ -869,7 +869,8 @@ namespace LinguagemST.CodigoIntermediarios
           inserirSaltoRelacional(oper, tipoDeOperacao, strLabelSalto);
         }
         else if (oper.DataType.BaseType.Eh2Bytes || oper.DataType.BaseType.Eh1Byte) {
-          m_processador80251.InserirCMP(m_reg1.ToString(), CodigoIntermediarioASM.GetHexaValue(oper));
+          m_processador80251.InserirCMP(m_reg1.ToString(), oper.DataType.BaseType.Eh2Bytes ?
+            CodigoIntermediarioASM.GetHexa16LowValue(oper) : CodigoIntermediarioASM.GetHexaValue(oper));
           inserirSaltoRelacional(oper, tipoDeOperacao, strLabelSalto);
         }
         else if (oper.DataType.BaseType.EhBOOL) {
