@@ -148,7 +148,10 @@ namespace PelvaBex
 		public override KListaMonitoracao Clone()
 		{
 			KJanelaMonitDrabevex obj = (KJanelaMonitDrabevex) this.MemberwiseClone();
-			obj.m_linhas = (ArrayList)this.m_linhas.Clone();
+			obj.m_linhas = new ArrayList();
+			foreach(KUnidadeMonitoracao val in m_linhas){
+				obj.m_linhas.Add(val.Clone());
+			}
 			return obj;
 		}
 

@@ -25,7 +25,6 @@
 #define ERR_OP_NAO_PERMITIDA    13
 #define ERR_OP_INVALIDA         14
 #define ERR_OP_TIPO             15
-#define ERR_EX_SEM_PROG         30
 #define ERR_EX_SEM_CICLO        32
 #define ERR_MOD_INEXISTENTE     40
 #define ERR_MOD_TABELA_CHEIA    41
@@ -367,7 +366,7 @@ int SiriusEnviaCmdGeral(int h, unsigned sub, unsigned no, unsigned cmd)
 	case 7:
 	case 11:
 		if (!temPrograma(cp))
-			return fim(h, ERR_EX_SEM_PROG);
+			return fim(h, ERR_MOD_INEXISTENTE);
 		cp->modo = cmd == 7 ? MODO_CICLADO : MODO_EXECUCAO;
 		break;
 	case 8:                                                    /* executa um ciclo */

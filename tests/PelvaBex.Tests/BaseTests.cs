@@ -216,6 +216,24 @@ namespace PelvaBex.Tests
 			Assert.IsFalse(File.Exists(path));
 		}
 
+		[Test]
+		public void ProjetoGuardaCopiaDeCadaLinha()
+		{
+			KJanelaMonitoracao janela = new KJanelaMonitoracao(KListaMonitoracao.TipoListaMonitoracao.DrabevexSimples);
+			Assert.IsTrue(janela.SetNome("Copia.mon"));
+			((KJanelaMonitDrabevex)janela.ListaMonitoracao).IncluiMonitoracao(2, new KDrabevex("%M0010"), KValorDrabevex.BaseNumerica.Decimal);
+			KProjeto projeto = new KProjeto();
+			Assert.IsTrue(projeto.InserirJanelaMonitoracao(janela));
+
+			// o projeto entrega um clone: mudar uma linha dele nao muda a janela guardada
+			KJanelaMonitoracao copia;
+			Assert.IsTrue(projeto.GetJanelaMonitoracao("Copia.mon", out copia));
+			((KJanelaMonitDrabevex)copia.ListaMonitoracao).IncluiMonitoracao(2, new KDrabevex("%M0099"), KValorDrabevex.BaseNumerica.Binaria);
+			Assert.IsTrue(projeto.GetJanelaMonitoracao("Copia.mon", out copia));
+			Assert.AreEqual("%M0010", copia.ListaMonitoracao.GetDrabevex(2).ToString());
+			Assert.AreEqual(KValorDrabevex.BaseNumerica.Decimal, copia.ListaMonitoracao.GetBaseNumerica(2));
+		}
+
 		private static string janelaFaixa(string corpo)
 		{
 			return "<?xml version=\"1.0\" encoding=\"utf-8\"?>" +

@@ -83,8 +83,8 @@ namespace PelvaBex.Tests
 				Assert.AreEqual("2.1", st.VersaoExecutivo);
 				Assert.AreEqual(KStatusCP.ModoOperacao.Programacao, st.modoOperacao);
 
-				// sem programa E-xxx.001 o CP recusa execucao
-				Assert.AreEqual(ErrCom.ERR_EX_SEM_PROG, cp.ColocarCPEmExecucao());
+				// sem programa E-xxx.001 o CP recusa execucao: modulo inexistente
+				Assert.AreEqual(ErrCom.ERR_MOD_INEXISTENTE, cp.ColocarCPEmExecucao());
 				Assert.AreEqual(ErrCom.COM_OK, cp.EnviarModuloCP(modulo("E-PRINC.001", KTipoCpu.CpuId.AL2004)));
 				Assert.AreEqual(ErrCom.COM_OK, cp.ColocarCPEmExecucao());
 				Assert.AreEqual(KStatusCP.ModoOperacao.Execucao, status(cp).modoOperacao);
@@ -302,6 +302,27 @@ namespace PelvaBex.Tests
 			finally
 			{
 				fila.EventoAtualizarJanelas -= ev;
+			}
+		}
+
+		[Test]
+		public void PontosForcadosRespondemComAFilaSuspensa()
+		{
+			// retirados os pedidos a thread fica suspensa, talvez no meio da leitura dos forcados.
+			// O mesmo CP do teste da fila: um CP novo incluido com a thread rodando a encerra.
+			KEnderecoCP endereco = ethernet("10.0.0.7");
+			KFilaMonitoracao fila = KFilaMonitoracao.GetInstance();
+			IntPtr janela = new IntPtr(25);
+			for (int i = 0; i < 5; i++)
+			{
+				Assert.IsTrue(fila.AddDrabevex(new KDrabevex("%M0030"), endereco, janela));
+				Assert.IsTrue(fila.AddDrabevex(new KDrabevex("%M0031"), endereco, janela));
+				Assert.IsTrue(fila.DelDrabevex(new KDrabevex("%M0030"), endereco, janela));
+				Assert.IsTrue(fila.DelDrabevex(new KDrabevex("%M0031"), endereco, janela));
+				Thread pedir = new Thread(delegate() { fila.GetPontosForcados(endereco); });
+				pedir.IsBackground = true;
+				pedir.Start();
+				Assert.IsTrue(pedir.Join(5000), "GetPontosForcados bloqueou");
 			}
 		}
 

@@ -159,6 +159,24 @@ namespace PelvaBex.Tests
 		}
 
 		[Test]
+		public void TeclasDeNavegacaoVoltamComOsDozeBitsGravados()
+		{
+			KModuloConfigEstendido ix = criar(KTipoCpu.CpuId.S60GT);
+			string strTelas = arquivo("teclas.txt", "Cima", "300\t2\t65535\t4\t0\t0\t0\t0\t0");
+			Assert.IsTrue(registro<KRegNavegCodTeclas>(ix, ID.idRegC2NavegacaoTeclas).ImportarArquivo(strTelas));
+			byte[] pby = montar(ix);
+			KModuloConfigEstendido lido = new KModuloConfigEstendido();
+			Assert.IsTrue(lido.Desmontar(ref pby));
+
+			KRegTelasIxmeria telas = new KRegTelasIxmeria();
+			telas.ImportarArquivo(arquivo("vazia.txt", "Cima", "0\t0\t0\t0\t0\t0\t0\t0\t0"));
+			Assert.IsTrue(registro<KRegNavegCodTeclas>(lido, ID.idRegC2NavegacaoTeclas).GetTelas(telas));
+			KRegTelasIxmeria.CTelaIxmeria tela;
+			Assert.IsTrue(telas.GetTela(0, out tela));
+			Assert.AreEqual(new int[] { 300, 2, 4095, 4 }, new int[] { tela.GetTeclaUp(), tela.GetTeclaDown(), tela.GetTeclaSel(), tela.GetTeclaEsc() });
+		}
+
+		[Test]
 		public void VerificacaoApontaATelaDoRegistro()
 		{
 			KModuloConfigEstendido po = criar(KTipoCpu.CpuId.PO3242);

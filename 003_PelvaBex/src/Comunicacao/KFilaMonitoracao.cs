@@ -101,8 +101,8 @@ namespace PelvaBex.Comunicacao
             }
         }
         /// <summary>
-        /// Forced points last read from one controller; the polling thread refills m_lista in
-        /// place.
+        /// Forced points last read from one controller; the polling thread replaces m_lista with
+        /// each new reading.
         /// </summary>
         private class KListasPontosForcadosCP
         {
@@ -381,8 +381,7 @@ namespace PelvaBex.Comunicacao
         public KListaPontosForcados GetPontosForcados(KEnderecoCP endereco)
 		{
 			// Clone of the list last read for that controller; an unknown controller gives an
-			// empty list. The lock waits for a refill under way (it empties the list first).
-			lock( m_ListaPostosForcados )
+			// empty list.
 			foreach( KListasPontosForcadosCP pontosForcadosCP in m_ListaPostosForcados )
 			{
 				if( pontosForcadosCP.m_endereco.Equals( endereco ) )
@@ -443,10 +442,12 @@ namespace PelvaBex.Comunicacao
 						return;
 					}
 
-					// LerPontosForcados clears and refills m_lista in place; its return code is
-					// not used.
+					// LerPontosForcados fills a new list that then replaces m_lista, so
+					// GetPontosForcados never sees one half read; its return code is not used.
 					KComunicacaoCP comunicacaoCp = new KComunicacaoCP(pontosForcadosCP.m_endereco);
-                    comunicacaoCp.LerPontosForcados(pontosForcadosCP.m_lista);
+                    KListaPontosForcados lista = new KListaPontosForcados();
+                    comunicacaoCp.LerPontosForcados(lista);
+                    pontosForcadosCP.m_lista = lista;
 				}
 			}
 		}

@@ -86,17 +86,17 @@ namespace PelvaBex.Registro.ModCEstendido
                 byte auxUp00 = (byte)((pby[iPos] >> 4) & 0x0F);
                 byte auxUp01 = (byte)(pby[iPos] & 0x0F);
                 iPos++;
-                telaIxmeria.SetTeclaUp((byte)((auxUp00) << 8 | (pby[iPos])));
+                telaIxmeria.SetTeclaUp((ushort)((auxUp00) << 8 | (pby[iPos])));
                 iPos++;
-                telaIxmeria.SetTeclaDown((byte)((auxUp01) << 8 | (pby[iPos])));
+                telaIxmeria.SetTeclaDown((ushort)((auxUp01) << 8 | (pby[iPos])));
                 iPos++;
                 // Bytes 3 to 5 repeat that layout for the select and escape keys.
                 byte auxUp10 = (byte)((pby[iPos] >> 4) & 0x0F);
                 byte auxUp11 = (byte)(pby[iPos] & 0x0F);
                 iPos++;
-                telaIxmeria.SetTeclaSel((byte)((auxUp10) << 8 | (pby[iPos])));
+                telaIxmeria.SetTeclaSel((ushort)((auxUp10) << 8 | (pby[iPos])));
                 iPos++;
-                telaIxmeria.SetTeclaEsc((byte)((auxUp11) << 8 | (pby[iPos])));
+                telaIxmeria.SetTeclaEsc((ushort)((auxUp11) << 8 | (pby[iPos])));
                 iPos++;
 
                 // Byte 6 splits into cod1 in the high nibble and cod2 in the low one; bytes 7 to 9
