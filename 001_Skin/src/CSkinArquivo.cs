@@ -100,6 +100,8 @@ namespace Skin
         throw new Exception(string.Format("Arquivo Skin {0} com erro.",strNomeArqSkin),ex);
       }
 
+      oStream.Close();
+
       //verifica se o dispositivo existe no arquivo 
       string strDispositivoProcurado=temDispositivo(strDispositivo, wIDDispositivo, document);
 
@@ -166,7 +168,14 @@ namespace Skin
       document.XmlResolver=null;
       // Unlike getDispositivo, parse errors here propagate as Load throws them, without the
       // file-name wrapper.
-      document.Load(oStream);
+      try
+      {
+        document.Load(oStream);
+      }
+      finally
+      {
+        oStream.Close();
+      }
 
       //concatena a lista de dispositivos
       XmlNodeList lstNode=document.GetElementsByTagName(IDS_ELEMENTO_ID_DISPOSITIVO);
@@ -204,7 +213,14 @@ namespace Skin
       //cria o doc para ser carregado
 	    XmlDocument document=new XmlDocument();
       document.XmlResolver=null;
-      document.Load(oStream);
+      try
+      {
+        document.Load(oStream);
+      }
+      finally
+      {
+        oStream.Close();
+      }
 
       //concatena a lista de dispositivos
       XmlNodeList lstNode=document.GetElementsByTagName(IDS_ELEMENTO_ID_DISPOSITIVO);
