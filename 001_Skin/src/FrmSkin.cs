@@ -250,7 +250,6 @@ namespace Skin
 			{
 				preencheValores();
 			}
-			gridControl1.Selections.Ranges.InsertRows(iLinha, 1);
 		}
 
 		private bool preencheLinhas()
