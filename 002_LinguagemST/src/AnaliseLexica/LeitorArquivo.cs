@@ -189,6 +189,7 @@ namespace LinguagemST.AnaliseLexica
 
             m_pontoAtual = pontoInicialAux;
             m_pontoFim = pontoFinalAux;
+            m_ehFimDeArquivo = false;
             return false;
         }
 
@@ -206,6 +207,7 @@ namespace LinguagemST.AnaliseLexica
             // Rewinds to the lexeme start so the same text can be scanned again another way.
             m_pontoAtual = m_pontoInicio;
             m_pontoFim = m_pontoInicio;
+            m_ehFimDeArquivo = m_chABuffer.Length <= m_pontoAtual.Posicao;
         }
 
         #endregion
