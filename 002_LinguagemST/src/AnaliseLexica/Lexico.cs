@@ -413,7 +413,7 @@ namespace LinguagemST.AnaliseLexica
 		        if (lerAlfanumerico())
 			        return processarRestanteIdentificador(out tipo);
 
-		        ListaDeErros.Instancia.Inserir(Erro.CriarSimboloInvalido(m_leitorArquivo.Coordenada));
+		        inserirErroSimboloInvalido();
 	        }
 
 	        tipo = TipoDeToken.Indefinido;
@@ -437,7 +437,7 @@ namespace LinguagemST.AnaliseLexica
 				        continue;
 			        else
 			        {
-				        ListaDeErros.Instancia.Inserir(Erro.CriarSimboloInvalido(m_leitorArquivo.Coordenada));
+				        inserirErroSimboloInvalido();
 				        return false;
 			        }
 		        else
@@ -821,6 +821,7 @@ namespace LinguagemST.AnaliseLexica
 					return TipoDeToken.If;
 				case "THEN":		
 					return TipoDeToken.Then;
+				case "ELSIF":
 				case "ELSEIF":		
 					return TipoDeToken.ElseIf;
 				case "END_IF":		
