@@ -95,11 +95,13 @@ namespace LinguagemST.AnaliseSemantica.Expressoes
 			// operands, without computing a boolean first; other operators use the base behaviour.
 			if(m_operacao.EhRelacional)
 			{
+				Simbolo op1 = m_expOper1.GerarResultado(geradorCod),
+					op2 = m_expOper2.GerarResultado(geradorCod);
 				geradorCod.Coordenada = Coordenada;
 				geradorCod.GerarSaltoCondicional(
 					m_operacao.ConverterParaSaltoRelacional(),
-					m_expOper1.GerarResultado(geradorCod),
-					m_expOper2.GerarResultado(geradorCod),
+					op1,
+					op2,
 					label);
 			}			
 			else
@@ -110,13 +112,15 @@ namespace LinguagemST.AnaliseSemantica.Expressoes
 		{
 			if(m_operacao.EhRelacional)
 			{
+				Simbolo op1 = m_expOper1.GerarResultado(geradorCod),
+					op2 = m_expOper2.GerarResultado(geradorCod);
 				geradorCod.Coordenada = Coordenada;
 				// The relational jump is negated, so control goes to label when the comparison
 				// does not hold.
 				geradorCod.GerarSaltoCondicional(
 					m_operacao.ConverterParaSaltoRelacional().NegarOperadorRelacional(),
-					m_expOper1.GerarResultado(geradorCod),
-					m_expOper2.GerarResultado(geradorCod),
+					op1,
+					op2,
 					label);
 			}			
 			else
