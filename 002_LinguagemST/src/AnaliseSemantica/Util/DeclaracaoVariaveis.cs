@@ -104,6 +104,9 @@ namespace LinguagemST.AnaliseSemantica.Util
 
 		public void InicializarVariaveis(GeradorCodigo geradorCod)
 		{
+			if(m_lstVariaveis == null)
+				return;
+
 			// A non-empty list must hold exactly DataType.Elementos values. For example, a
 			// five-element array needs five values; three values are reported as an error and
 			// nothing is emitted.
