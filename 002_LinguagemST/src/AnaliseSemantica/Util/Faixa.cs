@@ -92,7 +92,7 @@ namespace LinguagemST.AnaliseSemantica.Util
 			if(m_iLimiteInferior > faixa.m_iLimiteInferior)
 				return faixa.m_iLimiteSuperior < m_iLimiteInferior;
 
-			return true;
+			return false;
 		}
 	}
 }
