@@ -862,7 +862,7 @@ namespace LinguagemST.AnaliseSemantica.Util
 			// a comparison with the constant true.
 			GerenciadorSimbolos.LiberarVariavelTemporaria(operBooleano);
 			if (testarCompatibilidade(operBooleano, BaseDataType.BOOL) && testarVariavel(operBooleano))
-				m_codigo.GravarSaltoCondicional(Operacao.EQ, operBooleano, Simbolo.ConstanteTrue, label);
+				m_codigo.GravarSaltoCondicional(Operacao.JMP_EQ, operBooleano, Simbolo.ConstanteTrue, label);
 		}
 
 		/// <summary>
