@@ -49,7 +49,7 @@ namespace LinguagemST.AnaliseSemantica.Util
          }
          else
          {
-            ListaDeErros.Instancia.Inserir(Erro.CriarSimboloNaoPermiteLeitura(refSimbolo, simbolo.Nome));
+            ListaDeErros.Instancia.Inserir(Erro.CriarSimboloNaoPermiteEscrita(refSimbolo, simbolo.Nome));
             return Simbolo.SimboloIndefinido;
          }
       }
