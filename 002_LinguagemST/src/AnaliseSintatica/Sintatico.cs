@@ -1583,7 +1583,7 @@ namespace LinguagemST.AnaliseSintatica
         
         /// <summary>
         /// Type conversion keywords. Each token fixes a source and a destination type, with ANY as
-        /// the source for the generic forms. The argument is read with processarExpressao right
+        /// the source for the generic forms. The argument is read with processarExpressaoPrimaria right
         /// after the keyword, and no parenthesis token is matched here. A parenthesised argument is
         /// therefore parsed by processarOutraExpressao. The node takes the coordinate of the
         /// argument's last token.
@@ -1919,7 +1919,7 @@ namespace LinguagemST.AnaliseSintatica
             else return false;
 
             // Once a conversion keyword is consumed, an argument is mandatory.
-            if (!Casar(processarExpressao(out exp)))
+            if (!Casar(processarExpressaoPrimaria(out exp)))
                 return false;
 
             exp = new ExpressaoConversaoTipos(exp, dataTypeOrigem, dataTypeDestino, m_listaDeTokens.Ultimo.Coordenada);
