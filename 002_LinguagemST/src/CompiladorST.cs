@@ -166,7 +166,7 @@ namespace LinguagemST
 		{
 			// Declarations are generated first so that their symbols exist. Range checks for every
 			// memory operand in the symbol table come next, and the statements come last.
-			if (AnalisaSemantico && !ListaDeErros.TemErros)
+			if (AnalisaSemantico && !ListaDeErros.TemErros && decsVars != null && listaComandos != null)
 			{
 			    GeradorCodigo geradorCod = new GeradorCodigo(codigoIntermediario);
                 decsVars.GerarComando(geradorCod);
