@@ -347,7 +347,7 @@ namespace PelvaBex.Barramento
 		{
 			if(PossuiHardFlex())
 			{
-				if(m_modulo == null)
+				if(m_modulo == null || m_lstRelacoes.Count <= m_modulo.GetQtdTelas())
 					return "";
 				return ((KRelacaoBarrGrano)m_lstRelacoes[m_modulo.GetQtdTelas()]).GetNomeModulo();
 			}
@@ -358,7 +358,7 @@ namespace PelvaBex.Barramento
 		{
 			if(PossuiHardFlex())
 			{
-				if(m_modulo == null)
+				if(m_modulo == null || m_lstRelacoes.Count <= m_modulo.GetQtdTelas())
 					return 0;
 				return (byte)((KRelacaoBarrGrano)m_lstRelacoes[m_modulo.GetQtdTelas()]).GetIDModulo();
 			}
