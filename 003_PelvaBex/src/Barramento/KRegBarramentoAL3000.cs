@@ -220,10 +220,11 @@ namespace PelvaBex.Barramento
 		}
 		public override KRegistro Clone()
 		{
-			// The copy shares the hot-swap array, and its new ArrayList holds the same module
+			// The copy gets its own hot-swap array, and its new ArrayList holds the same module
 			// objects.
 			KRegBarramentoAL3000 regCopia = (KRegBarramentoAL3000)this.MemberwiseClone();
 			regCopia.m_lstModulosHw = (ArrayList)(m_lstModulosHw.Clone());
+			regCopia.m_isAHabilitaTrocaQuente = (bool[])(m_isAHabilitaTrocaQuente.Clone());
 			return regCopia; 
 	
 		}
