@@ -6,7 +6,7 @@
  * six-slot array. Both are indexed by a parameter number that GetNParamLinCol computes column by
  * column from a line and column inside the instruction's grid. Cross-reference building, operand
  * substitution and syntax checking all walk the leading slots of the operand array. Clone copies
- * both arrays but keeps the operand objects shared. Most public members are virtual so derived
+ * both arrays and the operand objects in them. Most public members are virtual so derived
  * instruction classes can replace them.
  */
 namespace PelvaBex.Compilador_Ladder
@@ -1197,9 +1197,7 @@ namespace PelvaBex.Compilador_Ladder
         public virtual void SubstituirDrabevex(Drabevex.KOpcoesSubstituicao opcoes)
         {
             // Applies the substitution to the stored operand objects themselves, not through
-            // SetOperInst. Because Clone shares operand objects, any change Substituir makes is
-            // also seen by instructions cloned from this one before the call. Operands of type
-            // toValTotal are skipped, as in XRefFull.
+            // SetOperInst. Operands of type toValTotal are skipped, as in XRefFull.
             for (int i = 0; i < m_iQtdParam; i++)
             {
                 if (m_opAParam[i].GetTipo() != Drabevex.KDrabevex.TipoDrabevex.AL_NOP)
@@ -1338,11 +1336,12 @@ namespace PelvaBex.Compilador_Ladder
 
             // MemberwiseClone keeps the runtime type and copies the id, the cached count and any
             // fields a derived class adds. The two arrays are then cloned, so SetOperInst or
-            // SetLigVerticalInst on the copy leaves the original's slots unchanged. Array.Clone is
-            // shallow, so both instructions keep pointing at the same KDrabevex objects until one
-            // replaces a slot.
+            // SetLigVerticalInst on the copy leaves the original's slots unchanged. Each non-null
+            // KDrabevex is cloned too, so the two instructions share no operand objects.
             cloneInst = (KInstrucao)this.MemberwiseClone();
             cloneInst.m_opAParam = (Drabevex.KDrabevex[])this.m_opAParam.Clone();
+            for (int i = 0; i < m_opAParam.Length; i++)
+                if (m_opAParam[i] != null) cloneInst.m_opAParam[i] = m_opAParam[i].Clone();
             cloneInst.m_ALigVertical = (bool[])this.m_ALigVertical.Clone();
 
             return (cloneInst);
@@ -1451,7 +1450,7 @@ namespace PelvaBex.Compilador_Ladder
         public void CopiarLigacoesVerticais(KInstrucao instrucaoDestino)
         {
             if (GetQtdLin() != instrucaoDestino.GetQtdLin()
-                && GetQtdCol() != instrucaoDestino.GetQtdCol())
+                || GetQtdCol() != instrucaoDestino.GetQtdCol())
             {
                 // The exception text names both ids so the mismatch can be traced from the message
                 // alone.
