@@ -664,6 +664,8 @@ namespace PelvaBex.Compilador_Ladder
             // procurarSkin call replaces it.
             KInstrucaoCHF instrClone = (KInstrucaoCHF)this.MemberwiseClone();
             instrClone.m_opAParam = (KDrabevex[])m_opAParam.Clone();
+            for (int iIdx = 0; iIdx < m_opAParam.Length; iIdx++)
+                if (m_opAParam[iIdx] != null) instrClone.m_opAParam[iIdx] = m_opAParam[iIdx].Clone();
             instrClone.m_ALigVertical = (bool[])m_ALigVertical.Clone();
             instrClone.m_RungDataParamChfIn = (KRungDataParamChf)m_RungDataParamChfIn.Clone();
             instrClone.m_RungDataParamChfOut = (KRungDataParamChf)m_RungDataParamChfOut.Clone();
