@@ -157,6 +157,7 @@ namespace PelvaBex.Comunicacao
 			this.m_isMonitoracaoCongelada = false;
 			// The thread is created here but started only by the first AddDrabevex.
 			m_ThreadMonitoracao = new Thread(new ThreadStart(loopMonitoracoes));
+			m_ThreadMonitoracao.IsBackground = true;
 
 		}
 
@@ -211,7 +212,11 @@ namespace PelvaBex.Comunicacao
 		{
             KPedidoMonitoracao pedido = new KPedidoMonitoracao(fop, endereco, handle );
 		
-			m_ListaPedidos.Add(pedido);
+			// A new list replaces the old one, so the polling thread never reads a list being
+			// changed.
+			ArrayList pedidos = new ArrayList(m_ListaPedidos);
+			pedidos.Add(pedido);
+			m_ListaPedidos = pedidos;
 		
 			// Registers the request's controller for forced-point reads unless it is already
 			// listed.
@@ -219,16 +224,16 @@ namespace PelvaBex.Comunicacao
 
 			// The first request starts the thread; the loop spins until it reports Running, so the
 			// thread is live when this returns.
-			if( m_ThreadMonitoracao.ThreadState == ThreadState.Unstarted )
+			if( estadoThread() == ThreadState.Unstarted )
 			{
 				m_ThreadMonitoracao.Start();		
 				// espera que a thread comece a rodar
-				while( m_ThreadMonitoracao.ThreadState != ThreadState.Running ) ;			
+				while( estadoThread() != ThreadState.Running ) ;			
 			}
         	
 			// A thread suspended after the list emptied is resumed for the new request.
-			if( m_ThreadMonitoracao.ThreadState == ThreadState.Suspended ||
-				m_ThreadMonitoracao.ThreadState == ThreadState.SuspendRequested )
+			if( estadoThread() == ThreadState.Suspended ||
+				estadoThread() == ThreadState.SuspendRequested )
 			{
 				m_ThreadMonitoracao.Resume();
 			}
@@ -263,22 +268,25 @@ namespace PelvaBex.Comunicacao
 			// Removes every request matching handle, address and range, so a request added twice
 			// is removed twice. i is stepped back after RemoveAt so the element moved into slot i
 			// is checked too.
-			for( int i = 0 ; i < m_ListaPedidos.Count ; i++)
+			ArrayList pedidos = new ArrayList(m_ListaPedidos);
+			for( int i = 0 ; i < pedidos.Count ; i++)
 			{
-				if(((KPedidoMonitoracao)m_ListaPedidos[i]).GetHandle() == handle &&
-					((KPedidoMonitoracao)m_ListaPedidos[i]).GetEnderecoCp().Equals(endereco) &&
-					((KPedidoMonitoracao)m_ListaPedidos[i]).GetFaixaDrabevex().Equals(fop))
+				if(((KPedidoMonitoracao)pedidos[i]).GetHandle() == handle &&
+					((KPedidoMonitoracao)pedidos[i]).GetEnderecoCp().Equals(endereco) &&
+					((KPedidoMonitoracao)pedidos[i]).GetFaixaDrabevex().Equals(fop))
 				{
-					m_ListaPedidos.RemoveAt(i);
+					pedidos.RemoveAt(i);
 					i--;
 				}
 			}
+			m_ListaPedidos = pedidos;
 
 			// With no requests left the thread is suspended and the method returns before the
 			// controller list is rebuilt.
 			if(m_ListaPedidos.Count < 1)
 			{
-                m_ThreadMonitoracao.Suspend();
+                if( estadoThread() != ThreadState.Unstarted )
+                    m_ThreadMonitoracao.Suspend();
                 return true;
 			}
 
@@ -296,18 +304,21 @@ namespace PelvaBex.Comunicacao
         public bool DelDrabevexsJanela(IntPtr handle )
 		{
 			// Same removal by handle alone, dropping all requests of one window.
-			for( int i = 0 ; i < m_ListaPedidos.Count ; i++)
+			ArrayList pedidos = new ArrayList(m_ListaPedidos);
+			for( int i = 0 ; i < pedidos.Count ; i++)
 			{
-				if(((KPedidoMonitoracao)m_ListaPedidos[i]).GetHandle() == handle)
+				if(((KPedidoMonitoracao)pedidos[i]).GetHandle() == handle)
 				{
-					m_ListaPedidos.RemoveAt(i);
+					pedidos.RemoveAt(i);
 					i--;
 				}
 			}
+			m_ListaPedidos = pedidos;
 
 			if(m_ListaPedidos.Count < 1)
 			{
-				m_ThreadMonitoracao.Suspend();
+				if( estadoThread() != ThreadState.Unstarted )
+					m_ThreadMonitoracao.Suspend();
 			}
 			
 			return true;
@@ -396,6 +407,11 @@ namespace PelvaBex.Comunicacao
 		#endregion
 
 		#region Métodos privados
+		private ThreadState estadoThread()
+		{
+			return m_ThreadMonitoracao.ThreadState & ~ThreadState.Background;
+		}
+
 		/// <summary>
 		/// Method to create the list of the monitored CPs, whose forced operands are read by the monitoring thread.
 		/// </summary>
@@ -420,7 +436,9 @@ namespace PelvaBex.Comunicacao
 				{
 					KListasPontosForcadosCP novo = new KListasPontosForcadosCP();
 					novo.m_endereco = pedido.GetEnderecoCp();
-					m_ListaPostosForcados.Add( novo );
+					ArrayList lista = new ArrayList(m_ListaPostosForcados);
+					lista.Add( novo );
+					m_ListaPostosForcados = lista;
 				}
 			}
 		}
@@ -476,14 +494,15 @@ namespace PelvaBex.Comunicacao
 			// held.
 			lock( m_ListaPedidos )
 			{
-				for(int i = 0 ; i < m_ListaPedidos.Count ; i++)
+				ArrayList pedidos = m_ListaPedidos;
+				for(int i = 0 ; i < pedidos.Count ; i++)
 				{
 					if( m_isMonitoracaoCongelada )
 					{	
 						return;	
 					}
 					
-					KPedidoMonitoracao pedido = (KPedidoMonitoracao)m_ListaPedidos[i];	
+					KPedidoMonitoracao pedido = (KPedidoMonitoracao)pedidos[i];	
 					KComunicacaoCP comunicacaoCp = new KComunicacaoCP(pedido.GetEnderecoCp());
 
 					// Reads into a Clone of the request's values and stores it back only on
@@ -515,9 +534,10 @@ namespace PelvaBex.Comunicacao
 		protected virtual void OnAtualizarJanelas(MonitoracaoEventosArgs e) 
 		{
 			// Nothing is raised while no window has subscribed.
-			if(m_EventoAtualizarJanelas != null)
+			EventoDrabevexMonitorado evento = m_EventoAtualizarJanelas;
+			if(evento != null)
 			{
-				m_EventoAtualizarJanelas(this, e);
+				evento(this, e);
 			}
 		}
 	
