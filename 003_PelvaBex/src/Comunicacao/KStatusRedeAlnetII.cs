@@ -281,7 +281,7 @@ namespace PelvaBex.Comunicacao
 		{
 			// The word is an index into a seven-entry table, e.g. 1 gives 1000. A value of 7 or
 			// more throws IndexOutOfRangeException.
-			get { return new int[] {2000, 1000, 5000, 250, 125, 64, 25}[m_wvel_com]; }
+			get { return new int[] {2000, 1000, 500, 250, 125, 64, 25}[m_wvel_com]; }
 		}
 
 		public UInt16 EnderecoEstacao
