@@ -62,7 +62,7 @@ namespace PelvaBex.Footer
 		    ushort wNumReg = 0;
 		   
 			//monta os registros
-			foreach (KRegFooter reg in m_Registro)
+			foreach (KRegFooter reg in m_Registro.ToArray())
 			{
 				// Status is skipped in this pass because it must be written last: it needs the
 				// final count and has to sit at the buffer's end, where Desmontar looks for it.
@@ -90,7 +90,7 @@ namespace PelvaBex.Footer
 			
 			wPosIn = (ushort)( iPos - wPosIn );
 			//monta o registro de status
-			foreach( KRegFooter reg in m_Registro )
+			foreach( KRegFooter reg in m_Registro.ToArray() )
 			{
 				if( reg.GetIdRegistro() == KRegFooter.IDRegistro.idRegStatus )
 				{
