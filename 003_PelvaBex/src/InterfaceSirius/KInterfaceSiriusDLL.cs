@@ -532,7 +532,7 @@ namespace PelvaBex.InterfaceSirius
             // Bytes 36 to 39 hold a 32-bit error value in little-endian order.
             Array.Copy(orionInfoVetor, 36, longErroCom, 0, 4);
             byte[] strOrionTimeStamp = new byte[32];
-            Array.Copy(orionInfoVetor, 42, strOrionTimeStamp, 0, 5);
+            Array.Copy(orionInfoVetor, 42, strOrionTimeStamp, 0, 32);
 
             orionInfo.byUnitecal = orionInfoVetor[0];
             orionInfo.by16Bits = orionInfoVetor[1];
@@ -746,13 +746,11 @@ namespace PelvaBex.InterfaceSirius
                 for (int i = 0; i < this.m_listaDeHOrionCanalEthernet.Count; i++)
                 {
                     KConexaoEthernet conexaoAtual = (KConexaoEthernet)(this.m_listaDeHOrionCanalEthernet[i]);
-                    // The mark is set before the IP test, so every entry scanned, not only the
-                    // match, counts as used for the next idle sweep.
-                    conexaoAtual.MarcarComoNaoOciosa();
                     // String == compares by value, so two addresses with the same IP text reuse
-                    // one connection.
+                    // one connection. Only the matching entry counts as used for the next idle sweep.
                     if (conexaoAtual.GetIP() == enderecoCP.GetIp())
                     {
+                        conexaoAtual.MarcarComoNaoOciosa();
                         return conexaoAtual.GetOrion();
                     }
                 }
