@@ -441,11 +441,14 @@ namespace PelvaBex.ModuloSW
             {
                 tipoModulo = KModulo.TipoModulo.ConfigurcaoEstendido;
             }
-			// The type is set before the number because SetNumeroModulo checks against it; the
-			// number setter's result is not used here.
+			// The type is set before the number because SetNumeroModulo checks against it; with
+			// consistency checking on, a rejected number fails the read.
 			SetTipoModulo(tipoModulo);
 			// consistir numero do modulo
-			SetNumeroModulo(pby[iCount++]);
+			if (!SetNumeroModulo(pby[iCount++]) && isConsistir)
+			{
+				return 0; // falhou
+			}
 			
 			// consistir nome do modulo
 			string strNome="";
