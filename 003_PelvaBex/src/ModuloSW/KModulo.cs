@@ -749,6 +749,8 @@ namespace PelvaBex.ModuloSW
             // Writes the layout shown above: a Documentacoes root, an Informacoes element with
             // version and beta, the common notes, then whatever the subclass writes.
             XmlTextWriter xmlw = new XmlTextWriter(strNomeArqDoc,Encoding.UTF8);
+            try
+            {
 
             // Passing true marks the XML declaration as standalone.
             xmlw.WriteStartDocument(true);
@@ -776,7 +778,11 @@ namespace PelvaBex.ModuloSW
             xmlw.WriteEndElement();
 
             xmlw.WriteEndDocument();
-            xmlw.Close();
+            }
+            finally
+            {
+                xmlw.Close();
+            }
 
             return true;
         }
