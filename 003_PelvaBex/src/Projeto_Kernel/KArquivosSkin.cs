@@ -82,12 +82,13 @@ namespace PelvaBex.Projeto_Kernel
 
         public static KArquivosSkin GetInstance()
         {
-            // The folder scan runs only on the first call; later calls return the same instance
-            // and its list.
+            // The folder scan runs until one call completes it; later calls return the same
+            // instance and its list.
             if (gerenciador == null)
             {
-                gerenciador = new KArquivosSkin();
-                gerenciador.preencheListaRapida();
+                KArquivosSkin novo = new KArquivosSkin();
+                novo.preencheListaRapida();
+                gerenciador = novo;
             }
 
             return gerenciador;
