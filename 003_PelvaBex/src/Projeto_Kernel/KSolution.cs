@@ -87,7 +87,7 @@ namespace PelvaBex.Projeto_Kernel
 		public bool Remove(int index)
 		{
 			// Indexes count in name order: with "A.mtxe" and "B.mtxe" held, index 1 is "B.mtxe".
-			if (index < m_listaPtojetos.Count)
+			if ( (index >= 0) && (index < m_listaPtojetos.Count) )
 			{
 				m_listaPtojetos.RemoveAt(index);
 				return true;
@@ -102,7 +102,7 @@ namespace PelvaBex.Projeto_Kernel
 		/// <returns>Instância do projeto, por default retorna null caso o projeto não seja localizado.</returns>
 		public KProjeto Get(int index)
 		{
-			if (index < m_listaPtojetos.Count)
+			if ( (index >= 0) && (index < m_listaPtojetos.Count) )
 			{
 				// GetByIndex returns the project at that sorted position.
 				return (KProjeto)m_listaPtojetos.GetByIndex(index);
