@@ -153,9 +153,15 @@ namespace PelvaBex.Tests
 				(int)tela.GetTeclaSel(), (int)tela.GetTeclaEsc(), (int)tela.GetCod1(), (int)tela.GetCod2(), (int)tela.GetCod3(), (int)tela.GetCod4(), (int)tela.GetCod5() });
 
 			KRegCamposSt campos = registro<KRegCamposSt>(lido, ID.idRegC2CamposIxmeria);
-			Assert.AreEqual(2, campos.GetQtdCampos());
+			// todas as colunas importadas voltam, tambem as vazias
+			Assert.AreEqual(255, campos.GetQtdCampos());
 			Assert.AreEqual(9, campos.GetMaiorTexto(0));
 			Assert.AreEqual(2, campos.GetQtdLinhas(1));
+
+			// o texto depois do ultimo tab tambem e uma coluna
+			KRegCamposSt semTab = new KRegCamposSt();
+			Assert.IsTrue(semTab.ImportarArquivo(arquivo("semtab.txt", "Campos", "x\tLIGA\tMOTOR")));
+			Assert.AreEqual(1, semTab.GetQtdLinhas(1));
 		}
 
 		[Test]

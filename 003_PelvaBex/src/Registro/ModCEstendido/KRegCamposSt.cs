@@ -218,7 +218,7 @@ namespace PelvaBex.Registro.ModCEstendido
                     // lines.
                     iInicCampo[i + 1] = tamBytes - RESERVA_REG_NAVEGACAO_ST - 3 * registrosTotais - 2;
                 }
-                // A field of width 0 adds no entry, so every later field moves down one index.
+                // A field of width 0 reads no bytes and adds an empty entry, keeping later indices.
                 if (iMaiorIndice[i] != 0) // tem que armazenar dados
                 {
                     // Bytes are read in sequence from iPos, so the offsets must describe fields
@@ -240,8 +240,8 @@ namespace PelvaBex.Registro.ModCEstendido
                         }
                         campo.SetElem(z, str);
                     }
-                    m_lstCampos.Add(campo.Clone());
                 }
+                m_lstCampos.Add(campo.Clone());
             }
             return iPos;
         }
@@ -379,10 +379,11 @@ namespace PelvaBex.Registro.ModCEstendido
                     iLinhaMem++;
                     iLinArq++;
 
-                    // Fails on the 1502nd row, when the counter passes MAX_LINHAS_POR_CAMPO + 1,
-                    // returning false with the rows read so far kept.
-                    if (iLinhaMem > MAX_LINHAS_POR_CAMPO + 1)
+                    // Fails on the 1501st row, when the counter passes MAX_LINHAS_POR_CAMPO,
+                    // returning false with the rows read so far cleared.
+                    if (iLinhaMem > MAX_LINHAS_POR_CAMPO)
                     {
+                        m_lstCampos.Clear();
                         fs.Close();
                         return (false);
                     }
@@ -394,8 +395,8 @@ namespace PelvaBex.Registro.ModCEstendido
 
         /// <summary>
         /// Returns the text before the next tab and cuts it and the tab off the line; with no tab
-        /// it returns empty and leaves the line, so text after the last tab is never taken: a line
-        /// a TAB b TAB c gives a, b, then empty.
+        /// it returns the rest of the line and leaves the line empty: a line
+        /// a TAB b TAB c gives a, b, then c.
         /// </summary>
         private string importarLinha(ref string strLinhaArquivo)
         {
@@ -403,7 +404,9 @@ namespace PelvaBex.Registro.ModCEstendido
             int iPosTab = strLinhaArquivo.IndexOf('\t');
             if (iPosTab == -1)
             {
-                return ("");
+                string strResto = strLinhaArquivo;
+                strLinhaArquivo = "";
+                return (strResto);
             }
             string strAuxCampo = strLinhaArquivo.Substring(0, iPosTab);
             strLinhaArquivo = strLinhaArquivo.Substring(iPosTab + 1, iLength - iPosTab - 1);
