@@ -43,6 +43,10 @@ namespace PelvaBex.Registro.ModuloC
             KCanalModbusEscravo rmesCopia =(KCanalModbusEscravo)this.MemberwiseClone();
             //clona as relações do escravo
             rmesCopia.m_rmeARelacoes = (KRelacaoModBusEscravo[])this.m_rmeARelacoes.Clone();
+            for (int i = 0; i < rmesCopia.m_rmeARelacoes.Length; i++)
+            {
+                rmesCopia.m_rmeARelacoes[i] = this.m_rmeARelacoes[i].Clone();
+            }
             return (rmesCopia);
         }
 
