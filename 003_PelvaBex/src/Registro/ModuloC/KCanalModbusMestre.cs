@@ -62,6 +62,10 @@ namespace PelvaBex.Registro.ModuloC
             // MemberwiseClone copies the fields, then baud rate and modem type are set again
             // through the base class setters so the copy carries the same values.
             KCanalModbusMestre pModbus = (KCanalModbusMestre)MemberwiseClone();
+            pModbus.m_fopOperSatusDiag = m_fopOperSatusDiag.Clone();
+            pModbus.m_fopOperDesabilitaRelacoes = m_fopOperDesabilitaRelacoes.Clone();
+            pModbus.m_ALista = new ArrayList();
+            foreach (KRelacaoModBusMestre rel in m_ALista) pModbus.m_ALista.Add(rel.Clone());
             pModbus.SetBaudRate(GetBaudRate());
             pModbus.SetTipoModem(GetTipoModem());
             return pModbus;
@@ -178,7 +182,7 @@ namespace PelvaBex.Registro.ModuloC
                             if ( pRel.GetFaixaOrigem().IsFaixaSobrePoe(pRelProx.GetFaixaOrigem()))
                             {
                                 strMsg = KStringTable.GetInstance().GetString("IDS_ERRO_MODBUS_MESTRE_RELACAO_OPER_OUTRA_RELACAO");
-                                strMsg = String.Format(strMsg, m_byCanalSerial+1, i, strDstDesenv, strStsDesenv, r);
+                                strMsg = String.Format(strMsg, m_byCanalSerial+1, i, strStsDesenv, strStsDesenv, r);
                                                                 
                                 pOcorrModBus.SetDescricao(strMsg);
                                 ocorrLista.Add(pOcorrModBus);
