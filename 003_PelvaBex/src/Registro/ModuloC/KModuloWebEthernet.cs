@@ -99,6 +99,11 @@ namespace PelvaBex.Registro.ModuloC
 				return false;
 			}
 
+			if ( fs.Length > UInt16.MaxValue )
+			{
+				fs.Close();
+				return false;
+			}
 			UInt16 wTam = (UInt16)fs.Length;
 			m_pbyArquivo = new byte[wTam];
 			if ( wTam != fs.Read( m_pbyArquivo, 0, wTam ) )
@@ -248,6 +253,10 @@ namespace PelvaBex.Registro.ModuloC
 			//	A partir daqui pesquisar o registro de resumo de configuração
 			iPos = buscarPosicaoRegistro( ID_REGISTRO_RESUMO_CONFIG, pby,
 				tpm1_iTamKBcalho, tpm1_wTamAreaNaoCripto );
+			if ( iPos == 0 )
+			{
+				return 0;
+			}
 
 			return desmontarRegistro( ref pby, iPos );
 		}
