@@ -376,6 +376,9 @@ namespace PelvaBex.Registro.ModuloC
             reg.m_SerialComII		= (KConfigAlnetI) m_SerialComII.Clone();
             reg.m_SerialComIII		= (KConfigAlnetI) m_SerialComIII.Clone();
 			reg.m_cfgAlnetII		= m_cfgAlnetII.Clone();
+			reg.m_byAEnderecoIP		= (byte[]) m_byAEnderecoIP.Clone();
+			reg.m_byAGatewayDefault	= (byte[]) m_byAGatewayDefault.Clone();
+			reg.m_byAMascaraSubRede	= (byte[]) m_byAMascaraSubRede.Clone();
 
 			return reg;
 		}	
