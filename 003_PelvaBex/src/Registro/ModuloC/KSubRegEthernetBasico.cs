@@ -118,7 +118,11 @@ namespace PelvaBex.Registro.ModuloC
 		//
 		public override KSubRegistroInterfaceEthernet Clone()
 		{
-			return (KSubRegEthernetBasico)this.MemberwiseClone();
+			KSubRegEthernetBasico clone = (KSubRegEthernetBasico)this.MemberwiseClone();
+			clone.m_byAEnderecoIP = (byte[])m_byAEnderecoIP.Clone();
+			clone.m_byAMascaraSubRede = (byte[])m_byAMascaraSubRede.Clone();
+			clone.m_byAGatewayDefault = (byte[])m_byAGatewayDefault.Clone();
+			return clone;
 		}
 		//============================ F I M  P U B L I C =====================================
 
