@@ -105,9 +105,13 @@ namespace PelvaBex.Registro.ModuloC
 		public override KSubRegistroInterfaceEthernet Clone()
 		{
 			KSubRegModBusCliente modEth = (KSubRegModBusCliente)this.MemberwiseClone();
-			// ArrayList.Clone copies the list but not the relation objects, so both lists hold the
-			// same relation instances.
+			// ArrayList.Clone copies the list but not the relation objects, so each relation is
+			// cloned as well.
 			modEth.m_lstRelacoes = (ArrayList)m_lstRelacoes.Clone();
+			for ( int i=0; i<m_lstRelacoes.Count; i++ )
+			{
+				modEth.m_lstRelacoes[i] = ((KRelacaoModBusCliente)m_lstRelacoes[i]).Clone();
+			}
 			return modEth;
 		}
 
@@ -141,13 +145,13 @@ namespace PelvaBex.Registro.ModuloC
 				{
 					if ( relacao_.GetNumero() == relacao.GetNumero() )
 					{
-						// A write-and-read entry is removed together with the next entry, and only
-						// if that one is also fmbEscreveLeNWordSaida. For numbers [3, 5, 6], where
-						// 5 and 6 are a pair, removing 5 deletes indexes 1 and 2. Removing 6 at
-						// the end returns false.
+						// A write-and-read entry that is first of its pair is removed together with
+						// the next entry, and only if that one is also fmbEscreveLeNWordSaida. For
+						// numbers [3, 5, 6], where 5 and 6 are a pair, removing 5 deletes indexes 1
+						// and 2. Removing 6, the second of the pair, returns false.
 						if( relacao_.GetFuncao()== KRelacaoModBusMestre.FuncaoModBus.fmbEscreveLeNWordSaida )
 						{
-							if ( i < (m_lstRelacoes.Count-1) )
+							if ( i < (m_lstRelacoes.Count-1) && isPrimeiraRelacaoEscreveLeNWord( relacao_.GetNumero() ) )
 							{
 								relacao_ = m_lstRelacoes[i+1] as KRelacaoModBusCliente;
 								if ( relacao_.GetFuncao() == KRelacaoModBusMestre.FuncaoModBus.fmbEscreveLeNWordSaida )
