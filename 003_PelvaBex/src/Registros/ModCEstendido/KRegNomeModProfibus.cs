@@ -166,9 +166,14 @@ namespace PelvaBex.Registros.ModCEstendido
 
         public override KRegistro Clone()
         {
-            // MemberwiseClone leaves the clone sharing m_strANomeModulos with the copied register,
-            // so LimparLista or AdicionarModulo on either one changes both.
+            // MemberwiseClone would leave the clone sharing m_strANomeModulos with the copied
+            // register, so the clone gets its own copy of the names.
             KRegNomeModProfibus clone = (KRegNomeModProfibus)this.MemberwiseClone();
+            clone.m_strANomeModulos = new StringCollection();
+            foreach (string nome in m_strANomeModulos)
+            {
+                clone.m_strANomeModulos.Add(nome);
+            }
             return (KRegistro)(clone);
         }
 
