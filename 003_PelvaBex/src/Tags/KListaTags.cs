@@ -78,7 +78,8 @@ namespace PelvaBex.Tags
 			// Each line must hold an operand, a tag and a description, split by the separator
 			// found for that line. The first line that fails any step ends the import with false
 			// and leaves the tags already added in place.
-			StreamReader reader = new StreamReader(strPath);
+			using(StreamReader reader = new StreamReader(strPath))
+			{
 			while(reader.Peek() > -1)
 			{
 				string      strLinha;
@@ -142,6 +143,7 @@ namespace PelvaBex.Tags
 					}
 					break;
 				}
+			}
 			}
 			return true;
 		}
@@ -268,8 +270,14 @@ namespace PelvaBex.Tags
       // With no resolver, loading does not fetch external DTDs or entities that the file
       // references.
       doc.XmlResolver = null;
-      doc.Load(fs);
-      fs.Close();
+      try
+      {
+        doc.Load(fs);
+      }
+      finally
+      {
+        fs.Close();
+      }
 
       // The current tags are dropped only after the document has parsed, so a load that throws
       // before this point keeps them.
