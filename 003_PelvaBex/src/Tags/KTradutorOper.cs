@@ -232,7 +232,7 @@ namespace PelvaBex.Tags
 
 			//testa se é uma tag generica (Tag[std])
 			string strTag;
-			if(str.Length > 0 && str[str.Length - 1] == ']')
+			if(str.Length > 0 && str[str.Length - 1] == ']' && str.IndexOf("[") >= 0)
 			{
 				strTag = str.Substring(0, str.IndexOf("["));
 				tag = KSolution.GetInstance().Get(0).GetListaTags().GetTag(strTag);
