@@ -101,15 +101,25 @@ namespace PelvaBex.Verificador
 						if ((Referencia1.TipoOcorrencia != KOcorrVerificacaoUnit.TipoOcorrVerific.tovIndefinido)||(Referencia2.TipoOcorrencia != KOcorrVerificacaoUnit.TipoOcorrVerific.tovIndefinido))
 						{
 							// The severity is chosen from both entries. If the first is
-							// tovIndefinido or tovWarning, the second entry's type is used; for
-							// example, tovWarning followed by tovErro gives tovErro. If the first
-							// is tovErro, the result is tovErro. For tovWarningCritico no case
-							// matches, and the occurrence keeps the type it already had.
+							// tovIndefinido or tovWarning, the second entry's type is used unless it
+							// is tovIndefinido; for example, tovWarning followed by tovErro gives
+							// tovErro. If the first is tovErro, the result is tovErro. For
+							// tovWarningCritico the result is tovErro when the second is tovErro,
+							// otherwise tovWarningCritico.
 							switch (Referencia1.TipoOcorrencia)
 							{
 								case KOcorrVerificacaoUnit.TipoOcorrVerific.tovIndefinido:
 								case KOcorrVerificacaoUnit.TipoOcorrVerific.tovWarning:
-									ocorrencia.SetTipo(Referencia2.TipoOcorrencia);
+									if (Referencia2.TipoOcorrencia != KOcorrVerificacaoUnit.TipoOcorrVerific.tovIndefinido)
+										ocorrencia.SetTipo(Referencia2.TipoOcorrencia);
+									else
+										ocorrencia.SetTipo(Referencia1.TipoOcorrencia);
+									break;
+								case KOcorrVerificacaoUnit.TipoOcorrVerific.tovWarningCritico:
+									if (Referencia2.TipoOcorrencia == KOcorrVerificacaoUnit.TipoOcorrVerific.tovErro)
+										ocorrencia.SetTipo(KOcorrVerificacaoUnit.TipoOcorrVerific.tovErro);
+									else
+										ocorrencia.SetTipo(KOcorrVerificacaoUnit.TipoOcorrVerific.tovWarningCritico);
 									break;
 								case KOcorrVerificacaoUnit.TipoOcorrVerific.tovErro:
 									ocorrencia.SetTipo(KOcorrVerificacaoUnit.TipoOcorrVerific.tovErro);
