@@ -209,7 +209,7 @@ namespace LinguagemST.Simbolos
 
         /// <summary>
         /// Any of ANY, ANY_NUM, ANY_INT or ANY_BIT accepts an integer literal whatever its value;
-        /// other targets are judged by m_baseType.
+        /// other targets are judged by m_baseType, or by an implicit conversion when it is null.
         /// </summary>
         public override bool EhCompativel(DataType dataType)
         {
@@ -218,6 +218,8 @@ namespace LinguagemST.Simbolos
                 return false;
             else if (baseType.EhANY || baseType.EhANY_NUM || baseType.EhANY_INT || baseType.EhANY_BIT)
                 return true;
+            else if (m_baseType == null)
+                return this.PodeConverterImplicitoPara(baseType);
             else
                 return m_baseType.EhCompativel(baseType);
         }
