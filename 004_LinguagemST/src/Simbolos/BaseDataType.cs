@@ -253,15 +253,17 @@ namespace LinguagemST.Simbolos
 
                     switch (baseTypeIn.Tipo)
                     {
-                        // Only these four groups pass, so an instance tagged ANY_NUM gives false
+                        // Only these five groups pass, so an instance tagged ANY_NUM gives true
                         // against ANY.
                         case IecDataType.ANY:       return tipoGenerico == IecDataType.ANY
                                                         || tipoGenerico == IecDataType.ANY_INT
                                                         || tipoGenerico == IecDataType.ANY_REAL
-                                                        || tipoGenerico == IecDataType.ANY_BIT;
+                                                        || tipoGenerico == IecDataType.ANY_BIT
+                                                        || tipoGenerico == IecDataType.ANY_NUM;
 
                         case IecDataType.ANY_NUM:   return tipoGenerico == IecDataType.ANY_REAL
-                                                        || tipoGenerico == IecDataType.ANY_INT;
+                                                        || tipoGenerico == IecDataType.ANY_INT
+                                                        || tipoGenerico == IecDataType.ANY_NUM;
 
                         case IecDataType.ANY_INT:   return tipoGenerico == IecDataType.ANY_INT;
                       
