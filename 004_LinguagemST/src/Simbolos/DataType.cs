@@ -90,7 +90,7 @@ namespace LinguagemST.Simbolos
 
                     return testarBinario(BaseDataType.ANY_NUM, dataTypeOper2);
 
-                case TipoDeOperacao.MOD: return testarBinario(BaseDataType.ANY_NUM, dataTypeOper2);
+                case TipoDeOperacao.MOD: return testarBinario(BaseDataType.ANY_INT, dataTypeOper2);
 
                 // EXPT needs only an integer exponent and a numeric base, and the result keeps the
                 // base's type with no widening.
