@@ -253,8 +253,8 @@ namespace LinguagemST.CodigoIntermediarios
         /// These combine a bit into the carry flag C. The N variants differ only by the "/" prefix,
         /// which in 8051-family syntax uses the complement of the named bit as the operand.
         /// </summary>
-        public void InserirANDbit(string strBit) { inserirNoCodigo(string.Format("AND     C,{0}", strBit)); }
-        public void InserirNANDbit(string strBit) { inserirNoCodigo(string.Format("AND     C,/{0}", strBit)); }
+        public void InserirANDbit(string strBit) { inserirNoCodigo(string.Format("ANL     C,{0}", strBit)); }
+        public void InserirNANDbit(string strBit) { inserirNoCodigo(string.Format("ANL     C,/{0}", strBit)); }
         public void InserirORbit(string strBit) { inserirNoCodigo(string.Format("ORL     C,{0}", strBit)); }
         public void InserirNORbit(string strBit) { inserirNoCodigo(string.Format("ORL     C,/{0}", strBit)); }
 
