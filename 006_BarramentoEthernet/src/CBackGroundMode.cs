@@ -64,16 +64,21 @@ namespace Barramento_Ethernet
             m_listaParams = listaParams;
 
             // Each step's result is ANDed in, so one failed step makes the log record 0 while the
-            // later steps still run.
+            // later steps still run; the configuration is saved only if it was read.
             bool isResultOk = false;
 
             setFileNames();
 
             isResultOk = carregarArquivoRegistro();
+            bool isRegistroOk = isResultOk;
             if (!isEqualizar)
             {
-                isResultOk &= carregarArquivoBarramento();
-                gerarBarramento();
+                bool isBarramentoOk = carregarArquivoBarramento();
+                isResultOk &= isBarramentoOk;
+                if (isBarramentoOk)
+                {
+                    gerarBarramento();
+                }
             }
 
             ComunicacaoParams comunicacaoParams = new ComunicacaoParams();
@@ -107,7 +112,10 @@ namespace Barramento_Ethernet
                     }
                 }
             }
-            isResultOk &= salvarArquivoRegistro();
+            if (isRegistroOk)
+            {
+                isResultOk &= salvarArquivoRegistro();
+            }
             this.WriteLog(isResultOk);
         }
 
@@ -120,12 +128,17 @@ namespace Barramento_Ethernet
         }
 
         /// <summary>
-        /// Parses the raw file bytes into a fresh KRegInterfaceEthernet; always returns true.
+        /// Parses the raw file bytes into a fresh KRegInterfaceEthernet; returns false when the
+        /// file cannot be read.
         /// </summary>
         private bool carregarArquivoRegistro()
         {
             byte[] data = lerArquivoRegistro();
             this.m_interfaceEthernet = new KRegInterfaceEthernet();
+            if (data == null)
+            {
+                return false;
+            }
             this.m_interfaceEthernet.Desmonta(ref data);
             return true;
         }
@@ -232,6 +245,10 @@ namespace Barramento_Ethernet
             {
                 line = stringReader.ReadLine();
                 int nIndex = line.IndexOf(",");
+                if (nIndex < 0)
+                {
+                    continue;
+                }
                 int nNum = Convert.ToInt16(line.Substring(0, nIndex));
                 nIndex = nIndex + 1;
                 string barra = line.Substring(nIndex, line.Length - nIndex).Trim();
