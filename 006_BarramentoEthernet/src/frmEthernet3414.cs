@@ -406,6 +406,7 @@ namespace Barramento_Ethernet
 				modBus = frm.GetSubRegModbus();
 				m_cfgInterfaceEthernet3414.SetSubRegistro(modBus);
 			}
+			frm.Dispose();
 		}
 
 		/// <summary>
@@ -423,6 +424,7 @@ namespace Barramento_Ethernet
 				subReg = frm.GetSubReg();
 				m_cfgInterfaceEthernet3414.SetSubRegistro(subReg);
 			}
+			frm.Dispose();
 		}
 
 		private void m_btnModBusCliente_Click(object sender, System.EventArgs e)
@@ -440,6 +442,7 @@ namespace Barramento_Ethernet
 				subReg = frm.GetSubReg();
 				m_cfgInterfaceEthernet3414.SetSubRegistro(subReg);
 			}
+			frm.Dispose();
 		}
 
 		private void m_btnModBusServidor_Click(object sender, System.EventArgs e)
@@ -457,6 +460,7 @@ namespace Barramento_Ethernet
 				subReg = frm.GetSubReg();
 				m_cfgInterfaceEthernet3414.SetSubRegistro(subReg);
 			}
+			frm.Dispose();
 		}
 
 		/// <summary>
