@@ -306,8 +306,10 @@ namespace Barramento_Ethernet
 					} 
 				} 
 
+				setModificado(true);
 				MontaLista();
 			}
+			frm.Dispose();
 		}
 
 		private void m_btnRemover_Click(object sender, System.EventArgs e)
@@ -318,6 +320,7 @@ namespace Barramento_Ethernet
 			if ( rel != null )
 			{
 				m_SubRegModBusServidor.RemoverRelacao(rel);
+				setModificado(true);
 			}
 
 			MontaLista();
