@@ -186,6 +186,11 @@ namespace Drabevex
 			// Hooks ValueChanged and Leave on the new control and shows the current size in it.
 			set
 			{
+				if (m_nudQuantidade != null)
+				{
+					m_nudQuantidade.ValueChanged -= new EventHandler(this.m_nudQuantidade_ValueChanged);
+					m_nudQuantidade.Leave	-= new EventHandler(this.m_nudQuantidade_ValueChanged);
+				}
 				m_nudQuantidade = value;
 				if (m_nudQuantidade != null)
 				{
