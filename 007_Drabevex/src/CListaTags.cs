@@ -161,8 +161,8 @@ namespace Drabevex
 		}
 
 		/// <summary>
-		/// Uses the first entry whose operand is equal. If that entry's name is empty, the search
-		/// stops and reports not found instead of looking further.
+		/// Uses the first entry whose operand is equal. If that entry's name is empty and
+		/// isForcarRetorno is false, the search stops and reports not found instead of looking further.
 		/// </summary>
 		public KTag GetTagDrabevex( KDrabevex oper, out string strErro, bool isForcarRetorno )
 		{
@@ -171,7 +171,7 @@ namespace Drabevex
 			{
 				if(item.GetDrabevex().Equals(oper))
 				{
-					if (item.GetTag() == "")
+					if (item.GetTag() == "" && !isForcarRetorno)
 						break;
 					else
 						return item.Clone();
