@@ -110,7 +110,7 @@ namespace Drabevex {
             // The count of whole operands in the input may not exceed the number of values. Value
             // i then reads the bytes from offset i*iQtdBytesOper up to the next multiple: with 2
             // bytes per operand, value 3 takes bytes 6 and 7.
-            if ((byValores.Length / iQtdBytesOper) > m_ArrayListValorDrabevex.Count) {
+            if (((byValores.Length / iQtdBytesOper) > m_ArrayListValorDrabevex.Count) || (byValores.Length < (m_ArrayListValorDrabevex.Count * iQtdBytesOper))) {
                 return false;
             }
             else {
