@@ -376,6 +376,7 @@ namespace Barramento_Ethernet
 					&& (iNumPar >= KSubRegModBusCliente.NUMERO_MAXIMO_RELACAO || m_SubRegModBusCliente.GetRelacao(iNumPar) != null))
 				{
 					MessageBox.Show("A relação " + iNumPar + " precisa estar livre para o par de leitura/escrita.");
+					editRelacao.Dispose();
 					return;
 				}
 				// A false return from InserirRelacao leads to the update path below instead of the
@@ -429,6 +430,7 @@ namespace Barramento_Ethernet
 				// insert, set or removal made above.
 				MontaLista();
 			}
+			editRelacao.Dispose();
 		}
 
 		/// <summary>
