@@ -453,6 +453,7 @@ namespace Barramento_Ethernet
 				cfgInterfaceEthernet = formEthernet.GetRegistro();
 				this.m_interfaceEthernet.SetInterfaceEthernet(cfgInterfaceEthernet);
 			}
+			formEthernet.Dispose();
 		}
 
 		/// <summary>
@@ -482,6 +483,7 @@ namespace Barramento_Ethernet
 				cfgInterfaceEthernet = formEthernet.GetRegistro();
 				this.m_interfaceEthernet.SetInterfaceEthernet(cfgInterfaceEthernet);
 			}
+			formEthernet.Dispose();
 		}
 
 		/// <summary>
@@ -491,6 +493,10 @@ namespace Barramento_Ethernet
 		{
 			byte[] bytesArqReg = lerArquivoRegistro();
 			this.m_interfaceEthernet = new KRegInterfaceEthernet();	
+			if (bytesArqReg == null)
+			{
+				return false;
+			}
 
 			this.m_interfaceEthernet.Desmonta(ref bytesArqReg);		
 			
