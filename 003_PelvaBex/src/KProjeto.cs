@@ -912,8 +912,14 @@ namespace PelvaBex
 			// A null resolver stops XmlDocument from loading external resources such as DTDs while
 			// reading the file.
 			xmlDoc.XmlResolver = null;
-			xmlDoc.Load(file);
-			file.Close();
+			try
+			{
+				xmlDoc.Load(file);
+			}
+			finally
+			{
+				file.Close();
+			}
 
 			XmlNodeList xmlNodeList;
 			
