@@ -125,5 +125,29 @@ namespace LinguagemST.Tests
 			Assert.AreEqual(CodigoDeErro.NumeroParametrosSaidaInvalido, erro.Codigo);
 			Assert.AreEqual(CStringTable.GetInstance().GetString("IDS_NUMERO_PARAMETROS_SAI_INVALIDO"), erro.Descricao);
 		}
+
+		[Test, Timeout(10000)]
+		public void SublinhadoSemLetraEAtIncompativelComValorTerminamComOErro()
+		{
+			// um '_' sozinho ou no fim de um nome travava o léxico; AT incompatível com valor inicial lançava exceção
+			string[] strFontes = { Fontes.Programa("\tx : INT;", "\tx := _;"), Fontes.Programa("\tx_ : INT;", "\t;"),
+				Fontes.Programa("\ta AT %M0010 : DINT := 5;", "\t;") };
+			CodigoDeErro[] codigos = { CodigoDeErro.SimboloInvalido, CodigoDeErro.SimboloInvalido, CodigoDeErro.DrabevexCpIncompativelComTipo };
+			for (int i = 0; i < strFontes.Length; i++)
+			{
+				CompiladorST compilador = new CompiladorST();
+				Fontes.Xml(compilador, strFontes[i]);
+				Assert.AreEqual(codigos[i], compilador.GetErros()[0].Codigo);
+			}
+		}
+
+		[Test]
+		public void ElsifEConversaoAntesDeUmOperadorCompilam()
+		{
+			CompiladorST compilador = new CompiladorST();
+			Fontes.Xml(compilador, Fontes.Programa("\tx : INT;\n\tr : REAL;",
+				"\tIF INT_TO_REAL(x) > 1.5 THEN x := 1; ELSIF x < 0 THEN x := 2; END_IF;"));
+			Assert.AreEqual(0, compilador.GetErros().Length);
+		}
 	}
 }
