@@ -53,6 +53,9 @@ namespace Barramento_Ethernet.Tests
 				"MessageBoxForm", FecharMensagem);
 			Assert.AreEqual(new[] { "Arquivo de Barramento não encontrado." }, Mensagens.ToArray());
 			Assert.AreEqual("0", File.ReadAllText(Log).Trim());
+			// sem barramento a configuracao gravada fica como estava
+			KRegInterfaceEthernet reg = LerRegistro(Arq("Registro.reg"));
+			Assert.AreEqual(new[] { 2, 4, 5 }, Enumerable.Range(0, 16).Where(i => reg.GetInterfaceEthernet(i) != null).ToArray());
 		}
 
 		[Test]
