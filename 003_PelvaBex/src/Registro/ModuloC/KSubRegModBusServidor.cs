@@ -154,9 +154,12 @@ namespace PelvaBex.Registro.ModuloC
         public override KSubRegistroInterfaceEthernet Clone()
         {
             KSubRegModBusServidor newObj = (KSubRegModBusServidor)this.MemberwiseClone();
-            // ArrayList.Clone copies only the list, so the new object holds the same relation
-            // objects as the original.
+            // ArrayList.Clone copies only the list, so each relation is then cloned as well.
             newObj.m_lstRelacoes = (System.Collections.ArrayList)this.m_lstRelacoes.Clone();
+            for (int i = 0; i < m_lstRelacoes.Count; i++)
+            {
+                newObj.m_lstRelacoes[i] = ((KRelacaoModBusServidor)m_lstRelacoes[i]).Clone();
+            }
             return newObj;
         }
 
