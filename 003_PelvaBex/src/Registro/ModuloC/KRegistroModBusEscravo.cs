@@ -129,6 +129,8 @@ namespace PelvaBex.Registro.ModuloC
 			// The list is copied, so adding or removing channels on the clone leaves this record's
 			// list unchanged.
 			reg.m_Canais = (System.Collections.ArrayList) m_Canais.Clone();
+			for(int iCanal = 0; iCanal < m_Canais.Count; iCanal++)
+				reg.m_Canais[iCanal] = ((KCanalModbusEscravo)m_Canais[iCanal]).Clone();
 
 			return reg;
 		}
