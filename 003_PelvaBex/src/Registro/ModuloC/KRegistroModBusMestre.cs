@@ -126,6 +126,10 @@ namespace PelvaBex.Registro.ModuloC
             // The copy gets its own list, so adding or removing channels in one leaves the other's
             // list as it is.
             rmmCopia.m_Canais = (ArrayList )this.m_Canais.Clone();
+            for (int i = 0; i < m_Canais.Count; i++)
+            {
+                rmmCopia.m_Canais[i] = ((KCanalModbusMestre)m_Canais[i]).Clone();
+            }
             return (rmmCopia);
         }
 
