@@ -326,13 +326,14 @@ namespace PelvaBex.Registro.ModuloC
         }
 
         /// <summary>
-        /// The interface list is copied, but ArrayList.Clone is shallow, so both registers refer to
-        /// the same interface objects until one of them is replaced.
+        /// The interface list is copied, and each interface in it is cloned as well.
         /// </summary>
         public override KRegistro Clone()
         {
             KRegInterfaceEthernet reg = (KRegInterfaceEthernet)this.MemberwiseClone();
             reg.m_ListaInterfaces = (ArrayList)this.m_ListaInterfaces.Clone();
+            for(int i = 0; i < m_ListaInterfaces.Count; ++i)
+                reg.m_ListaInterfaces[i] = ((KConfigInterfaceEthernet)m_ListaInterfaces[i]).Clone();
 
             return reg;
         }
@@ -678,13 +679,14 @@ namespace PelvaBex.Registro.ModuloC
         }
 
         /// <summary>
-        /// Copies the sub-register list but not the sub-registers themselves; that is why
-        /// GetSubRegistro and SetSubRegistro clone each one.
+        /// Copies the sub-register list and clones each sub-register in it.
         /// </summary>
         public KConfigInterfaceEthernet Clone()
         {
             KConfigInterfaceEthernet config = (KConfigInterfaceEthernet)this.MemberwiseClone();
             config.m_ListaSubRegistros = (ArrayList)this.m_ListaSubRegistros.Clone();
+            for(int i = 0; i < m_ListaSubRegistros.Count; ++i)
+                config.m_ListaSubRegistros[i] = ((KSubRegistroInterfaceEthernet)m_ListaSubRegistros[i]).Clone();
             
             return config;
         }
