@@ -110,6 +110,14 @@ namespace PelvaBex.Tests
 			Assert.AreEqual(KRegFtStatus.TipoAssembly.taAssembly, lido.GetTipoAssembly());
 			CollectionAssert.AreEqual(pby, montar(lido));
 
+			// alterado depois de enviado, o modulo perde o momento do envio
+			Assert.IsTrue(lido.RegistraMomentoEnvio());
+			byte[] pbyEnviado = montar(lido);
+			CollectionAssert.AreNotEqual(new byte[4], new ArraySegment<byte>(pbyEnviado, pbyEnviado.Length - 20, 4));
+			Assert.IsTrue(lido.SetVersao("2.4"));
+			byte[] pbyAlterado = montar(lido);
+			CollectionAssert.AreEqual(new byte[4], new ArraySegment<byte>(pbyAlterado, pbyAlterado.Length - 20, 4));
+
 			// um byte alterado quebra o checksum
 			pby[20] ^= 0xFF;
 			Assert.IsFalse(new KModuloAssembly().Desmontar(ref pby));
