@@ -289,6 +289,15 @@ namespace PelvaBex.Tests
 				Assert.AreEqual(55, numero(fila.GetFaixaValoresDrabevex(new KFaixaDrabevex("%M0020", 2), endereco).GetValor(0).GetValor()));
 				Assert.AreEqual(texto("%E0001") + "=3 ", pontos(fila.GetPontosForcados(endereco)));
 
+				// CPs novos incluidos com a thread lendo os forcados nao a encerram
+				for (int i = 0; i < 5; i++)
+				{
+					Assert.IsTrue(fila.AddDrabevex(new KDrabevex("%M0030"), ethernet("10.0.1." + i), janela));
+					Thread.Sleep(20);
+				}
+				lido.Reset();
+				Assert.IsTrue(lido.WaitOne(5000));
+
 				fila.PauseMonitoracao(true);
 				Thread.Sleep(100);
 				int iParado = iEventos;
@@ -309,7 +318,7 @@ namespace PelvaBex.Tests
 		public void PontosForcadosRespondemComAFilaSuspensa()
 		{
 			// retirados os pedidos a thread fica suspensa, talvez no meio da leitura dos forcados.
-			// O mesmo CP do teste da fila: um CP novo incluido com a thread rodando a encerra.
+			// O mesmo CP do teste da fila.
 			KEnderecoCP endereco = ethernet("10.0.0.7");
 			KFilaMonitoracao fila = KFilaMonitoracao.GetInstance();
 			IntPtr janela = new IntPtr(25);
