@@ -10,7 +10,7 @@ using IE = PelvaBex.Registro.ModuloC.KConfigInterfaceEthernet.InterfaceEthernet;
 
 namespace Barramento_Ethernet.Tests
 {
-	/// <summary>Jobs 2 and 3: background mode `reg bus com x BACK` and equalize mode `reg com BACK`.</summary>
+	/// <summary>Background mode `reg bus com x BACK` and equalize mode `reg com BACK`.</summary>
 	[TestFixture, Apartment(ApartmentState.STA)]
 	public class FundoTests
 	{

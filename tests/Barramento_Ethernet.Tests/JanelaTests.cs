@@ -10,7 +10,7 @@ using SR = PelvaBex.Registro.ModuloC.KSubRegistroInterfaceEthernet.SubRegistroEt
 
 namespace Barramento_Ethernet.Tests
 {
-	/// <summary>Job 1: window mode `reg bus com octet modC`.</summary>
+	/// <summary>Window mode `reg bus com octet modC`.</summary>
 	[TestFixture, Apartment(ApartmentState.STA)]
 	public class JanelaTests
 	{

@@ -5,7 +5,7 @@ using NUnit.Framework;
 
 namespace Drabevex.Tests
 {
-	// Job 7: the spin boxes in a form
+	// The spin boxes in a form
 	[TestFixture, Apartment(ApartmentState.STA)]
 	public class ControlTests
 	{

@@ -3,7 +3,7 @@ using NUnit.Framework;
 
 namespace Drabevex.Tests
 {
-	// Job 4: operands
+	// Operands
 	[TestFixture]
 	public class OperandTests
 	{

@@ -3,7 +3,7 @@ using NUnit.Framework;
 
 namespace Drabevex.Tests
 {
-	// Job 6: tags
+	// Tags
 	[TestFixture]
 	public class TagTests
 	{

@@ -4,7 +4,7 @@ using B = Drabevex.KValorDrabevex.BaseNumerica;
 
 namespace Drabevex.Tests
 {
-	// Job 5: values and ranges
+	// Values and ranges
 	[TestFixture]
 	public class ValueTests
 	{

@@ -6,7 +6,7 @@ using NUnit.Framework;
 
 namespace LinguagemST.Tests
 {
-	// Job 12: texto assembly 80251 de um programa e de um módulo função
+	// Texto assembly 80251 de um programa e de um módulo função
 	[TestFixture]
 	public class AssemblyTests
 	{

@@ -10,7 +10,7 @@ using NUnit.Framework;
 
 namespace LinguagemST.Tests
 {
-	// Jobs 10, 11 e 13: compilar um módulo, código intermediário XML, listagens em XML
+	// Compilar um módulo, código intermediário XML, listagens em XML
 	[TestFixture]
 	public class CompiladorTests
 	{

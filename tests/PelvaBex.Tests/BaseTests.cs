@@ -1,4 +1,4 @@
-// Jobs 22, 23, 25, 26 and 27 of the kernel: tags, monitoring windows, skin registry, licence, CPU catalogue.
+// Tags, monitoring windows, skin registry, licence, CPU catalogue.
 using System;
 using System.IO;
 using Drabevex;

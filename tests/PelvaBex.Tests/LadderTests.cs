@@ -1,5 +1,5 @@
 /*
- * Job 17: ladder modules built logic by logic through KLogica and the instruction classes, assembled
+ * Ladder modules built logic by logic through KLogica and the instruction classes, assembled
  * by KModuloLadder.Montar (through the Compilador_Ladder wrappers and P-TEMP.000) and opened again
  * from a module file; instruction syntax and fit; instruction search in a module and in a project;
  * the call hierarchy of modules on disk; operand substitution.

@@ -14,7 +14,7 @@ using PelvaBex.Verificador;
 
 namespace PelvaBex.Tests
 {
-	// Job 24: controller link through KComunicacaoCP / KFilaMonitoracao, answered by the driver
+	// Controller link through KComunicacaoCP / KFilaMonitoracao, answered by the driver
 	// stand-in (stubs/sirius). Each test addresses controllers of its own (serial node, IP).
 	[TestFixture]
 	public class LinkTests

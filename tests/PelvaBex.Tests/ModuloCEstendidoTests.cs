@@ -1,5 +1,5 @@
 /*
- * Job 19: extended configuration module (C-xxx.003 to .009) through KModuloFactory: the registers
+ * Extended configuration module (C-xxx.003 to .009) through KModuloFactory: the registers
  * each CPU allows, set, packed and read back (Profibus AL-3406 and PO4053 with relations, Profibus
  * module names, display fields, display screens and navigation keys); GetRegistro; a verification
  * finding with its screen name.

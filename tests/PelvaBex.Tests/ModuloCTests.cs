@@ -1,5 +1,5 @@
 /*
- * Job 18: configuration module C with its registers, built through KModuloFactory for AL, PO, GR and
+ * Configuration module C with its registers, built through KModuloFactory for AL, PO, GR and
  * Ixmeria CPUs; operand declarations, general options, communication, Modbus channels and Ethernet
  * interfaces surviving Montar/Desmontar byte for byte; the bus register of each family with modules
  * added, operands allocated and placement rules; verification findings; GBL files of the point bus.

@@ -9,7 +9,7 @@ using PelvaBex.Verificador;
 
 namespace PelvaBex.Tests
 {
-	// Job 16: ST module (source, settings, compile, errors, cross-reference)
+	// ST module (source, settings, compile, errors, cross-reference)
 	[TestFixture]
 	public class ModuloSTTests : PastaTemporaria
 	{

@@ -1,5 +1,5 @@
 /*
- * Job 15: module files of every kind through KModuloFactory: Criar, Montar to bytes (header, footer
+ * Module files of every kind through KModuloFactory: Criar, Montar to bytes (header, footer
  * status record, CRC, checksum) and back, AbrirModulo of files made from Montar's bytes, the read
  * password, error and warning counts, refused files and the demo-mode refusal of Salvar.
  */

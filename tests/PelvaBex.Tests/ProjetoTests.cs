@@ -1,5 +1,5 @@
 /*
- * Jobs 14, 20, 21 and the rest of 22: a project folder made by hand (project XML, module files from
+ * A project folder made by hand (project XML, module files from
  * Montar's bytes, a document, a monitoring window, the tags file) opened through KProjeto; modules
  * inserted, found and removed; KSolution; project verification; cross-reference and operand
  * substitution over the project; KTradutorOper over the first project's tags.

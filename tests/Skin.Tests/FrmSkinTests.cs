@@ -8,7 +8,7 @@ using NUnit.Framework;
 
 namespace Skin.Tests
 {
-	/// <summary>Job 9: FrmSkin lists the lines of a screen; its dialogs change them.</summary>
+	/// <summary>FrmSkin lists the lines of a screen; its dialogs change them.</summary>
 	[TestFixture, Apartment(ApartmentState.STA)]
 	public class FrmSkinTests
 	{

@@ -4,7 +4,7 @@ using NUnit.Framework;
 
 namespace Skin.Tests
 {
-	/// <summary>Job 8: skin files, screens, lines, value texts, write-back and Habilita rules.</summary>
+	/// <summary>Skin files, screens, lines, value texts, write-back and Habilita rules.</summary>
 	[TestFixture]
 	public class SkinArquivoTests
 	{
