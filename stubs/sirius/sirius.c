@@ -7,7 +7,7 @@
  * (RAM and flash copies, directory, module state, RAM/flash commands, compaction), the 80-byte
  * status packet that KStatusCP decodes, the 102-byte Alnet II status, password and protection
  * level. There is no network and no program runs. Results are the numbers of ErrCom
- * (003_PelvaBex/src/Comunicacao/ErrCom.cs). Settings, read when a controller is first addressed:
+ * (PelvaBex/src/Comunicacao/ErrCom.cs). Settings, read when a controller is first addressed:
  * SIRIUS_CPU (CPU id of KTipoCpu.CpuId, default 36 = AL2004) and SIRIUS_VERSAO (executive
  * version "major.minor", default "2.1").
  */
