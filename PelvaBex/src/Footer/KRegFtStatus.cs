@@ -206,7 +206,7 @@ namespace PelvaBex.Footer
             SetTamanhoFooter((ushort)((pby[iPos] << 8) + pby[iPos + 1]));
             iPos += 2;
 
-            m_dwCRC = ((ulong)pby[iPos] << 24) + ((ulong)pby[iPos + 1] << 16) + ((ulong)pby[iPos + 2] << 8) + (ulong)pby[iPos + 3];
+            m_dwCRC = ((ulong)pby[iPos] << 24) + ((ulong)pby[iPos + 1] << 16) + ((ulong)pby[iPos + 2] << 8) + pby[iPos + 3];
             iPos += 4;
 
             // The load time is decoded before the version, matching the build order.
