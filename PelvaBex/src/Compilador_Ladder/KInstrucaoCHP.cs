@@ -79,6 +79,14 @@ namespace PelvaBex.Compilador_Ladder
             return true;
         }
 
+        public override KInstrucao Clone()
+        {
+            // The name block is cloned too, so SetCHP on the copy leaves the original's name.
+            KInstrucaoCHP instrClone = (KInstrucaoCHP)base.Clone();
+            instrClone.m_RungDatastringNome = (KRungDatastring)m_RungDatastringNome.Clone();
+            return instrClone;
+        }
+
     }
 
 }
