@@ -108,7 +108,6 @@ namespace Skin
       // If no index entry matches, the method returns false and dispositivo stays null.
       if(strDispositivoProcurado=="")
       {
-        oStream.Close();
         return false;
       }
         
@@ -132,14 +131,9 @@ namespace Skin
 
       try
       {
-        // The result is captured before the stream is closed, so the stream is closed on both the
-        // success path and the exception path.
-        bool tmp = dispositivo.SetDispositivo(dispositivoNode);
-        oStream.Close();
-        return tmp;
+        return dispositivo.SetDispositivo(dispositivoNode);
       } catch(Exception ex)
       {
-        oStream.Close();
         throw new Exception(string.Format("Arquivo Skin {0} com erro.",strNomeArqSkin),ex);
       }
     }
@@ -186,8 +180,6 @@ namespace Skin
         ss.Add(aux.Attributes[IDS_ATRIB_NOME].InnerText);
       }
 
-      oStream.Close();
-      
       return ss;
     }
     
@@ -231,8 +223,6 @@ namespace Skin
         aw.Add(Convert.ToUInt16(aux.Attributes[IDS_ATRIB_ID].InnerText));
       }
 
-      oStream.Close();
-      
       return aw;
 
     }
