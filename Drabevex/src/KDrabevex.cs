@@ -926,13 +926,13 @@ namespace Drabevex
 
 			case 1 :
 				// The sign is taken from the stored value. For reals the text is rebuilt from the
-				// bit pattern by KValorDrabevex in scientific notation.
+				// bit pattern without its sign bit by KValorDrabevex in scientific notation.
 				str = string.Format("%K{0}{1}",tipo,((m_lEndereco < 0)?'-':'+'));
 				if ((GetTipo() == TipoDrabevex.AL_REAL)  ){
 					KValorDrabevex  cKValorDrabevex = new KValorDrabevex(this);
 					cKValorDrabevex.SetEstadoValor(KValorDrabevex.EstadoValor.evNormal);
 
-					cKValorDrabevex.SetValor( BitConverter.GetBytes( Convert.ToUInt32( GetEndereco() ) ) );
+					cKValorDrabevex.SetValor( BitConverter.GetBytes( (int) GetEndereco() & 0x7FFFFFFF ) );
 
                     string str2;
 					str2 = cKValorDrabevex.ToString( KValorDrabevex.CasasDecimais.NotacaoCientifica );

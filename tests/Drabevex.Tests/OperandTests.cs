@@ -15,7 +15,8 @@ namespace Drabevex.Tests
 				{ "%M0010.3", "%M0010.3", "Bit baixo de Memória" },
 				{ "%I0020N3", "%I0020n3", "Nibble de Inteiro" },
 				{ "%TD0010[005]", "%TD010[005]", "Posição de Tabela de Decimal" },
-				{ "%KF+1.5", "%KF+1.5000000E+00", "Constante de Real" } };
+				{ "%KF+1.5", "%KF+1.5000000E+00", "Constante de Real" },
+				{ "%KF-2.5", "%KF-2.5000000E+00", "Constante de Real" } };
 			for (int i = 0; i < casos.GetLength(0); i++)
 			{
 				KDrabevex op = new KDrabevex();

@@ -149,5 +149,37 @@ namespace LinguagemST.Tests
 				"\tIF INT_TO_REAL(x) > 1.5 THEN x := 1; ELSIF x < 0 THEN x := 2; END_IF;"));
 			Assert.AreEqual(0, compilador.GetErros().Length);
 		}
+
+		[Test]
+		public void ForDentroDeForCompilaERecusaAMesmaVariavelDeControle()
+		{
+			CompiladorST compilador = new CompiladorST();
+			Fontes.Xml(compilador, Fontes.Programa("\ti : INT;\n\tj : INT;\n\tx : INT;",
+				"\tFOR i := 1 TO 3 DO\n\t\tFOR j := 1 TO 3 DO x := x + 1; END_FOR;\n\tEND_FOR;"));
+			Assert.AreEqual(0, compilador.GetErros().Length);
+			Fontes.Xml(compilador, Fontes.Programa("\ti : INT;\n\tx : INT;",
+				"\tFOR i := 1 TO 3 DO\n\t\tFOR i := 1 TO 2 DO x := x + 1; END_FOR;\n\tEND_FOR;"));
+			Assert.AreEqual(CodigoDeErro.VariavelControleNaoPodeSerEscrita, compilador.GetErros()[0].Codigo);
+		}
+
+		[Test]
+		public void TabelaDeOutroTipoRecebeSuaPropriaBase()
+		{
+			string strAsm = Fontes.Asm(Fontes.Programa("\ta AT %TM0000[0] : INT;\n\tb AT %TM0001[0] : INT;\n\tc AT %TI0002[0] : DINT;",
+				"\ta := 1;\n\tb := 2;\n\tc := 3;"));
+			// c (%TI) é registrada antes e fica com o índice 0; b, de índice 2, não herda a base 2 de a
+			StringAssert.Contains("MOV     WR30,PTR_ENDER_TAB + 4", Fontes.Trecho(strAsm, @"MOV\t+PROGRAM:b"));
+		}
+
+		[Test]
+		public void SaidaVetorNaoPerdeOPonteiroDosDescritores()
+		{
+			Erro[] erros;
+			string strAsm = Fontes.Asm("PROGRAM F\nVAR_OUTPUT\n\tv : ARRAY[0..1] OF INT;\n\ts : INT;\nEND_VAR\n\tv[0] := 1;\n\ts := 2;\nEND_PROGRAM\n",
+				true, out erros).GerarFonteAsm();
+			Assert.AreEqual(0, erros.Length);
+			// WR2 aponta os descritores; a cópia do vetor conta em outro registrador
+			StringAssert.DoesNotMatch(@"(MOV|DEC)\s+WR2,", Fontes.Trecho(strAsm, "Copia resultado"));
+		}
 	}
 }

@@ -113,6 +113,7 @@ namespace PelvaBex.Tests
 			int n;
 			Assert.IsFalse(lista.ImportarExcel(Path.Combine(m_dir, "nao.csv"), KListaTags.OpcoesImportacao.NaoSubstituiExistentes, out strErro, out n));
 			Assert.AreEqual("O arquivo não existe.", strErro);
+			Assert.IsFalse(lista.ImportarExcel(Arquivo("curto.csv", "M0020;SENSOR\n"), KListaTags.OpcoesImportacao.NaoSubstituiExistentes, out strErro, out n));
 		}
 
 		[Test]

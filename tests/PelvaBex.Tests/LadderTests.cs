@@ -156,6 +156,19 @@ namespace PelvaBex.Tests
 		}
 
 		[Test]
+		public void CabDeFaixaEFaixaDeTabelaDaEcrMantemSeusDados()
+		{
+			KRungDataParamCab dadosCab = new KRungDataParamCab(new KDrabevex("%M0010"), 3);
+			KInstrucaoCAB cab = new KInstrucaoCAB();
+			cab.SetRungDataParamCab(dadosCab);
+			Assert.AreEqual(cab.GetOperInst(2).GetEndereco(), new KInstrucaoCAB(dadosCab.GetFaixaValores()).GetOperInst(2).GetEndereco());
+
+			KRungDataParamEcr dadosEcr = transferencia("%M0040", "%TM0005[2]", 4);
+			string strRemoto = dadosEcr.GetFaixaRemoto(1).ToString();
+			Assert.AreEqual(strRemoto, dadosEcr.GetFaixaRemoto(1).ToString());
+		}
+
+		[Test]
 		public void SintaxeRecusaOperandoErradoEInstrucaoQueNaoCabe()
 		{
 			KInstrucao contato = instrucao(IdInstrucao.RNA, "%E0000.0");

@@ -2617,13 +2617,13 @@ namespace LinguagemST.CodigoIntermediarios
             m_processador80251.InserirMOV("WR30", ModuloAssembly.OFFSET_OPER_M);
             m_processador80251.InserirADD("WR30", "WR12");
             m_processador80251.InserirLabel(strLabelMEMSalva, m_moduloAssembly);
-            // Array elements are copied word by word through WR10, counting elements down in WR2
+            // Array elements are copied word by word through WR10, counting elements down in WR4
             // until it reaches 0.
             if (param.EhArray)
             {
                 m_processador80251.InserirMOV("WR0", "#" + param.EnderecoFormatado);
                 ArrayDataType arr = (ArrayDataType)param.DataType;
-                m_processador80251.InserirMOV("WR2", "#" + arr.Elementos.ToString());
+                m_processador80251.InserirMOV("WR4", "#" + arr.Elementos.ToString());
                 string strLabelLoopDescarregar = m_moduloAssembly.CriarLabel();
                 m_processador80251.InserirLabel(strLabelLoopDescarregar, m_moduloAssembly);
                 m_processador80251.InserirMOV("WR10", "@WR0");
@@ -2632,8 +2632,8 @@ namespace LinguagemST.CodigoIntermediarios
                 m_processador80251.InserirMOV("@DR28", "WR10");
                 m_processador80251.InserirINC("WR30", "#02");
                 m_processador80251.InserirINC("WR0", "#02");
-                m_processador80251.InserirDEC("WR2", "#01");
-                m_processador80251.InserirCMP("WR2", "#00");
+                m_processador80251.InserirDEC("WR4", "#01");
+                m_processador80251.InserirCMP("WR4", "#00");
                 m_processador80251.InserirJNE(strLabelLoopDescarregar);
             }
             else
@@ -2665,7 +2665,7 @@ namespace LinguagemST.CodigoIntermediarios
             {
                 m_processador80251.InserirMOV("WR0", "#" + param.EnderecoFormatado);
                 ArrayDataType arr = (ArrayDataType)param.DataType;
-                m_processador80251.InserirMOV("WR2", "#" + arr.Elementos.ToString());
+                m_processador80251.InserirMOV("WR4", "#" + arr.Elementos.ToString());
                 string strLabelLoopDescarregar = m_moduloAssembly.CriarLabel();
                 m_processador80251.InserirLabel(strLabelLoopDescarregar, m_moduloAssembly);
                 m_processador80251.InserirMOV("WR10", "@WR0");
@@ -2678,8 +2678,8 @@ namespace LinguagemST.CodigoIntermediarios
                 m_processador80251.InserirINC("WR30", "#02");
                 m_processador80251.InserirINC("WR0", "#02");
 
-                m_processador80251.InserirDEC("WR2", "#01");
-                m_processador80251.InserirCMP("WR2", "#00");
+                m_processador80251.InserirDEC("WR4", "#01");
+                m_processador80251.InserirCMP("WR4", "#00");
                 m_processador80251.InserirJNE(strLabelLoopDescarregar);
             }
             else
@@ -2715,7 +2715,7 @@ namespace LinguagemST.CodigoIntermediarios
             {
                 m_processador80251.InserirMOV("WR0", "#" + param.EnderecoFormatado);
                 ArrayDataType arr = (ArrayDataType)param.DataType;
-                m_processador80251.InserirMOV("WR2", "#" + arr.Elementos.ToString());
+                m_processador80251.InserirMOV("WR4", "#" + arr.Elementos.ToString());
                 string strLabelLoopDescarregar = m_moduloAssembly.CriarLabel();
                 m_processador80251.InserirLabel(strLabelLoopDescarregar, m_moduloAssembly);
                 m_processador80251.InserirMOV("WR10", "@WR0");
@@ -2728,8 +2728,8 @@ namespace LinguagemST.CodigoIntermediarios
                 m_processador80251.InserirINC("WR30", "#02");
                 m_processador80251.InserirINC("WR0", "#02");
 
-                m_processador80251.InserirDEC("WR2", "#01");
-                m_processador80251.InserirCMP("WR2", "#00");
+                m_processador80251.InserirDEC("WR4", "#01");
+                m_processador80251.InserirCMP("WR4", "#00");
                 m_processador80251.InserirJNE(strLabelLoopDescarregar);
             }
             else

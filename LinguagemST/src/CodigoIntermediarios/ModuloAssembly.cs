@@ -1839,7 +1839,8 @@ namespace LinguagemST.CodigoIntermediarios
     }
 
     private int getIndiceTabela(Drabevex.KDrabevex drabevex) {
-      if (m_iIndiceTabela != m_tabelaEnderecos.GetIndiceEnderecoTabela(drabevex)) {
+      int iTamanho = drabevex.GetTipo() == Drabevex.KDrabevex.TipoDrabevex.AL_MEM ? 2 : 4;
+      if (m_iIndiceTabela != iTamanho * m_tabelaEnderecos.GetIndiceEnderecoTabela(drabevex)) {
         if (drabevex.GetTipo() == Drabevex.KDrabevex.TipoDrabevex.AL_MEM) {
           return 2 * m_tabelaEnderecos.GetIndiceEnderecoTabela(drabevex);
         }

@@ -481,7 +481,7 @@ namespace LinguagemST.Simbolos
             return m_strNome.Equals(temp.m_strNome) &&
                 m_strEscopo.Equals(temp.m_strEscopo) &&
                 m_strNomeCompleto.Equals(temp.m_strNomeCompleto) &&
-                m_drabevex.Equals(temp.m_drabevex) &&
+                Equals(m_drabevex, temp.m_drabevex) &&
                 m_dataType.Equals(temp.m_dataType) &&
 				m_strEnderecoFormatado.Equals(temp.m_strEnderecoFormatado) &&
 				m_strToString.Equals(temp.m_strToString) &&

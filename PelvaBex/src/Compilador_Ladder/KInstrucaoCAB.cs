@@ -41,10 +41,8 @@ namespace PelvaBex.Compilador_Ladder
             :this()
         {
             // The range replaces the default rung data, and its initial operand and count are
-            // pushed into slots 0 and 1. Slot 2 is then reset to a fresh operand, replacing what
-            // SetQtdValores wrote there.
+            // pushed into slots 0 and 1; SetQtdValores writes the range's byte count into slot 2.
             SetRungDataParamCab ( new KRungDataParamCab(faixaValores) );
-            m_opAParam[2] = new Drabevex.KDrabevex();
         }
 
 

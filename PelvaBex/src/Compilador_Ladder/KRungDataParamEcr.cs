@@ -335,7 +335,9 @@ namespace PelvaBex.Compilador_Ladder
 				// Table form: the base gets the start index appended. For example, a base printed
 				// as "%TM0" with start 2 and end 5 becomes "%TM0[2]" with size 5-2+1 = 4, and
 				// without an end the size is 1. A table base without a start index gives null, as
-				// does a non-table operand in column 0.
+				// does a non-table operand in column 0. The index is appended to a copy, so the
+				// stored base stays as it is.
+				oper1 = oper1.Clone();
 				if (oper1.IsTabela()) {
 					if (oper3 != null){
 						if (oper2 != null){

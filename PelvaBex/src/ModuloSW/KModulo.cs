@@ -636,9 +636,10 @@ namespace PelvaBex.ModuloSW
             }
             
             // verificar se o path tem uma barra '\' no final.
-			if( strPath[strPath.Length-1] != '\\')
+			if( strPath.Length > 0 && strPath[strPath.Length-1] != '\\')
 			{
-				// Example: dir becomes dir\, while dir\ stays as it is.
+				// Example: dir becomes dir\, while dir\ stays as it is. An empty path, as a new
+				// module has, stays empty, so the file goes to the current folder.
 				m_Path=strPath+"\\";
 			}
 			else

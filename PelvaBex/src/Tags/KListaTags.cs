@@ -92,6 +92,11 @@ namespace PelvaBex.Tags
 			   // semicolon, so ";" is used, giving operand "%R10", tag "Valve" and description
 			   // "Open, closed".
 			   strSeparador  = this.GetSeparador(strLinha); 
+				// An empty line, or one with fewer than two separators, has no tag to read.
+				if(strLinha.Split(strSeparador[0]).Length < 3)
+				{
+					return false;
+				}
 
 				if(!drabevex.SetDrabevex(this.filtrarOper(strLinha, strSeparador)))
 				{

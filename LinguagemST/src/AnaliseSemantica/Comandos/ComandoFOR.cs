@@ -164,12 +164,12 @@ namespace LinguagemST.AnaliseSemantica.Comandos
         }
 
         /// <summary>
-        /// Compares against the control variable resolved in validarVarControle, so it answers true
-        /// only for this loop's own control variable.
+        /// Compares against this loop's own control variable. An outer loop asks before this one
+        /// has run validarVarControle, so the symbol is then looked up by the token's name.
         /// </summary>
         public override bool VerificarEscritaEm(Simbolo variavel)
         {
-            return m_varControle.Equals(variavel);
+            return variavel.Equals(m_varControle ?? GerenciadorSimbolos.PesquisarSimbolo(m_tkVarControle.Texto));
         }
     }
 }
