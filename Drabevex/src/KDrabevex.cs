@@ -1075,7 +1075,7 @@ namespace Drabevex
 		   if (  IsConstante() ){ 
 				dwDescricao |= 0x0010000000; 		
              }
-			if (    IsTabela() ){ 
+			if (    m_isTabela ){ 
 			   dwDescricao |= 0x0020000000; 
 			}
 		   if (  IsSubdivisao() ) {
@@ -1123,10 +1123,10 @@ namespace Drabevex
 		   m_isIndireto = Convert.ToBoolean(dwDescricao  & 0x0080000000);
 
 		   // Table addresses are stored raw, so no division by the type size is needed.
-		   if(m_isTabela)
+		   if(IsTabela())
 				m_lEndereco = ((long)(dwDescricao & 0x00FFFF00)) >>8;
 		   else{
-			   m_lEndereco =  (long)((dwDescricao & 0x00FFFF00) >> 8) / (long)(UInt64) GetQtdBytesOper(m_toTipoDrabevex);
+			   m_lEndereco =  (long)((dwDescricao & 0x00FFFF00) >> 8) / (long)(UInt64) GetQtdBytesOper(GetTipo());
 		   }
 			
 				   m_byEnderecoSubdivisao = (byte)(dwDescricao & 0xf);

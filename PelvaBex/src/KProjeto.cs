@@ -88,7 +88,7 @@ namespace PelvaBex
 		/// </summary>
 		private bool m_isProjetoAberto;
 		/// <summary>
-		/// Set by every edit method and cleared at the end of Abrir and Salvar.
+		/// Set by every edit method and cleared at the end of Abrir and Salvar, and by Fechar.
 		/// </summary>
 		private bool m_isModificado;
 
@@ -956,11 +956,11 @@ namespace PelvaBex
 
 			foreach (XmlNode xmlNodeJanelaMonitoracao in xmlNodeList)
 			{
-				// A window that fails to load ends the whole open with false. Name and path are
-				// already set, items loaded so far stay in the lists, and the project is not
-				// marked open.
+				// A window that fails to load ends the whole open with false, and Fechar clears
+				// the name, path and everything loaded so far.
 				if (!InserirJanelaMonitoracao (GetPath() + xmlNodeJanelaMonitoracao.Attributes[ATRIB_NOME].InnerText))
 				{
+					Fechar();
 					return false;
 				}
 			}
@@ -974,6 +974,7 @@ namespace PelvaBex
 				// with false.
 				if (!InserirModulo(GetPath() + xmlNode.Attributes[ATRIB_NOME].InnerText))
 				{
+					Fechar();
 					return false;
 				}
 			}
@@ -1017,10 +1018,13 @@ namespace PelvaBex
 			{
 				// The tags file sits beside the project file with ".tags" in place of ".mtxe",
 				// after the whole path is lowercased: "C:\Proj\Linha.MTXE" gives
-				// "c:\proj\linha.tags". If it cannot be read, the open fails.
+				// "c:\proj\linha.tags". If it cannot be read, the open fails as above.
 				string strTags = strNomePrj.ToLower().Replace(".mtxe", ".tags");
 				if (!m_ListaTags.Ler(strTags))
+				{
+					Fechar();
 					return false;
+				}
 			}
 
 			// Tenta salvar auto-reparo.
@@ -1215,10 +1219,14 @@ namespace PelvaBex
 		/// <returns>Retorna false caso não consiga fechar o projeto.</returns>
 		public bool Fechar()
 		{
-			// Clears the lists, CPU, name and path; the notes, tags, CP address and modified flag
-			// keep their values.
+			// Clears the lists, CPU, name, path, notes, tags, CP address and modified flag, so the
+			// next project opened or created with this object starts empty.
 			m_isProjetoAberto = false;
 			m_isReadOnly = false;
+			m_isModificado = false;
+			m_NotaProjeto = new KNotaDocumentacao();
+			m_ListaTags = new Tags.KListaTags();
+			m_enderecoCP = new KEnderecoCP();
 
 			m_AModulos.Clear();
 			m_AJanelasMonitoracao.Clear();

@@ -317,11 +317,12 @@ namespace Skin
     }
 
     /// <summary>
-    /// This is integer division, truncating toward zero, so 7/2 gives 3 and -7/2 gives -3.
+    /// This is integer division, truncating toward zero, so 7/2 gives 3 and -7/2 gives -3. A zero
+    /// divisor gives 0, as an undefined operation does.
     /// </summary>
     private long funcaoDivisao()
     {
-      return m_aParametro1.GetValor()/m_aParametro2.GetValor();
+      return m_aParametro2.GetValor()==0 ? 0 : m_aParametro1.GetValor()/m_aParametro2.GetValor();
     }
 
     private long funcaoAtribuicao()

@@ -135,9 +135,10 @@ namespace Skin
 		{
 			UInt64 mask = m_pForma.GetQtdBits() >= 64 ? UInt64.MaxValue : ((UInt64)1 << m_pForma.GetQtdBits()) - 1;
 
-			// The bit count is rounded up to whole bytes; for example, 12 bits need 2 bytes.
-			byte qtdBytes = (byte)(m_pForma.GetQtdBits() / 8);
-			if (m_pForma.GetQtdBits() % 8 != 0)
+			// The bits up to the end of the field are rounded up to whole bytes; for example, 12 bits
+			// at bit 0 need 2 bytes, and 8 bits at bit 2 need 2 as well.
+			byte qtdBytes = (byte)((m_pForma.GetQtdBits() + m_byPosicaoBit) / 8);
+			if ((m_pForma.GetQtdBits() + m_byPosicaoBit) % 8 != 0)
 				qtdBytes++;
 
 			UInt64 dwValor=0;
@@ -152,8 +153,8 @@ namespace Skin
 		public Boolean GetStringValorConfigurado(byte[] pby, out string strValor)
 		{
 			strValor = String.Empty;
-			byte qtdBytes = (byte)(m_pForma.GetQtdBits() / 8);
-			if (m_pForma.GetQtdBits() % 8 != 0)
+			byte qtdBytes = (byte)((m_pForma.GetQtdBits() + m_byPosicaoBit) / 8);
+			if ((m_pForma.GetQtdBits() + m_byPosicaoBit) % 8 != 0)
 				qtdBytes++;
 
 			// If the field runs past the end of pby, strValor receives a localized error text
@@ -176,8 +177,8 @@ namespace Skin
 		public Boolean SetValorConfigurado(byte[] pby, UInt64 dwValor)
 		{
 			UInt64 mask = m_pForma.GetQtdBits() >= 64 ? UInt64.MaxValue : ((UInt64)1 << m_pForma.GetQtdBits()) - 1;
-			byte qtdBytes = (byte)(m_pForma.GetQtdBits() / 8);
-			if (m_pForma.GetQtdBits() % 8 != 0)
+			byte qtdBytes = (byte)((m_pForma.GetQtdBits() + m_byPosicaoBit) / 8);
+			if ((m_pForma.GetQtdBits() + m_byPosicaoBit) % 8 != 0)
 				qtdBytes++;
 
 			if ((m_wPosicaoByte+qtdBytes) > pby.Length)

@@ -78,6 +78,10 @@ namespace Drabevex.Tests
 			KDrabevex lido = new KDrabevex();
 			Assert.AreEqual(4, lido.Desmonta4b(ref pby, 0));
 			Assert.AreEqual(op, lido);
+			op = new KDrabevex("%M0012*TF");	// ponteiro em %M: o endereço é de palavra e o alvo segue tabela
+			op.Monta4b(ref pby, 0);
+			lido.Desmonta4b(ref pby, 0);
+			Assert.AreEqual(op, lido);
 
 			op = new KDrabevex("%M0300");
 			Assert.AreEqual(3, op.Monta3b(ref pby, 0));

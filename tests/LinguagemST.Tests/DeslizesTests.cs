@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml;
 using LinguagemST.CodigoIntermediarios;
@@ -180,6 +183,46 @@ namespace LinguagemST.Tests
 			Assert.AreEqual(0, erros.Length);
 			// WR2 aponta os descritores; a cópia do vetor conta em outro registrador
 			StringAssert.DoesNotMatch(@"(MOV|DEC)\s+WR2,", Fontes.Trecho(strAsm, "Copia resultado"));
+		}
+
+		// Executa o código intermediário de um programa só de INT (temporários USINT em um byte)
+		static Dictionary<string, int> Executar(string strComandos)
+		{
+			XmlElement raiz = Fontes.Xml(new CompiladorST(), Fontes.Programa("\ti : INT;\n\tk : INT;\n\tn : INT;", strComandos)).GetXML().DocumentElement;
+			List<XmlNode> ops = new List<XmlNode>(raiz.ChildNodes.Cast<XmlNode>());
+			Dictionary<string, int> v = new Dictionary<string, int>();
+			Func<XmlElement, string, int> ler = (e, a) => { int x; string s = e.GetAttribute(a); return int.TryParse(s, out x) ? x : v.ContainsKey(s) ? v[s] : 0; };
+			for (int pc = 0, passos = 0; pc < ops.Count && passos < 1000; pc++, passos++)
+			{
+				XmlElement e = (XmlElement)ops[pc];
+				int a = ler(e, "oper1"), b = ler(e, "oper2"), r = e.Name == "ADD" ? a + b : e.Name == "SUB" ? a - b : e.Name == "XOR" ? a ^ b : a;
+				string strResult = e.GetAttribute("result");
+				if (strResult != "")
+					v[strResult] = strResult.Contains("USINT") ? (byte)r : (short)r;
+				if (e.Name == "JMP_EQ" && a == b || e.Name == "JMP_LT" && a < b || e.Name == "JMP_GE" && a >= b)
+					pc = ops.IndexOf(raiz.SelectSingleNode("LABEL[@label='" + e.GetAttribute("label") + "']"));
+			}
+			return v;
+		}
+
+		[Test]
+		public void ForDescendenteVaiAteOFim()
+		{
+			Assert.AreEqual(6, Executar("\tFOR i := 3 TO 1 BY -1 DO n := n + i; END_FOR;")["PROGRAM:n"]);
+			Assert.AreEqual(6, Executar("\tk := 3;\n\tFOR i := k TO 1 BY -1 DO n := n + i; END_FOR;")["PROGRAM:n"]);
+			Assert.AreEqual(3, Executar("\tFOR i := 3 TO 3 BY -1 DO n := n + i; END_FOR;")["PROGRAM:n"]);
+			Assert.AreEqual(6, Executar("\tFOR i := 1 TO 3 DO n := n + i; END_FOR;")["PROGRAM:n"]);
+			Assert.IsFalse(Executar("\tFOR i := 1 TO 0 DO n := n + i; END_FOR;").ContainsKey("PROGRAM:n"));
+		}
+
+		[Test]
+		public void VetorRecebeOperandoNaPropriaBaseEModDintPorZeroDaErro()
+		{
+			string strAsm = Fontes.Asm(Fontes.Programa("\tv : ARRAY[0..3] OF INT;\n\tm AT %M0020 : INT;\n\ti : INT;\n\td : DINT;",
+				"\tv[i] := m;\n\td := d MOD d;"));
+			// o operando muda WR30; a base do vetor volta da pilha antes de somar o deslocamento
+			StringAssert.IsMatch(@"MOV     WR10,@DR28\+40\s+POP     WR30\s+PUSH    WR30\s+ADD     WR30,WR0", Fontes.Trecho(strAsm, "SET_IDX"));
+			StringAssert.Contains("ERRO_DIV_ZERO", Fontes.Trecho(strAsm, "Chamada DIV_OPER"));
 		}
 	}
 }

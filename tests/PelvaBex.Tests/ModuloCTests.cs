@@ -275,6 +275,27 @@ namespace PelvaBex.Tests
 			for (int i = 0; i < ocorr.GetQtdOcorrencias(); i++)
 				isMemoria |= ocorr.GetOcorrencia(i).GetDescricao() == strMemoria;
 			Assert.IsTrue(isMemoria, "memoria");
+
+			// seis relações de uma só função num canal escravo
+			KRegistroModBusEscravo escravo = registro<KRegistroModBusEscravo>(modulo, ID.idRegRegModBusSlave);
+			Assert.IsTrue(escravo.CriaCanal(2));
+			KCanalModbusEscravo canalEscravo = null;
+			Assert.IsTrue(escravo.GetCanal(2, ref canalEscravo));
+			for (int i = 0; i < 6; i++)
+			{
+				KRelacaoModBusEscravo rel = new KRelacaoModBusEscravo();
+				rel.SetFuncao(KRelacaoModBusEscravo.TipoFuncaoModBusSlave.tfmbWordSaida);
+				rel.SetTamanhoFaixa(1);
+				Assert.IsTrue(rel.SetDrabevexInicial("%M000" + i));
+				Assert.IsTrue(canalEscravo.AdicionarRelacao(rel));
+			}
+			Assert.IsTrue(escravo.SetCanal(2, canalEscravo));
+			ocorr = new KListaDeOcorrVerificacao();
+			modulo.VerificarModulo(ocorr);
+			bool isMaximo = false;
+			for (int i = 0; i < ocorr.GetQtdOcorrencias(); i++)
+				isMaximo |= ocorr.GetOcorrencia(i).GetDescricao() == KStringTable.GetInstance().GetString("IDS_ERRO_MAX_RELACOES_MODBUS_ESCRAVO");
+			Assert.IsTrue(isMaximo, "relacoes");
 		}
 
 		[Test]

@@ -162,7 +162,7 @@ namespace PelvaBex.Tests
 			Assert.IsFalse(projeto.IsProjetoAberto());
 		}
 
-		[Test]
+		[Test, Timeout(10000)]
 		public void AbreProjetoFeitoAMaoInsereERetiraModulos()
 		{
 			KProjeto projeto = abrirLinha(FONTE);
@@ -208,6 +208,14 @@ namespace PelvaBex.Tests
 			string strOutro = montarProjeto("Outro", "10.0.0.20", moduloC());
 			Assert.IsFalse(projeto.Abrir(strOutro));
 			Assert.IsTrue(projeto.Fechar());
+			Assert.IsFalse(projeto.IsModificado());
+			Assert.AreEqual("", projeto.GetDadosEnderecoCP().GetIp());
+			Assert.IsNull(projeto.GetNotas().GetDescricao());
+			Assert.IsNull(projeto.GetListaTags().GetTag("VALVULA"));
+			// A project whose monitoring window is missing does not open and leaves nothing behind.
+			string strFalho = montarProjeto("Falho", "10.0.0.30", moduloC());
+			File.Delete(Path.Combine(Path.GetDirectoryName(strFalho), "Motor.mon"));
+			Assert.IsFalse(projeto.Abrir(strFalho));
 			Assert.IsTrue(projeto.Abrir(strOutro));
 			Assert.AreEqual("Outro.mtxe", projeto.GetNome());
 			CollectionAssert.AreEqual(new string[] { "C-CONF.000" }, projeto.GetListaModulos());

@@ -98,6 +98,8 @@ namespace Skin.Tests
 			Assert.AreEqual(1, interp.ExecutaLinha());
 			tela.GetBytesConfiguracao()[0] = 2;
 			Assert.AreEqual(0, interp.ExecutaLinha());
+			Assert.IsTrue(interp.LeLinha("Linha00 / 0"));
+			Assert.AreEqual(0, interp.ExecutaLinha());
 		}
 
 		[Test]
@@ -131,6 +133,17 @@ namespace Skin.Tests
 				valor = valor << 8 | b;
 			tela.GetLinha(4).SetValorConfigurado(by, valor);
 			Assert.AreEqual("%M0012", Texto(tela, 4));
+			// Eight bits from bit 2 reach into a second byte.
+			System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+			doc.LoadXml("<Linha Caption=\"Oito\" PosicaoByte=\"0\" PosicaoBit=\"2\" TipoForma=\"Numerico\"><Forma QtdBits=\"8\" Base=\"Inteiro\" Minimo=\"0\" Maximo=\"255\"/></Linha>");
+			CSkinLinha linha = new CSkinLinha();
+			Assert.IsTrue(linha.SetLinha(doc.DocumentElement));
+			by = new byte[2];
+			linha.SetValorConfigurado(by, 0xFF);
+			CollectionAssert.AreEqual(new byte[] { 0x03, 0xFC }, by);
+			string str;
+			Assert.IsTrue(linha.GetStringValorConfigurado(by, out str));
+			Assert.AreEqual("255", str);
 		}
 	}
 }

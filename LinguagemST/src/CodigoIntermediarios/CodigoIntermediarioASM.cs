@@ -274,13 +274,14 @@ namespace LinguagemST.CodigoIntermediarios
 
         /// <summary>
         /// MOD reuses the DIV routine with the slots rearranged: the spare DINT slot receives the
-        /// quotient and result receives the remainder. The R3 overflow bit is then checked.
+        /// quotient and result receives the remainder. The R3 zero-divisor bit is then checked, as
+        /// for DIV.
         /// </summary>
         private void gravarOperacaoExecutivoMOD(Simbolo result, Simbolo oper1, Simbolo oper2)
         {
             m_processador80251.InserirComentarioInstrucaoBin("Chamada DIV_OPER", result, oper1, oper2);
             m_moduloAssembly.InserirChamadaFuncao(uiADDR_DIV_OPER, oper1, oper2, m_simboloRestoDivDint, result);
-            consistirEstouroOperacaoExecutivo();
+            consistirDivisaoPorZeroExecutivo();
         }
 
         /// <summary>

@@ -429,6 +429,13 @@ namespace LinguagemST.CodigoIntermediarios
       m_processador80251.InserirPUSH(REG_OFFSET_OPER.ToString());
       m_processador80251.InserirMOV("WR0", regOffset.ToString());
       CarregarEmReg1(operOrigem);
+      if (operOrigem.EhDrabevex) {
+        // The source's load may have given WR30 its own base, so the pushed array base is taken
+        // back, and the record of WR30 is cleared since the final POP leaves the array base.
+        m_processador80251.InserirPOP(REG_OFFSET_OPER.ToString());
+        m_processador80251.InserirPUSH(REG_OFFSET_OPER.ToString());
+        ResetarOffsetOper();
+      }
       m_processador80251.InserirADD(REG_OFFSET_OPER.ToString(), "WR0");
       if (array.EhDrabevex) {
         carregarRegistradorEmDrabevex(array, m_reg1);

@@ -130,24 +130,33 @@ namespace LinguagemST.AnaliseSemantica.Comandos
             // This is the entry test. The XOR of the distance (end minus start) with the step is
             // negative only when their sign bits differ, so a step pointing away from the end
             // skips the body. Example: start 1, end 3 and step 1 give distance 2, and 2 XOR 1 = 3,
-            // which is not negative, so the loop is entered.
-            geradorCod.GerarOperacaoBinaria(Operacao.SUB, varTeste, varResultFinal, varResultInicial);
+            // which is not negative, so the loop is entered. A zero distance always enters, since
+            // its sign bit would not match a negative step.
+            // The end goes into varTeste first, so two constant bounds are not subtracted in a
+            // narrower constant type (3 TO 1 would give 254 in USINT).
+            Simbolo labelEntrada = GerenciadorSimbolos.CriarProximaLabel();
+            geradorCod.GerarAtribuicao(varTeste, varResultFinal);
+            geradorCod.GerarOperacaoBinaria(Operacao.SUB, varTeste, varTeste, varResultInicial);
+            geradorCod.GerarSaltoCondicional(Operacao.JMP_EQ, varTeste, Simbolo.ConstanteZero, labelEntrada);
             geradorCod.Codigo.GravarOperacaoBinaria(Operacao.XOR, aux1, varTeste, varPasso);
             geradorCod.GerarSaltoCondicional(Operacao.JMP_LT, aux1, Simbolo.ConstanteZero, labelFim);
-            // aux2 keeps the initial distance so that later passes can compare the sign of the
-            // remaining distance with it.
-            geradorCod.GerarAtribuicao(aux2, varTeste);
+            geradorCod.GerarLabel(labelEntrada);
+            // aux2 keeps the step so that later passes can compare the sign of the remaining
+            // distance with it.
+            geradorCod.GerarAtribuicao(aux2, varPasso);
             geradorCod.GerarAtribuicao(varControleAux, varResultInicial);
 
             geradorCod.GerarLabel(ListaComandos.LabelInicio);
             ListaComandos.GerarComando(geradorCod);
 
             // After each pass the control variable advances by the step and the remaining distance
-            // shrinks by it. The loop repeats while the remaining and initial distances share a
-            // sign. Tracing 1 TO 3: the remaining distance goes 1, 0, -1, so the body runs for 1,
-            // 2 and 3 and the loop exits with the control variable at 4.
+            // shrinks by it. The loop repeats while the remaining distance is zero or shares the
+            // step's sign. Tracing 1 TO 3: the remaining distance goes 1, 0, -1, so the body runs
+            // for 1, 2 and 3 and the loop exits with the control variable at 4; 3 TO 1 BY -1 runs
+            // for 3, 2 and 1 the same way.
             geradorCod.GerarOperacaoBinaria(Operacao.ADD, varControleAux, varControleAux, varPasso);
             geradorCod.GerarOperacaoBinaria(Operacao.SUB, varTeste, varTeste, varPasso);
+            geradorCod.GerarSaltoCondicional(Operacao.JMP_EQ, varTeste, Simbolo.ConstanteZero, labelInicio);
             geradorCod.Codigo.GravarOperacaoBinaria(Operacao.XOR, aux1, varTeste, aux2);
             geradorCod.GerarSaltoCondicional(Operacao.JMP_GE, aux1, Simbolo.ConstanteZero, labelInicio);
 

@@ -88,7 +88,14 @@ namespace PelvaBex.Registro.ModuloC
         {
             //verifica o número máximo de comandos permitidos
             if (!verificarNumeroFuncoes())
+            {
+                KOcorrVerificacaoUnitModC ocorrMaximo = new KOcorrVerificacaoUnitModC();
+                ocorrMaximo.SetTipo(KOcorrVerificacaoUnit.TipoOcorrVerific.tovErro);
+                ocorrMaximo.SetTela(KTelasModCMToolXE.TelasModuloC.tmcModBusEscravo);
+                ocorrMaximo.SetDescricao(KStringTable.GetInstance().GetString("IDS_ERRO_MAX_RELACOES_MODBUS_ESCRAVO"));
+                ocorrLista.Add(ocorrMaximo);
                 return;
+            }
 
             //verifica se existem sobreposições de endereços ModBus
             KOcorrVerificacaoUnitModC ocorrMCescravo = new KOcorrVerificacaoUnitModC();
